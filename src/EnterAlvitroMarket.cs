@@ -1,0 +1,21 @@
+using UnityEngine;
+using AlvitroSDK;
+using UnityEngine.UI;
+using UnityEngine.Events;
+
+public class EnterAlvitroMarket : MonoBehaviour {
+	static UnityAction db;
+
+	// Use this for initialization
+	void Start () {
+		Button button = GetComponent<Button> ();
+		if (button == null) {
+			button = gameObject.AddComponent <Button>();
+		}
+		// Opens the store screen. On platforms other than Android and iOS it only logs.
+		button.onClick.AddListener (() => {
+			Alvitro.ShowMarket();
+		});
+	}
+
+}

@@ -1,0 +1,113 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+/// <summary>
+/// Scales the exit button's background up and its X parts on press, and plays the same scaling in
+/// reverse on release.
+/// </summary>
+public class PaywallExitButtonAnim : MonoBehaviour 
+{
+    public Image backgroundLayer;
+    public Image backgroundLayerRed;
+    public Image xPartLayerOne;
+    public Image xPartLayerTwo;
+
+    private Vector3 intitScale_bgLayer;
+    private Vector3 initSCale_bgLayerRed;
+    private Vector3 intitScale_xOne;
+    private Vector3 intitScale_xTwo;
+
+    private float duration = 0.5f;
+
+    public float scaleValGrow;
+    public float scaleValShrink;
+
+    void Awake()
+    {
+        // Returns early only when all four images are missing; if just some are set, the lines
+        // below throw.
+        if (backgroundLayer == null &&
+            backgroundLayerRed == null &&
+            xPartLayerOne == null &&
+            xPartLayerTwo == null)
+        {
+            return;
+        }
+
+        intitScale_bgLayer = backgroundLayer.rectTransform.localScale;
+        // initSCale_bgLayerRed reads from backgroundLayer, not backgroundLayerRed.
+        initSCale_bgLayerRed = backgroundLayer.rectTransform.localScale;
+        intitScale_xOne = xPartLayerOne.rectTransform.localScale;
+        intitScale_xTwo = xPartLayerTwo.rectTransform.localScale;
+    }
+
+    public void PressAnim()
+    {
+        if (backgroundLayer == null &&
+            backgroundLayerRed == null &&
+            xPartLayerOne == null &&
+            xPartLayerTwo == null)
+        {
+            return;
+        }
+
+        // Completing and resetting first makes each press start from the stored size instead of a
+        // tween's midpoint.
+        ResetVals();
+
+        // All four targets use the background layer's start scale, so the X parts end at that size
+        // times scaleValShrink, not their own.
+        backgroundLayer.rectTransform.DOScale(intitScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack);
+        backgroundLayerRed.rectTransform.DOScale(intitScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack);
+
+        // Example: background scale 1 and scaleValShrink 0.8 gives the X parts 0.8 whatever their
+        // own start scale is.
+        xPartLayerOne.rectTransform.DOScale(intitScale_bgLayer * scaleValShrink, duration).SetEase(Ease.OutBack);
+        xPartLayerTwo.rectTransform.DOScale(intitScale_bgLayer * scaleValShrink, duration).SetEase(Ease.OutBack);
+    }
+
+    public void ReleaseAnim()
+    {
+        if (backgroundLayer == null &&
+            backgroundLayerRed == null &&
+            xPartLayerOne == null &&
+            xPartLayerTwo == null)
+        {
+            return;
+        }
+
+        ResetVals();
+
+        // From() jumps to the pressed size and tweens back to the current, just reset, scale, so
+        // release mirrors press.
+        backgroundLayer.rectTransform.DOScale(intitScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack).From();
+        backgroundLayerRed.rectTransform.DOScale(intitScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack).From();
+
+        xPartLayerOne.rectTransform.DOScale(intitScale_bgLayer * scaleValShrink, duration).SetEase(Ease.OutBack).From();
+        xPartLayerTwo.rectTransform.DOScale(intitScale_bgLayer * scaleValShrink, duration).SetEase(Ease.OutBack).From();
+    }
+
+    /// <summary>
+    /// Elements without InitialRectVals are only completed, not reset, so they keep the size their
+    /// last tween left.
+    /// </summary>
+    private void ResetVals()
+    {
+        backgroundLayer.DOComplete(); 
+        if (backgroundLayer.GetComponent<InitialRectVals>())
+            backgroundLayer.GetComponent<InitialRectVals>().ResetElement ();
+
+        backgroundLayerRed.DOComplete();
+        if (backgroundLayerRed.GetComponent<InitialRectVals>())
+            backgroundLayerRed.GetComponent<InitialRectVals>().ResetElement ();
+        
+        xPartLayerOne.DOComplete();
+        if (xPartLayerOne.GetComponent<InitialRectVals>())
+            xPartLayerOne.GetComponent<InitialRectVals>().ResetElement ();
+
+        xPartLayerTwo.DOComplete();
+        if (xPartLayerTwo.GetComponent<InitialRectVals>())
+            xPartLayerTwo.GetComponent<InitialRectVals>().ResetElement ();
+    }
+}

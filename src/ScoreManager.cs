@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Singleton placeholder with no members.
+/// </summary>
+public class ScoreManager : WonderSingletonLazy<ScoreManager>
+{
+	
+}
