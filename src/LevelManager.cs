@@ -539,6 +539,11 @@ public class LevelManager : WonderSingletonLazy<LevelManager>
     private string ppFreeAchievement = "_achievedOneFreeGift";
     
 
+    protected override void AwakeSingleton()
+    {
+        SetupAchievements();
+    }
+
     public void SetupAchievements()
     {
         // Runs once per session; repeat calls would add the default shapes to the lists again.

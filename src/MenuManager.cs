@@ -802,7 +802,7 @@ public class MenuManager : WonderSingleton<MenuManager>
         
         themeControl.HideThemeObjectsFull( LevelManager.Instance.CurrentTheme );
 
-        LevelManager.Instance.HideStageThemeAssets( true );
+        LevelManager.Instance.HideStageThemeAssets( true, false );
 
         dragParent.GetComponent<PuzzleElementDrawer>().StopSpawnRoutine();
 
@@ -837,7 +837,7 @@ public class MenuManager : WonderSingleton<MenuManager>
         
         themeControl.HideThemeObjectsFull( LevelManager.Instance.CurrentTheme );
 
-        LevelManager.Instance.HideStageThemeAssets( true );
+        LevelManager.Instance.HideStageThemeAssets( true, false );
 
         dragParent.GetComponent<PuzzleElementDrawer>().StopSpawnRoutine();
 
@@ -1042,9 +1042,13 @@ public class MenuManager : WonderSingleton<MenuManager>
     }
 
     void EnabledBlur() {
+        WK_BlurController blur = FindObjectOfType<WK_BlurController>();
+        if( blur != null ) blur.EnabledBlur();
     }
 
     void DisableBlur() {
+        WK_BlurController blur = FindObjectOfType<WK_BlurController>();
+        if( blur != null ) blur.DisableBlur();
     }
 
     void OnApplicationQuit() {
@@ -1261,6 +1265,7 @@ public class MenuManager : WonderSingleton<MenuManager>
             // animate-in branch on the first entry.
             stageParent = WonderSingleton<PuzzleSceneManager>.Instance.PuzzleTemplateParent.gameObject;
             stageParent.AddComponent<InitialObjectVals>();
+            PrepareCurrentThemeElements( stageParent );
             
             stageParent.SetActive( false );
         }

@@ -110,6 +110,9 @@ public class MoreAppsButtonController : MonoBehaviour {
 		{
 			canvasGroup.interactable = false;
 		}
+
+		onMoreAppsIsAvailable += MoveButtonIn;
+		Load();
 	}
 
 	public void Load()

@@ -8,5 +8,6 @@ public class WK_AppSetup : MonoBehaviour {
 	void Awake() {
 		TextLocalization.LoadLanguage(WonderSingletonLazy<WK_Helper>.Instance.GetLanguage());
 		WonderSingletonLazy<WK_Helper>.Instance.DisableIOSMuteButton();
+		WonderSingletonLazy<WK_Helper>.Instance.StartCoroutine(ChildProtectionSettings.Init());
 	}
 }

@@ -52,6 +52,8 @@ public class WK_HelpButton : MonoBehaviour
         {
             t.text = TextLocalization.GetText("screen.start.item.for_parents");
         }
+
+        MoveIn();
     }
 
     #endregion

@@ -1,0 +1,60 @@
+// Stand-in for the Unity engine's Canvas and CanvasGroup (UnityEngine): settings read back by scripts, no drawing.
+namespace UnityEngine
+{
+    /// <summary>Root of a UI; worldCamera is the camera a camera-space canvas draws with.</summary>
+    [RequireComponent(typeof(RectTransform))]
+    public class Canvas : Behaviour
+    {
+        private Camera m_WorldCamera;
+
+        public Camera worldCamera
+        {
+            get { return m_WorldCamera; }
+            set { m_WorldCamera = value; }
+        }
+
+        protected internal override string EngineState()
+        {
+            return "camera=" + UiStateText.Name(m_WorldCamera);
+        }
+    }
+
+    /// <summary>Group alpha and input switches for a UI subtree (Selectable.IsInteractable reads them).</summary>
+    public class CanvasGroup : Behaviour
+    {
+        private float m_Alpha = 1f;
+        private bool m_Interactable = true;
+        private bool m_BlocksRaycasts = true;
+        private bool m_IgnoreParentGroups;
+
+        public float alpha
+        {
+            get { return m_Alpha; }
+            set { m_Alpha = Mathf.Clamp01(value); }
+        }
+
+        public bool interactable
+        {
+            get { return m_Interactable; }
+            set { m_Interactable = value; }
+        }
+
+        public bool blocksRaycasts
+        {
+            get { return m_BlocksRaycasts; }
+            set { m_BlocksRaycasts = value; }
+        }
+
+        public bool ignoreParentGroups
+        {
+            get { return m_IgnoreParentGroups; }
+            set { m_IgnoreParentGroups = value; }
+        }
+
+        protected internal override string EngineState()
+        {
+            return "alpha=" + UiStateText.Num(m_Alpha) + " " + (m_Interactable ? "interactable" : "noninteractable")
+                + (m_BlocksRaycasts ? "" : " noraycast");
+        }
+    }
+}
