@@ -358,13 +358,12 @@ public class MenuManager : WonderSingleton<MenuManager>
     }
     
     /// <summary>
-    /// pos is an original slot index from 0 to 3, not an index into the shuffled array. It works as
-    /// a lookup into posChecks only until the first shuffle, since after that the array order no
-    /// longer matches pos.
+    /// pos is an original slot index from 0 to 3, not an index into the shuffled array, so the
+    /// slot is looked up by its pos.
     /// </summary>
     public void ClearHintAtPosition( GameObject hintObject, int pos ) {
         
-        posChecks[ pos ].free = true;
+        posChecks[ System.Array.FindIndex( posChecks, p => p.pos == pos ) ].free = true;
         currentHintObjects.Remove( hintObject );
         
     }
