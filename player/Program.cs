@@ -1,4 +1,4 @@
-// The start: does the engine's part for the scripts (see README). Options: --size WxH, --data DIR.
+// The start: does the engine's part for the scripts (see README). Options: --size WxH, --data DIR, --scene NAME (first scene).
 // Commands come from the arguments (one per argument) or, with none, from stdin, one a line.
 using System;
 using System.Collections.Generic;
@@ -12,6 +12,7 @@ namespace Player
 		{
 			var commands = new List<string>();
 			int width = 1920, height = 1080;
+			string firstScene = "Splash";
 			for (int i = 0; i < args.Length; i++)
 			{
 				if (args[i] == "--size" && i + 1 < args.Length)
@@ -22,11 +23,13 @@ namespace Player
 				}
 				else if (args[i] == "--data" && i + 1 < args.Length)
 					EngineHost.DataPath = args[++i];
+				else if (args[i] == "--scene" && i + 1 < args.Length)
+					firstScene = args[++i];
 				else
 					commands.Add(args[i]);
 			}
 			var player = new GamePlayer(width, height);
-			player.Start();
+			player.Start(firstScene);
 			IEnumerable<string> lines = commands.Count > 0 ? commands : ReadStdin();
 			foreach (string line in lines)
 			{

@@ -1286,7 +1286,7 @@ public class MenuManager : WonderSingleton<MenuManager>
         if( playButton == null && stageParent != null ) {
             // This needs stageParent, so it must run after the block above. It takes the first
             // PuzzleElement found under the stage.
-            playButton = stageParent.GetComponentInChildren<PuzzleElement>().gameObject;
+            playButton = stageParent.GetComponentInChildren<PuzzleElement>( true ).gameObject;
         }
     }
 

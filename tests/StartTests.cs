@@ -12,10 +12,10 @@ public class StartTests : PlayerTest
 	{
 		Start("Splash", width, height);
 		Assert.NotEqual("iap.button.unlock", TextLocalization.GetText("iap.button.unlock"));
-		Game.Wait(4.5f);
+		Game.Wait(2.6f);
 		Assert.Equal("Intro", SceneManager.GetActiveScene().name);
 		Assert.Equal(fit, Object.FindObjectOfType<VideoPlayer>().aspectRatio);
-		Game.Wait(4f);
+		Game.Wait(1f);
 		Assert.Equal("LevelSelection", SceneManager.GetActiveScene().name);
 		Assert.Single(GameObject.FindGameObjectsWithTag("alvitro"));
 		Assert.NotNull(GameObject.Find("AlvitroSDK").GetComponent<AlvitroSDK.AlvitroHelper>());

@@ -75,35 +75,5 @@ namespace UnityEngine
             uint back = (uint)((long)min - max);
             return (int)(min - (long)(NextUInt() % back));
         }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                float angle = value * Mathf.PI * 2f;
-                float radius = (float)Math.Sqrt(value);
-                return new Vector2(radius * (float)Math.Cos(angle), radius * (float)Math.Sin(angle));
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                float z = Range(-1f, 1f);
-                float angle = value * Mathf.PI * 2f;
-                float r = (float)Math.Sqrt(Math.Max(0f, 1f - z * z));
-                return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
-            }
-        }
-
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                float radius = (float)Math.Pow(value, 1.0 / 3.0);
-                return onUnitSphere * radius;
-            }
-        }
     }
 }
