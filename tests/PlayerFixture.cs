@@ -19,6 +19,10 @@ public abstract class PlayerTest : IDisposable
 		Environment.SetEnvironmentVariable("UNITY_WWW_BASE_URL", null);
 		Environment.SetEnvironmentVariable("UNITY_STUB_INTERNET", "no");
 		AlvitroUnityAdapter.ResetForTest();
+		// A fresh launch: the scripts' static flags start cleared, as in a new process.
+		Static(typeof(StageThemeControl), "instantiated", false);
+		Static(typeof(AlvitroSDK.AlvitroHelper), "_isLoggedIn", false);
+		Static(typeof(AlvitroSDK.AlvitroHelper), "_isPremiumAccount", false);
 		PaperPlaneTools.RateBox.Instance.Shown.Clear();
 	}
 
@@ -29,6 +33,11 @@ public abstract class PlayerTest : IDisposable
 		return Game;
 	}
 
+	static void Static(Type type, string field, object value)
+	{
+		type.GetField(field, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, value);
+	}
+
 	protected static T Find<T>(string name) where T : Component
 	{
 		GameObject g = GameObject.Find(name);
@@ -37,9 +46,6 @@ public abstract class PlayerTest : IDisposable
 
 	public virtual void Dispose()
 	{
-		if (AlvitroSDK.AlvitroHelper.IsPremiumAccount)
-			AlvitroUnityAdapter.SetPaidForTest(false);
-		EngineHost.Step();
 		EngineHost.Reset();
 		try { Directory.Delete(dataPath, true); } catch (IOException) { }
 	}
