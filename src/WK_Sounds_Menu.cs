@@ -1,10 +1,7 @@
-using UnityEngine;
-
 /// <summary>
-/// The menu's sound effects: Play(value) plays the clip stored at that value's index on this
-/// object's AudioSource. Missing clips are filled with silent placeholders, so every value plays.
+/// The menu's sound effects.
 /// </summary>
-public class WK_Sounds_Menu : WonderSingleton<WK_Sounds_Menu>
+public class WK_Sounds_Menu : WK_Sounds<WK_Sounds_Menu, WK_Sounds_Menu.Menu>
 {
 	public enum Menu
 	{
@@ -14,38 +11,5 @@ public class WK_Sounds_Menu : WonderSingleton<WK_Sounds_Menu>
 		GroundTock,
 		LevelClick,
 		StartClick
-	}
-
-	/// <summary>
-	/// One clip per Menu value, indexed by the value.
-	/// </summary>
-	[SerializeField] AudioClip[] clips;
-	[SerializeField] AudioSource source;
-
-	protected override void AwakeSingleton()
-	{
-		if (source == null)
-		{
-			source = GetComponent<AudioSource>();
-		}
-		if (source == null)
-		{
-			source = gameObject.AddComponent<AudioSource>();
-		}
-
-		// Grows the list to one slot per value and puts a silent clip named after the value in
-		// every empty slot.
-		string[] names = System.Enum.GetNames(typeof(Menu));
-		AudioClip[] filled = new AudioClip[names.Length];
-		for (int i = 0; i < names.Length; i++)
-		{
-			filled[i] = (clips != null && i < clips.Length && clips[i] != null) ? clips[i] : AudioClip.Create(names[i], 441, 1, 44100, false);
-		}
-		clips = filled;
-	}
-
-	public void Play(Menu sound)
-	{
-		source.PlayOneShot(clips[(int)sound]);
 	}
 }
