@@ -40,6 +40,13 @@ namespace Player
 			Button button = target != null ? target.GetComponent<Button>() : null;
 			if (button == null || !button.enabled || !button.IsInteractable())
 				return false;
+			// The tap reaches the button only through a graphic that takes raycasts.
+			Graphic graphic = target.GetComponent<Graphic>();
+			if (graphic != null && (!graphic.enabled || !graphic.raycastTarget))
+				return false;
+			foreach (CanvasGroup group in target.GetComponentsInParent<CanvasGroup>())
+				if (!group.blocksRaycasts)
+					return false;
 			button.onClick.Invoke();
 			EngineHost.Step(FrameTime);
 			return true;

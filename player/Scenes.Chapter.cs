@@ -18,6 +18,9 @@ namespace Player
 		/// <summary>Distance of the cameras in front of the stage (world z = 0).</summary>
 		const float CamDistance = 12f;
 
+		/// <summary>Scale of the crate canvases (camera-space: world units per canvas unit).</summary>
+		const float CrateCanvasScale = 0.01f;
+
 		static void BuildChapter(string chapter)
 		{
 			// The menu's ChapterLoadManager hands the chapter list to LevelManager (which outlives scenes). A chapter
@@ -148,6 +151,9 @@ namespace Player
 		{
 			GameObject root = UI("AchievementCanvas", null, 1920, 1080);
 			root.AddComponent<Canvas>();
+			// A camera-space canvas: 1080 units span about the camera's 10 world units, so the scripts' world moves
+			// (DOMoveY 5 and 10 above, -2.25 below) go past the crate as meant.
+			root.transform.localScale = Vector3.one * CrateCanvasScale;
 			AchievementCanvas canvas = root.AddComponent<AchievementCanvas>();
 
 			GameObject background = UI("AchievementBackground", root.transform, 1920, 1080);
@@ -169,7 +175,10 @@ namespace Player
 			}
 
 			GameObject box = UI("Crate", root.transform, 400, 400);
-			box.AddComponent<Image>().sprite = BlankSprite("Crate");
+			// A 3D crate, tapped through its collider: ShowCrate zeroes the alpha of every Image and SpriteRenderer in
+			// the box and never fades them back, so only a model stays visible.
+			Obj("CrateModel", box.transform).AddComponent<MeshRenderer>();
+			box.AddComponent<BoxCollider>().size = new Vector3(400, 400, 400);
 			box.AddComponent<Button>().onClick.AddListener(canvas.OpenCrate);
 
 			GameObject confettiObject = Obj("Confetti", root.transform);
@@ -183,6 +192,7 @@ namespace Player
 			em.SetBursts(new[] { new ParticleSystem.Burst(0f, 60) });
 
 			GameObject content = Obj("AchievementContent", root.transform);
+			content.transform.localScale = Vector3.one / CrateCanvasScale; // the reward keeps its world size
 
 			Set(canvas, "achievementBox", box);
 			Set(canvas, "background", background);
@@ -202,6 +212,7 @@ namespace Player
 		{
 			GameObject root = UI("AchievementCanvasOld", null, 1920, 1080);
 			root.AddComponent<Canvas>();
+			root.transform.localScale = Vector3.one * CrateCanvasScale;
 			AchievementCanvas_old canvas = root.AddComponent<AchievementCanvas_old>();
 
 			GameObject background = UI("OldAchievementBackground", root.transform, 1920, 1080);

@@ -121,9 +121,31 @@ namespace UnityEngine
 				}
 			}
 			var c = (Component)Activator.CreateInstance(componentType, true);
+			if (c is MonoBehaviour)
+				FillSerializedDefaults(c);
 			AttachComponent(c);
 			Engine.OnComponentAdded(c);
 			return c;
+		}
+
+		// The engine's serializer leaves no serialized string, array, list or serializable class field of a script null.
+		static void FillSerializedDefaults(object o)
+		{
+			for (Type t = o.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType;
+					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(o) != null)
+						continue;
+					if (ft == typeof(string))
+						f.SetValue(o, "");
+					else if (ft.IsArray)
+						f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+					else if ((ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) || (ft.IsSerializable && ft.IsClass && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null))
+						f.SetValue(o, Activator.CreateInstance(ft));
+				}
+			}
 		}
 
 		RectTransform ReplaceTransform(RectTransform rt)
