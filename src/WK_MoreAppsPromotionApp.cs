@@ -44,9 +44,10 @@ public class WK_MoreAppsPromotionApp
 		// Methods
 		public string GetValue( string _fieldName )
 		{
-			// Reflection on the field named by the language code; an unknown code gives a null
-			// field and throws, and a null value throws on ToString.
-			return this.GetType().GetField( _fieldName ).GetValue( this ).ToString();
+			// Reflection on the field named by the language code; an unknown code (e.g. "en-US") or
+			// a missing text gives null, so the caller falls back to English.
+			System.Reflection.FieldInfo field = this.GetType().GetField( _fieldName );
+			return field == null ? null : (string)field.GetValue( this );
 		}
 	}
 

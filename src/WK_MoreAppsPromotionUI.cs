@@ -136,12 +136,13 @@ public class WK_MoreAppsPromotionUI : MonoBehaviour
 		else
 			Debug.LogError("MoreApps text was null !");
 
-		// The Android image name is computed but not passed on; the loader receives only the app.
 		string imageFileName = this.currentlyPromotedApp.image_filename;
 		if( WonderSingletonLazy<WK_Helper>.I.IsAndroid() )
 		{
 			imageFileName = imageFileName.Replace(".jpg", "_playstore.jpg");
 		}
+		// The loader reads the name from the app, so the Android name is passed on there.
+		this.currentlyPromotedApp.image_filename = imageFileName;
 		this.promotionLoader.LoadPromoSpriteFromCacheOrDownload( this.currentlyPromotedApp, (Sprite resultSprite) =>
         {
 			Sprite spriteToRender 	= resultSprite;

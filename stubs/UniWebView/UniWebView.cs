@@ -1,7 +1,7 @@
 // Stand-in for the UniWebView plugin's web view component (global namespace): a device's native web view.
 // No page is drawn; the view keeps its URL, history, shown state and settings in public members and raises
 // its events as a device does: Load starts a page (OnPageStarted next frame, OnPageFinished with the HTTP
-// status once a real GET answers), the back key (Escape) while shown reports key code 4 and, with the back
+// status once a real GET answers), the back key (Escape) while shown is its own (scripts don't see it) and reports key code 4 and, with the back
 // button enabled, goes back in history or asks OnShouldClose (true or no handler closes and destroys it).
 // Tests drive the page side with SimulateMessage, SimulatePageStarted and SimulateCloseRequest.
 using System;
@@ -62,11 +62,13 @@ public class UniWebView : MonoBehaviour
 	public void Show(bool fade = false)
 	{
 		IsShown = true;
+		Input.s_backKeyTakers.Add(this);
 	}
 
 	public void Hide(bool fade = false)
 	{
 		IsShown = false;
+		Input.s_backKeyTakers.Remove(this);
 	}
 
 	public void SetShowToolbar(bool show, bool animated = false, bool onTop = true, bool adjustInset = false)
@@ -171,7 +173,7 @@ public class UniWebView : MonoBehaviour
 			pendingLoad = null;
 			FinishLoad(done);
 		}
-		if (IsShown && Input.GetKeyDown(KeyCode.Escape))
+		if (IsShown && Input.BackKeyDown)
 		{
 			BackKeyPressed();
 		}
@@ -268,31 +270,12 @@ public class UniWebView : MonoBehaviour
 		});
 	}
 
-	// Absolute http(s)/file URLs load as they are; a relative one is resolved against UNITY_WWW_BASE_URL (the
-	// server on this machine, as WWW does) and cannot load without it.
+	// Resolved as WWW resolves it: only this machine is reached (UNITY_WWW_BASE_URL stands for every other host).
 	static Uri Resolve(string url)
 	{
-		if (string.IsNullOrEmpty(url))
-		{
-			return null;
-		}
-		Uri uri;
-		if (Uri.TryCreate(url, UriKind.Absolute, out uri) && (uri.Scheme == "http" || uri.Scheme == "https" || uri.Scheme == "file"))
-		{
-			return uri;
-		}
-		if (url.Contains("://"))
-		{
-			return null;
-		}
-		string baseUrl = Environment.GetEnvironmentVariable("UNITY_WWW_BASE_URL");
-		Uri baseUri;
-		if (string.IsNullOrEmpty(baseUrl) || !Uri.TryCreate(baseUrl, UriKind.Absolute, out baseUri))
-		{
-			return null;
-		}
-		Uri.TryCreate(baseUri, url, out uri);
-		return uri;
+		string problem;
+		string resolved = UnityEngine.WWW.Resolve(url, out problem);
+		return resolved != null ? new Uri(resolved) : null;
 	}
 
 	protected internal override string EngineState()

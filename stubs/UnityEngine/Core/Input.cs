@@ -67,7 +67,12 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) => button >= 0 && button < 3 && s_mouseUp[button];
 
 		public static bool GetKey(KeyCode key) => s_keysHeld.Contains(key);
-		public static bool GetKeyDown(KeyCode key) => s_keysDown.Contains(key);
+		public static bool GetKeyDown(KeyCode key) => s_keysDown.Contains(key) && !(key == KeyCode.Escape && s_backKeyTaken);
+
+		// A shown native view (the web view) takes the back key, as on a device: the scripts don't see that Escape.
+		internal static readonly HashSet<Object> s_backKeyTakers = new HashSet<Object>();
+		static bool s_backKeyTaken;
+		internal static bool BackKeyDown => s_keysDown.Contains(KeyCode.Escape);
 		public static bool GetKeyUp(KeyCode key) => s_keysUp.Contains(key);
 
 		// ---- host side ----
@@ -144,6 +149,8 @@ namespace UnityEngine
 
 			s_keysDown.Clear();
 			s_keysUp.Clear();
+			s_backKeyTakers.RemoveWhere(v => v == null);
+			s_backKeyTaken = s_backKeyTakers.Count > 0;
 			foreach (KeyCode k in s_releaseNext)
 			{
 				if (!s_nextKeys.Contains(k))
@@ -169,6 +176,7 @@ namespace UnityEngine
 			for (int i = 0; i < 3; i++)
 				s_mouseHeld[i] = s_mouseDown[i] = s_mouseUp[i] = false;
 			s_keysHeld.Clear();
+			s_backKeyTakers.Clear();
 			s_keysDown.Clear();
 			s_keysUp.Clear();
 			s_nextTouches.Clear();

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's WWW (UnityEngine): a real GET over HTTP(S) (HttpClient) or file://. A relative URL ("/x" or no
-// scheme) is resolved against the environment variable UNITY_WWW_BASE_URL; without it the request fails like on a device offline.
+// scheme), or one to a host other than this machine, goes to the environment variable UNITY_WWW_BASE_URL; without it the request
+// fails like on a device offline.
 // The request starts at construction; from the game's point of view it takes no simulated time: isDone (and a coroutine waiting
 // on the WWW) waits for the real request to end, at most TimeoutSeconds.
 using System;
@@ -39,23 +40,31 @@ namespace UnityEngine
 			m_task = Task.Run(() => Fetch(resolved));
 		}
 
-		static string Resolve(string url, out string problem)
+		// This machine has no network beyond itself: a relative URL, or an absolute http(s) one to another host, goes to
+		// UNITY_WWW_BASE_URL with its path and query; without the setting it fails like on a device offline.
+		internal static string Resolve(string url, out string problem)
 		{
 			problem = null;
-			if (string.IsNullOrEmpty(url))
+			Uri absolute = null;
+			if (string.IsNullOrEmpty(url) || (url.Contains("://") && !Uri.TryCreate(url, UriKind.Absolute, out absolute)))
 			{
 				problem = "Malformed URL";
 				return null;
 			}
-			if (url.Contains("://"))
+			if (absolute != null && (absolute.IsFile || absolute.IsLoopback))
 				return url;
+			if (absolute != null && absolute.Scheme != Uri.UriSchemeHttp && absolute.Scheme != Uri.UriSchemeHttps)
+			{
+				problem = "Unsupported protocol";
+				return null;
+			}
 			string baseUrl = Environment.GetEnvironmentVariable(BaseUrlVariable);
 			if (string.IsNullOrEmpty(baseUrl))
 			{
 				problem = "Cannot resolve destination host";
 				return null;
 			}
-			return baseUrl.TrimEnd('/') + "/" + url.TrimStart('/');
+			return baseUrl.TrimEnd('/') + "/" + (absolute != null ? absolute.PathAndQuery : url).TrimStart('/');
 		}
 
 		async Task Fetch(string resolved)

@@ -1,0 +1,268 @@
+// Jobs 13-15: child protection and gates, more-apps promotion, web views; against a loopback server.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class RemoteTests : PlayerTest
+{
+	const string CpFile = "childprotection/childprotection-config_.json", Store = "https://play.google.com/store/apps/details?id=";
+	readonly LocalServer Server = new LocalServer();
+	readonly CultureInfo culture = CultureInfo.CurrentCulture;
+
+	public RemoteTests()
+	{
+		Environment.SetEnvironmentVariable("UNITY_WWW_BASE_URL", Server.BaseUrl);
+		Environment.SetEnvironmentVariable("UNITY_STUB_INTERNET", "yes");
+	}
+
+	public override void Dispose()
+	{
+		base.Dispose();
+		Server.Dispose();
+		CultureInfo.CurrentCulture = culture;
+		Environment.SetEnvironmentVariable("UNITY_STUB_INSTALLED_APPS", null);
+	}
+
+	static string Settings(string enable, string direct, int impressions = 2) => "'enable':'" + enable + "','link_directly':'" + direct +
+		"','link_alt':'" + Store + "appid','valid_for_hours':24,'app_cooldown_days':2,'app_impressions_before_cooldown':" + impressions;
+
+	static string App(string id, string shuffle, string texts = "", string store = null) => ("{'appscheme':'" + id + "','appid':'" + id +
+		"','playstore':'" + (store ?? id) + "','shuffle':'" + shuffle + "','image_filename':'" + id + ".jpg','content':{" + texts + "}}").Replace('\'', '"');
+
+	// the more-apps config at "/" (the base URL) and each app's "_playstore" image
+	void Config(string settings, params string[] apps)
+	{
+		string json = "{'configuration':{" + settings + "}";
+		for (int i = 0; i < apps.Length; i++)
+			json += ",'" + (i == 0 ? "app" : "alternative" + i) + "':" + apps[i];
+		Server.Write("index.html", json.Replace('\'', '"') + "}");
+		foreach (Match m in Regex.Matches(json, "appscheme\":\"([^\"]+)"))
+			Server.Write(m.Groups[1].Value + "_playstore.jpg", new Texture2D(4, 3).EncodeToPNG());
+	}
+
+	void StartMenu()
+	{
+		Start("LevelSelection");
+		Game.Wait(1f);
+	}
+
+	void PassGate()
+	{
+		MatchCollection m = Regex.Matches(Find<Text>("GateQuestion").text, @"\d+");
+		Assert.True(Game.Click("GateAnswer_" + int.Parse(m[0].Value) * int.Parse(m[1].Value)));
+	}
+
+	static bool Interactable(string name) => Find<CanvasGroup>(name).interactable;
+
+	static string Cp(string key, string value = null)
+	{
+		if (value != null)
+			ChildProtectionSettings.setChildProtectionSettings(key, value);
+		return ChildProtectionSettings.getChildProtectionSettings(key);
+	}
+
+	// 0 back key, 1 "close" message from the page, 2 close request
+	void Close(UniWebView view, int how)
+	{
+		if (how == 0)
+			Game.Run("key Escape");
+		else if (how == 1)
+			view.SimulateMessage("uniwebview://close");
+		else
+			view.SimulateCloseRequest();
+		Game.Wait(0.1f);
+	}
+
+	[Theory]
+	[InlineData(true, null, "", "v2")]
+	[InlineData(false, "default text", "default text", "birth")]
+	[InlineData(false, null, "yes", "birth")]
+	public void ChildProtectionComesFromServerElseDefaultFileElseDefaults(bool remote, string file, string tw, string version)
+	{
+		if (remote)
+			Server.Write(CpFile, "{'pc':'yes','parental_gate_version':'v2','rate_app_enabled':'yes'}".Replace('\'', '"'));
+		if (file != null)
+			Server.Write("childprotection/childprotection-config.json", file);
+		Start("Splash");
+		Game.Wait(0.1f);
+		Assert.Equal(new[] { file ?? "yes", tw, version, remote ? "yes" : "no" },
+			new[] { "pc", "tw", "parental_gate_version", "rate_app_enabled" }.Select(k => Cp(k)));
+		Assert.Equal(1, Server.Count("/" + CpFile));
+	}
+
+	[Fact]
+	public void GateShowsOnlyForYesBlursTheMenuAndRunsActionOrCancel()
+	{
+		StartMenu();
+		Cp("pc", "yes");
+		Cp("ia", "no");
+		int ok = 0, cancel = 0;
+		Behaviour blur = Find<UnityStandardAssets.ImageEffects.BlurOptimized>("PerspectiveCam");
+		Action<string> show = key => WKParentalGate.Show(key, "Canvas", () => ok++, () => cancel++);
+		show("ia");
+		Assert.Equal(1, ok);
+		Assert.Null(GameObject.Find("ParentalGate"));
+
+		show("pc");
+		Assert.Equal("Canvas", GameObject.Find("ParentalGate").transform.parent.name);
+		Assert.True(blur.enabled);
+		Game.Run("key Escape"); // the gate cancels; the title screen does not quit
+		Assert.Equal((1, 1, false, false), (ok, cancel, blur.enabled, EngineHost.QuitRequested));
+		show("pc");
+		PassGate();
+		Assert.Equal((2, 1, false), (ok, cancel, blur.enabled));
+		show("pc");
+		Assert.True(Game.Click("GateClose"));
+		Assert.Equal((2, 2, false), (ok, cancel, blur.enabled));
+	}
+
+	[Fact]
+	public void MoreAppsButtonPicksCachesCountsAndOpensTheStoreAfterTheGate()
+	{
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		Environment.SetEnvironmentVariable("UNITY_STUB_INSTALLED_APPS", "com.inst");
+		Config(Settings("yes", "yes"), App("com.inst", "no"), App("com.noid", "yes", "", ""), App("com.cool", "yes", "'en':'C'"),
+			App("com.pick", "yes", "'en':'Pick','de':'Nimm'"));
+		PlayerPrefs.SetString("app_cooldown_end_date_com.cool", DateTime.UtcNow.AddDays(3).ToShortDateString());
+		Cp("promo", "yes");
+		StartMenu();
+		Assert.Equal("Nimm", Find<Text>("MoreAppsButton_AppName").text);
+		Assert.True(Interactable("MoreAppsButton"));
+		Assert.Equal(1, PlayerPrefs.GetInt("current_app_impression_count_com.pick"));
+		Assert.Equal(0x89, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "moreAppsButtonSprites", "com.pick_playstore.jpg"))[0]);
+
+		// next launch: config and image from the cache; the 2nd impression starts a cooldown
+		StartMenu();
+		Assert.Equal((1, 1), (Server.Count("/"), Server.Count("/com.pick_playstore.jpg")));
+		Assert.True(PlayerPrefs.HasKey("app_cooldown_end_date_com.pick"));
+		Assert.True(Game.Click("MoreAppsButton"));
+		Game.Wait(0.5f);
+		PassGate();
+		Assert.Equal(new[] { Store + "com.pick" }, EngineHost.OpenedUrls);
+	}
+
+	[Fact]
+	public void PromotionShowsEnglishFallbackAndOpensThePromoPageAfterTheGate()
+	{
+		CultureInfo.CurrentCulture = new CultureInfo("en-US");
+		Config(Settings("yes", "no", 5), App("com.one", "no", "'en':'One','fr':'Un'"));
+		PlayerPrefs.SetInt("FIRST_TIME_LAUNCHED", 0);
+		Cp("promo", "yes");
+		StartMenu();
+		Assert.Equal("One", Find<Text>("MoreAppsPromotion_Text").text);
+		Assert.True(Interactable("MoreAppsPromotion"));
+		Assert.Equal(4, Find<Image>("MoreAppsPromotion_Image").sprite.texture.width);
+		Assert.Equal(2, PlayerPrefs.GetInt("current_app_impression_count_com.one")); // both buttons showed it
+		Assert.True(Game.Click("MoreAppsPromotion"));
+		Game.Wait(0.5f);
+		PassGate();
+		UniWebView view = Find<UniWebView>("WK_WebView_UniWebView");
+		Assert.True(view.IsShown);
+		Assert.Matches(@"^\?bundle-id=.*&topbanner=true&orientation=landscape&uniwebviewcallback=true$", view.Url);
+		Assert.True(PlayerPrefs.HasKey("app_cooldown_end_date_com.one"));
+	}
+
+	[Fact]
+	public void PromotionPickerSkipsCooldownInstalledAndIdlessAppsKeepsUnshuffledPlaces()
+	{
+		Environment.SetEnvironmentVariable("UNITY_STUB_INSTALLED_APPS", "a");
+		var apps = new[] { App("a", "no"), App("b", "yes"), App("c", "no"), App("d", "yes"), App("e", "no", "", "") }
+			.Select(WK_MoreAppsPromotionApp.CreateAppFromJson).ToList();
+		var picker = new WK_MoreAppsPromotionPicker(apps.ToList(), null);
+		Assert.Equal(new[] { "b", "d" }, Enumerable.Range(0, 30).Select(_ => picker.PickApp(false).appscheme).Distinct().OrderBy(s => s));
+		apps[1].SetOnCooldown(2);
+		apps[3].SetOnCooldown(2);
+		Assert.Equal("c", picker.PickApp(false).appscheme);
+		apps[2].SetOnCooldown(2);
+		Assert.Contains(picker.PickApp(false).appscheme, "bcd");
+		Assert.DoesNotContain(apps, a => a.IsOnCooldown);
+	}
+
+	[Theory]
+	[InlineData("off")]
+	[InlineData("offline")]
+	[InlineData("disabled")]
+	[InlineData("first")]
+	public void PromotionStaysOutWhenOffOfflineDisabledOrOnFirstLaunch(string why)
+	{
+		Config(Settings(why == "disabled" ? "no" : "yes", "yes"), App("com.one", "no", "'en':'One'"));
+		if (why != "first")
+			PlayerPrefs.SetInt("FIRST_TIME_LAUNCHED", 0);
+		if (why == "off")
+			PlayerPrefs.SetString("more_apps_button_enabled", "off");
+		if (why == "offline")
+			Environment.SetEnvironmentVariable("UNITY_STUB_INTERNET", "no");
+		StartMenu();
+		Assert.False(Interactable("MoreAppsPromotion"));
+		Assert.Equal(why == "first", Interactable("MoreAppsButton"));
+		Assert.Equal(why != "offline", GameObject.Find("HelpButton").transform.localPosition.x == 860);
+	}
+
+	[Theory]
+	[InlineData("de-DE", "de", 0)]
+	[InlineData("fr-FR", "eng", 1)]
+	public void HelpButtonOpensTheForParentsPageOfTheLanguageAfterTheGate(string device, string folder, int close)
+	{
+		CultureInfo.CurrentCulture = new CultureInfo(device);
+		Cp("pc", "yes");
+		StartMenu();
+		Game.Click("PlayButtonInvisible");
+		Game.Wait(2f);
+		Assert.True(Game.Click("HelpButton"));
+		Game.Wait(0.5f);
+		PassGate();
+		UniWebView view = Find<UniWebView>("WK_WebView_UniWebView");
+		Assert.True(view.IsShown);
+		Assert.Matches("^https://ralrenix.s3-us-west-1.amazonaws.com/knowledgeguard/" + folder + @"/getapp_1.0.html\?bundle-id=.*&lang=" +
+			device.Substring(0, 2) + "&.*&showtoolbar=true&uniwebviewcallback=true$", view.Url);
+		Close(view, close);
+		Assert.False(view.IsShown);
+		Assert.Null(GameObject.Find("WK_WebView_UniWebView"));
+		Game.Wait(0.5f);
+		Assert.NotNull(GameObject.Find("BackToTitle"));
+	}
+
+	[Fact]
+	public void MoreAppsWebViewLoadsOnceOpensStoreLinksOutsideAndRebuildsOnEachClose()
+	{
+		StartMenu();
+		WK_MoreAppsWebView page = Find<WK_MoreAppsWebView>("MoreAppsWebView");
+		foreach (int close in new[] { 0, 1, 2 })
+		{
+			UniWebView view = page.GetComponentInChildren<UniWebView>();
+			page.ShowWebview();
+			page.ShowWebview();
+			Game.Wait(0.1f);
+			Assert.True(view.IsShown && page.GetComponent<Image>().enabled);
+			Assert.Single(view.LoadedUrls);
+			view.SimulatePageStarted(Store + "x");
+			Assert.Equal(Store + "x", EngineHost.OpenedUrls.Last());
+			Assert.StartsWith("?bundle-id=", view.Url);
+			Close(view, close);
+			Assert.True(view == null);
+			Assert.False(page.GetComponent<Image>().enabled || page.GetComponentInChildren<UniWebView>().IsShown);
+		}
+	}
+
+	[Theory]
+	[InlineData(0)]
+	[InlineData(1)]
+	[InlineData(2)]
+	public void ForParentsViewHidesAndLoadsTheMenu(int close)
+	{
+		Game = new Player.GamePlayer(1920, 1080);
+		EngineHost.RegisterScene("ForParents", () => new GameObject("ForParentsWebView").AddComponent<UniWebView>().gameObject.AddComponent<WK_ForParentsWebView>());
+		Game.Start("ForParents");
+		UniWebView view = Find<UniWebView>("ForParentsWebView");
+		view.Show();
+		Close(view, close);
+		Assert.False(view.IsShown);
+		Assert.Equal("LevelSelection", SceneManager.GetActiveScene().name);
+	}
+}
