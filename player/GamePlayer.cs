@@ -72,7 +72,10 @@ namespace Player
 					EngineHost.Drag(Num(parts[1]), Num(parts[2]), Num(parts[3]), Num(parts[4]));
 					return null;
 				case "key":
-					EngineHost.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), parts[1], true));
+					KeyCode key;
+					if (!Enum.TryParse(parts[1], true, out key))
+						return "unknown key " + parts[1];
+					EngineHost.KeyDown(key);
 					EngineHost.Step(FrameTime);
 					return null;
 				case "show":

@@ -28,11 +28,6 @@ namespace com.netease.alvitro.sdk.open
 		/// <summary>Object and method given to registerCallback (null until then).</summary>
 		public static string CallbackObject { get; private set; }
 		public static string CallbackMethod { get; private set; }
-		public static bool IsLoggedIn { get; private set; }
-		public static bool IsPaid
-		{
-			get { return paid; }
-		}
 		/// <summary>The SDK screen last opened by show ("parental") or showMarket ("market"); null when none was.</summary>
 		public static string LastScreen { get; private set; }
 
@@ -47,7 +42,6 @@ namespace com.netease.alvitro.sdk.open
 		public static void login(string objectName, string methodName)
 		{
 			calls.Add("login");
-			IsLoggedIn = true;
 			Send(objectName, methodName, "{\"errCode\":0,\"errMsg\":\"\",\"content\":{\"id\":1,\"gender\":0,\"type\":0,\"name\":\"device account\"}}");
 		}
 
@@ -87,11 +81,10 @@ namespace com.netease.alvitro.sdk.open
 			}
 		}
 
-		/// <summary>Tests only: back to a fresh install (unpaid, signed out, no callback, empty call log).</summary>
+		/// <summary>Tests only: back to a fresh install (unpaid, no callback, empty call log).</summary>
 		public static void ResetForTest()
 		{
 			paid = false;
-			IsLoggedIn = false;
 			CallbackObject = null;
 			CallbackMethod = null;
 			LastScreen = null;

@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): the DOTween manager (active tweens, the engine's per-frame and
-// fixed-step ticks, operations by target or id) and DOVirtual.
+// fixed-step ticks, operations by target) and DOVirtual.
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
@@ -75,19 +75,18 @@ namespace DG.Tweening
             if (fireOnKill) Tween.Fire(t.onKill);
         }
 
-        static bool Matches(Tween t, object targetOrId)
+        static bool Matches(Tween t, object target)
         {
-            if (targetOrId == null) return false;
-            if (t.target != null && ReferenceEquals(t.target, targetOrId)) return true;
-            return t.id != null && t.id.Equals(targetOrId);
+            if (target == null) return false;
+            return t.target != null && ReferenceEquals(t.target, target);
         }
 
-        static List<Tween> Find(object targetOrId)
+        static List<Tween> Find(object target)
         {
             List<Tween> list = new List<Tween>();
             foreach (Tween t in activeTweens)
             {
-                if (t.active && t.parent == null && Matches(t, targetOrId)) list.Add(t);
+                if (t.active && t.parent == null && Matches(t, target)) list.Add(t);
             }
             return list;
         }
@@ -108,11 +107,11 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>Kills the tweens with this target or id (completing them first if asked); returns how many.</summary>
-        public static int Kill(object targetOrId, bool complete = false)
+        /// <summary>Kills the tweens with this target (completing them first if asked); returns how many.</summary>
+        public static int Kill(object target, bool complete = false)
         {
             int n = 0;
-            foreach (Tween t in Find(targetOrId))
+            foreach (Tween t in Find(target))
             {
                 if (!t.active) continue;
                 if (complete) t.DoComplete(true);
@@ -122,67 +121,38 @@ namespace DG.Tweening
             return n;
         }
 
-        /// <summary>Kills every tween (completing them first if asked); returns how many.</summary>
-        public static int KillAll(bool complete = false)
+        /// <summary>Kills every tween; returns how many.</summary>
+        public static int KillAll()
         {
             Tween[] all = activeTweens.ToArray();
             int n = 0;
             foreach (Tween t in all)
             {
                 if (!t.active || t.parent != null) continue;
-                if (complete)
-                {
-                    try { t.DoComplete(true); }
-                    catch (Exception) { }
-                }
-                if (t.active) KillTween(t, true);
+                KillTween(t, true);
                 n++;
             }
             activeTweens.Clear();
             return n;
         }
 
-        /// <summary>Sends the tweens with this target or id to their end, firing OnComplete; returns how many.</summary>
-        public static int Complete(object targetOrId, bool withCallbacks = false)
+        /// <summary>Sends the tweens with this target to their end, firing OnComplete; returns how many.</summary>
+        public static int Complete(object target)
         {
             int n = 0;
-            foreach (Tween t in Find(targetOrId))
+            foreach (Tween t in Find(target))
             {
                 if (!t.active || t.isComplete) continue;
-                t.DoComplete(withCallbacks);
+                t.DoComplete(false);
                 n++;
             }
             return n;
         }
 
-        /// <summary>True if a tween with this target or id is alive, i.e. not killed (and, if asked, playing).</summary>
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
+        /// <summary>True if a tween with this target is alive, i.e. not killed.</summary>
+        public static bool IsTweening(object target)
         {
-            foreach (Tween t in Find(targetOrId))
-            {
-                if (!alsoCheckIfIsPlaying || t.isPlaying) return true;
-            }
-            return false;
-        }
-
-        public static int Pause(object targetOrId)
-        {
-            int n = 0;
-            foreach (Tween t in Find(targetOrId))
-            {
-                if (t.isPlaying) { t.isPlaying = false; n++; }
-            }
-            return n;
-        }
-
-        public static int Play(object targetOrId)
-        {
-            int n = 0;
-            foreach (Tween t in Find(targetOrId))
-            {
-                if (!t.isPlaying && !t.isComplete) { t.isPlaying = true; n++; }
-            }
-            return n;
+            return Find(target).Count > 0;
         }
     }
 

@@ -1,20 +1,16 @@
 // Stand-in for DOTween (DG.Tweening): the enums and delegate types the game's scripts name.
 namespace DG.Tweening
 {
-    /// <summary>Easing curves; each maps a normalized time 0..1 to a progress value (Back and Elastic overshoot).</summary>
+    /// <summary>Easing curves; each maps a normalized time 0..1 to a progress value (Back overshoots).</summary>
     public enum Ease
     {
         Linear,
-        InSine, OutSine, InOutSine,
+        InOutSine,
         InQuad, OutQuad, InOutQuad,
-        InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart,
+        OutQuart,
         InQuint, OutQuint, InOutQuint,
-        InExpo, OutExpo, InOutExpo,
         InCirc, OutCirc, InOutCirc,
-        InElastic, OutElastic, InOutElastic,
-        InBack, OutBack, InOutBack,
-        InBounce, OutBounce, InOutBounce
+        InBack, OutBack, InOutBack
     }
 
     /// <summary>How a tween behaves when a loop ends and another starts.</summary>
@@ -23,9 +19,7 @@ namespace DG.Tweening
         /// <summary>Each loop starts again from the start value.</summary>
         Restart,
         /// <summary>Odd loops play backwards.</summary>
-        Yoyo,
-        /// <summary>Each loop continues from where the previous ended, adding the change again.</summary>
-        Incremental
+        Yoyo
     }
 
     /// <summary>How rotation tweens reach their end value.</summary>
@@ -33,8 +27,6 @@ namespace DG.Tweening
     {
         /// <summary>Euler angles, shortest way per axis (never beyond 360).</summary>
         Fast,
-        /// <summary>Euler angles, exact difference (can turn beyond 360).</summary>
-        FastBeyond360,
         /// <summary>The value is added around world axes.</summary>
         WorldAxisAdd,
         /// <summary>The value is added around local axes.</summary>

@@ -17,7 +17,6 @@ namespace DG.Tweening
 
         readonly List<Item> items = new List<Item>();
         float length;                        // timeline length of one loop
-        float lastAppendStart;               // where the last Append/Insert placed its tween (for Join)
         float lastPos;                       // last rendered timeline position
         int orderCounter;
         bool sorted = true;
@@ -46,7 +45,6 @@ namespace DG.Tweening
             if (at < 0f) at = 0f;
             items.Add(new Item { start = at, tween = t, order = orderCounter++ });
             sorted = false;
-            lastAppendStart = at;
             float end = at + t.NestedFullDuration;
             if (end > length) length = end;
         }
@@ -66,17 +64,7 @@ namespace DG.Tweening
             length += interval;
         }
 
-        /// <summary>Moves everything later by the given time (for Prepend).</summary>
-        internal void ShiftAll(float by)
-        {
-            if (!CanBuild()) return;
-            foreach (Item it in items) it.start += by;
-            length += by;
-            lastAppendStart += by;
-        }
-
         internal float Length { get { return length; } }
-        internal float LastAppendStart { get { return lastAppendStart; } }
 
         void Sort()
         {
@@ -112,7 +100,7 @@ namespace DG.Tweening
         internal override void OnLoopBegins(int loopIndex, bool fireInternal)
         {
             if (loopType == LoopType.Yoyo) return;   // Yoyo just runs the timeline backwards
-            // Restart / Incremental: back to the start for the next loop.
+            // Restart: back to the start for the next loop.
             RenderTimeline(0f, false);
             foreach (Item it in items) it.done = false;
         }

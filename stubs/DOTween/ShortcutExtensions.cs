@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): the DO* shortcuts on engine objects (Transform, RectTransform,
-// UI graphics, Material, SpriteRenderer, CanvasGroup) and the by-target controls (DOKill, DOComplete...).
+// UI graphics, Material) and the by-target controls (DOKill, DOComplete).
 // Each tween reads and writes its target through the target's public properties; its target is the
 // object the shortcut was called on.
 using System;
@@ -20,18 +20,6 @@ namespace DG.Tweening
             return t;
         }
 
-        static float Snap(float v, bool snapping) { return snapping ? (float)Math.Round(v) : v; }
-
-        static Vector3 Snap(Vector3 v, bool snapping)
-        {
-            return snapping ? new Vector3((float)Math.Round(v.x), (float)Math.Round(v.y), (float)Math.Round(v.z)) : v;
-        }
-
-        static Vector2 Snap(Vector2 v, bool snapping)
-        {
-            return snapping ? new Vector2((float)Math.Round(v.x), (float)Math.Round(v.y)) : v;
-        }
-
         static float Wrap180(float a)
         {
             a %= 360f;
@@ -40,8 +28,8 @@ namespace DG.Tweening
             return a;
         }
 
-        /// <summary>A rotation tween on a euler value: Fast takes the short way per axis, FastBeyond360 the
-        /// exact difference, the AxisAdd modes add the value around world or local axes.</summary>
+        /// <summary>A rotation tween on a euler value: Fast takes the short way per axis, the AxisAdd modes add
+        /// the value around world or local axes.</summary>
         static Tweener Rotate(object target, Func<Quaternion> read, Action<Quaternion> write, Vector3 end, float duration, RotateMode mode)
         {
             if (mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd)
@@ -63,10 +51,7 @@ namespace DG.Tweening
                 () => read().eulerAngles,
                 v => write(Quaternion.Euler(v)),
                 end, duration, Ops.V3);
-            if (mode == RotateMode.Fast)
-            {
-                t.changeRule = (a, b) => new Vector3(Wrap180(b.x - a.x), Wrap180(b.y - a.y), Wrap180(b.z - a.z));
-            }
+            t.changeRule = (a, b) => new Vector3(Wrap180(b.x - a.x), Wrap180(b.y - a.y), Wrap180(b.z - a.z));
             t.target = target;
             DOTween.Register(t);
             return t;
@@ -96,25 +81,20 @@ namespace DG.Tweening
         }
 
         /// <summary>A blendable tween: its start is the value at start, and each step adds only its own change.</summary>
-        static Tweener Blendable<T>(object target, Func<T> read, Action<T> write, T end, float duration, ValueOps<T> ops, bool relative)
+        static Tweener Blendable<T>(object target, Func<T> read, Action<T> write, T end, float duration, ValueOps<T> ops)
         {
             bool has = false;
             T tracked = default(T);
             ValueTweener<T> t = new ValueTweener<T>(
-                () => has ? tracked : (relative ? ops.Scale(end, 0f) : read()),
+                () => has ? tracked : read(),
                 v =>
                 {
-                    T cur = has ? tracked : (relative ? ops.Scale(end, 0f) : read());
+                    T cur = has ? tracked : read();
                     write(ops.Add(read(), ops.Sub(v, cur)));
                     tracked = v;
                     has = true;
                 },
                 end, duration, ops);
-            if (relative)
-            {
-                t.startFromZero = true;
-                t.isRelative = true;
-            }
             t.target = target;
             DOTween.Register(t);
             return t;
@@ -130,59 +110,35 @@ namespace DG.Tweening
 
         // ---- Transform: position ----
 
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
         {
-            return Make(target, () => target.position, v => target.position = Snap(v, snapping), endValue, duration, Ops.V3);
+            return Make(target, () => target.position, v => target.position = v, endValue, duration, Ops.V3);
         }
 
-        public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
             return Make(target, () => target.position.x,
-                v => { Vector3 p = target.position; p.x = Snap(v, snapping); target.position = p; },
+                v => { Vector3 p = target.position; p.x = v; target.position = p; },
                 endValue, duration, Ops.Float);
         }
 
-        public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
             return Make(target, () => target.position.y,
-                v => { Vector3 p = target.position; p.y = Snap(v, snapping); target.position = p; },
+                v => { Vector3 p = target.position; p.y = v; target.position = p; },
                 endValue, duration, Ops.Float);
         }
 
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
-            return Make(target, () => target.localPosition, v => target.localPosition = Snap(v, snapping), endValue, duration, Ops.V3);
+            return Make(target, () => target.localPosition, v => target.localPosition = v, endValue, duration, Ops.V3);
         }
 
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
-        {
-            return Make(target, () => target.localPosition.x,
-                v => { Vector3 p = target.localPosition; p.x = Snap(v, snapping); target.localPosition = p; },
-                endValue, duration, Ops.Float);
-        }
-
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return Make(target, () => target.localPosition.y,
-                v => { Vector3 p = target.localPosition; p.y = Snap(v, snapping); target.localPosition = p; },
+                v => { Vector3 p = target.localPosition; p.y = v; target.localPosition = p; },
                 endValue, duration, Ops.Float);
-        }
-
-        public static Tweener DOLocalMoveZ(this Transform target, float endValue, float duration, bool snapping = false)
-        {
-            return Make(target, () => target.localPosition.z,
-                v => { Vector3 p = target.localPosition; p.z = Snap(v, snapping); target.localPosition = p; },
-                endValue, duration, Ops.Float);
-        }
-
-        public static Tweener DOBlendableMoveBy(this Transform target, Vector3 byValue, float duration, bool snapping = false)
-        {
-            return Blendable(target, () => target.position, v => target.position = Snap(v, snapping), byValue, duration, Ops.V3, true);
-        }
-
-        public static Tweener DOBlendableLocalMoveBy(this Transform target, Vector3 byValue, float duration, bool snapping = false)
-        {
-            return Blendable(target, () => target.localPosition, v => target.localPosition = Snap(v, snapping), byValue, duration, Ops.V3, true);
         }
 
         // ---- Transform: scale ----
@@ -198,11 +154,6 @@ namespace DG.Tweening
         }
 
         // ---- Transform: rotation ----
-
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
-        {
-            return Rotate(target, () => target.rotation, q => target.rotation = q, endValue, duration, mode);
-        }
 
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
@@ -226,11 +177,6 @@ namespace DG.Tweening
             return Punch(target, () => target.localScale, v => target.localScale = v, punch, duration, vibrato, elasticity);
         }
 
-        public static Tweener DOPunchPosition(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f, bool snapping = false)
-        {
-            return Punch(target, () => target.localPosition, v => target.localPosition = Snap(v, snapping), punch, duration, vibrato, elasticity);
-        }
-
         /// <summary>Punches the local euler angles.</summary>
         public static Tweener DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
         {
@@ -243,28 +189,11 @@ namespace DG.Tweening
 
         // ---- RectTransform ----
 
-        public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
-        {
-            return Make(target, () => target.anchoredPosition, v => target.anchoredPosition = Snap(v, snapping), endValue, duration, Ops.V2);
-        }
-
-        public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
-        {
-            return Make(target, () => target.anchoredPosition.x,
-                v => { Vector2 p = target.anchoredPosition; p.x = Snap(v, snapping); target.anchoredPosition = p; },
-                endValue, duration, Ops.Float);
-        }
-
-        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
             return Make(target, () => target.anchoredPosition.y,
-                v => { Vector2 p = target.anchoredPosition; p.y = Snap(v, snapping); target.anchoredPosition = p; },
+                v => { Vector2 p = target.anchoredPosition; p.y = v; target.anchoredPosition = p; },
                 endValue, duration, Ops.Float);
-        }
-
-        public static Tweener DOSizeDelta(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)
-        {
-            return Make(target, () => target.sizeDelta, v => target.sizeDelta = Snap(v, snapping), endValue, duration, Ops.V2);
         }
 
         // ---- UI graphics (Image, Text, ...) ----
@@ -275,14 +204,9 @@ namespace DG.Tweening
                 v => { Color c = target.color; c.a = v; target.color = c; }, endValue, duration, Ops.Float);
         }
 
-        public static Tweener DOColor(this Graphic target, Color endValue, float duration)
-        {
-            return Make(target, () => target.color, v => target.color = v, endValue, duration, Ops.Col);
-        }
-
         public static Tweener DOBlendableColor(this Graphic target, Color endValue, float duration)
         {
-            return Blendable(target, () => target.color, v => target.color = v, endValue, duration, Ops.Col, false);
+            return Blendable(target, () => target.color, v => target.color = v, endValue, duration, Ops.Col);
         }
 
         /// <summary>endValue is clamped to 0..1.</summary>
@@ -293,24 +217,6 @@ namespace DG.Tweening
             return Make(target, () => target.fillAmount, v => target.fillAmount = v, endValue, duration, Ops.Float);
         }
 
-        // ---- SpriteRenderer, CanvasGroup ----
-
-        public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
-        {
-            return Make(target, () => target.color.a,
-                v => { Color c = target.color; c.a = v; target.color = c; }, endValue, duration, Ops.Float);
-        }
-
-        public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration)
-        {
-            return Make(target, () => target.color, v => target.color = v, endValue, duration, Ops.Col);
-        }
-
-        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
-        {
-            return Make(target, () => target.alpha, v => target.alpha = v, endValue, duration, Ops.Float);
-        }
-
         // ---- Material (main colour) ----
 
         public static Tweener DOFade(this Material target, float endValue, float duration)
@@ -319,25 +225,12 @@ namespace DG.Tweening
                 v => { Color c = target.color; c.a = v; target.color = c; }, endValue, duration, Ops.Float);
         }
 
-        public static Tweener DOColor(this Material target, Color endValue, float duration)
-        {
-            return Make(target, () => target.color, v => target.color = v, endValue, duration, Ops.Col);
-        }
-
         // ---- controls by target ----
 
         /// <summary>Kills the tweens on this target (completing them first if asked); returns how many.</summary>
         public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
-        public static int DOKill(this Material target, bool complete = false) { return DOTween.Kill(target, complete); }
 
         /// <summary>Sends the tweens on this target to their end, firing OnComplete; returns how many.</summary>
-        public static int DOComplete(this Component target, bool withCallbacks = false) { return DOTween.Complete(target, withCallbacks); }
-        public static int DOComplete(this Material target, bool withCallbacks = false) { return DOTween.Complete(target, withCallbacks); }
-
-        public static int DOPause(this Component target) { return DOTween.Pause(target); }
-        public static int DOPause(this Material target) { return DOTween.Pause(target); }
-
-        public static int DOPlay(this Component target) { return DOTween.Play(target); }
-        public static int DOPlay(this Material target) { return DOTween.Play(target); }
+        public static int DOComplete(this Component target) { return DOTween.Complete(target); }
     }
 }

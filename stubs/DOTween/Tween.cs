@@ -7,21 +7,18 @@ namespace DG.Tweening
     public abstract class Tween
     {
         // ---- settings ----
-        internal object id;
         internal object target;
         internal float delay;
         internal int loops = 1;                 // -1 = infinite
         internal LoopType loopType = LoopType.Restart;
         internal Ease ease;
         internal float easeOvershoot = EaseCurves.DefaultOvershoot;
-        internal float easePeriod;
-        internal bool autoKill = true;
         internal UpdateType updateType = UpdateType.Normal;
         internal bool isIndependentUpdate;
         internal bool isRelative;
         internal bool isFrom;
 
-        internal TweenCallback onStart, onUpdate, onStepComplete, onComplete, onKill;
+        internal TweenCallback onStart, onStepComplete, onComplete, onKill;
 
         // ---- state ----
         internal Sequence parent;               // set when nested: the sequence controls it
@@ -59,31 +56,10 @@ namespace DG.Tweening
 
         // ---- public read-only info ----
 
-        /// <summary>Time position with loops included and delay excluded; setting it jumps there.</summary>
+        /// <summary>Time position with loops included and delay excluded.</summary>
         public float fullPosition
         {
             get { return fullPos; }
-            set { GotoPosition(value); }
-        }
-
-        public bool IsActive() { return active; }
-        public bool IsPlaying() { return active && isPlaying; }
-        public bool IsComplete() { return active && isComplete; }
-
-        public float Duration(bool includeLoops = true)
-        {
-            if (!includeLoops) return LoopDuration;
-            if (loops < 0) return float.PositiveInfinity;
-            return LoopDuration * Math.Max(1, loops);
-        }
-
-        public float Elapsed(bool includeLoops = true)
-        {
-            if (includeLoops) return fullPos;
-            float d = LoopDuration;
-            if (d <= 0f) return 0f;
-            if (isComplete) return d;
-            return fullPos - completedLoops * d;
         }
 
         // ---- control (root tweens only; nested tweens are controlled by their sequence) ----
@@ -94,27 +70,6 @@ namespace DG.Tweening
             if (complete) DoComplete(true);
             if (!active) return;
             DOTween.KillTween(this, true);
-        }
-
-        public void Complete() { Complete(false); }
-
-        public void Complete(bool withCallbacks)
-        {
-            if (!active || parent != null) return;
-            DoComplete(withCallbacks);
-        }
-
-        /// <summary>Jumps a root tween to a full position (the fullPosition setter), keeping its play state.</summary>
-        void GotoPosition(float to)
-        {
-            if (!active || parent != null) return;
-            EnsureStarted();
-            if (!active) return;
-            elapsedDelay = delay;
-            GotoFull(to, false);
-            if (!active) return;
-            if (isComplete) isPlaying = false;
-            AutoKillIfDone();
         }
 
         internal void DoComplete(bool fireInternal)
@@ -134,7 +89,6 @@ namespace DG.Tweening
                     RenderAt(idx, d, fireInternal);
                     isComplete = true;
                     isPlaying = false;
-                    Fire(onUpdate);
                     Fire(onStepComplete);
                     Fire(onComplete);
                 }
@@ -148,7 +102,7 @@ namespace DG.Tweening
 
         internal void AutoKillIfDone()
         {
-            if (active && parent == null && isComplete && autoKill) DOTween.KillTween(this, true);
+            if (active && parent == null && isComplete) DOTween.KillTween(this, true);
         }
 
         internal void EnsureStarted()
@@ -257,7 +211,6 @@ namespace DG.Tweening
 
             if (fireCallbacks || parent == null)
             {
-                Fire(onUpdate);
                 int steps = crossed > 0 ? Math.Min(crossed, 16) : 0;
                 for (int i = 0; i < steps && active; i++) Fire(onStepComplete);
                 if (done && active) Fire(onComplete);
@@ -271,7 +224,7 @@ namespace DG.Tweening
             float t = d > 0f ? pos / d : 1f;
             if (t > 1f) t = 1f;
             if (loopType == LoopType.Yoyo && (loopIndex & 1) == 1) t = 1f - t;
-            return EaseCurves.Evaluate(ease, t, easeOvershoot, easePeriod);
+            return EaseCurves.Evaluate(ease, t, easeOvershoot);
         }
 
         /// <summary>Runs a callback; an error inside it is logged and does not stop the tween engine.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): the chained settings (SetEase, SetDelay, SetLoops, From, SetUpdate,
-// callbacks...), the Sequence builders (Append, Join, Insert, intervals, callbacks) and play controls.
+// callbacks...), the Sequence builders (Append, Insert, intervals, callbacks) and play controls.
 namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
@@ -12,31 +12,17 @@ namespace DG.Tweening
             {
                 t.ease = ease;
                 t.easeOvershoot = EaseCurves.DefaultOvershoot;
-                t.easePeriod = 0f;
             }
             return t;
         }
 
-        /// <summary>overshoot: Back overshoot (default 1.70158) or Elastic amplitude.</summary>
+        /// <summary>overshoot: Back overshoot (default 1.70158).</summary>
         public static T SetEase<T>(this T t, Ease ease, float overshoot) where T : Tween
         {
             if (t != null && t.active)
             {
                 t.ease = ease;
                 t.easeOvershoot = overshoot;
-                t.easePeriod = 0f;
-            }
-            return t;
-        }
-
-        /// <summary>Elastic amplitude and period (Back uses the first as overshoot).</summary>
-        public static T SetEase<T>(this T t, Ease ease, float amplitude, float period) where T : Tween
-        {
-            if (t != null && t.active)
-            {
-                t.ease = ease;
-                t.easeOvershoot = amplitude;
-                t.easePeriod = period;
             }
             return t;
         }
@@ -67,54 +53,12 @@ namespace DG.Tweening
             return t;
         }
 
-        /// <summary>Makes the end value an offset from the value at start.</summary>
-        public static T SetRelative<T>(this T t) where T : Tween
-        {
-            return SetRelative(t, true);
-        }
-
-        public static T SetRelative<T>(this T t, bool isRelative) where T : Tween
-        {
-            if (t != null && t.active && !t.startupDone) t.isRelative = isRelative;
-            return t;
-        }
-
-        public static T SetId<T>(this T t, object id) where T : Tween
-        {
-            if (t != null) t.id = id;
-            return t;
-        }
-
-        public static T SetTarget<T>(this T t, object target) where T : Tween
-        {
-            if (t != null) t.target = target;
-            return t;
-        }
-
-        public static T SetAutoKill<T>(this T t) where T : Tween
-        {
-            return SetAutoKill(t, true);
-        }
-
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween
-        {
-            if (t != null && t.active) t.autoKill = autoKillOnCompletion;
-            return t;
-        }
-
-        /// <summary>true: driven by unscaled time (ignores Time.timeScale).</summary>
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            if (t != null && t.active && t.parent == null) t.isIndependentUpdate = isIndependentUpdate;
-            return t;
-        }
-
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
+        public static T SetUpdate<T>(this T t, UpdateType updateType) where T : Tween
         {
             if (t != null && t.active && t.parent == null)
             {
                 t.updateType = updateType;
-                t.isIndependentUpdate = isIndependentUpdate;
+                t.isIndependentUpdate = false;
             }
             return t;
         }
@@ -122,18 +66,6 @@ namespace DG.Tweening
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
         {
             if (t != null && t.active) t.onStart = action;
-            return t;
-        }
-
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null && t.active) t.onUpdate = action;
-            return t;
-        }
-
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween
-        {
-            if (t != null && t.active) t.onStepComplete = action;
             return t;
         }
 
@@ -152,15 +84,9 @@ namespace DG.Tweening
         /// <summary>Plays from the given value to the current one; the given value is applied at once.</summary>
         public static Tweener From(this Tweener t)
         {
-            return From(t, false);
-        }
-
-        /// <summary>isRelative: the from-value is the current value plus the given one.</summary>
-        public static Tweener From(this Tweener t, bool isRelative)
-        {
             if (t != null && t.active && !t.startupDone)
             {
-                t.ApplyFrom(isRelative || t.isRelative);
+                t.ApplyFrom(t.isRelative);
             }
             return t;
         }
@@ -170,21 +96,6 @@ namespace DG.Tweening
         public static Sequence Append(this Sequence s, Tween t)
         {
             if (s != null) s.AddTween(s.Length, t);
-            return s;
-        }
-
-        /// <summary>Inserts at the start of the previous Append/Insert/Join.</summary>
-        public static Sequence Join(this Sequence s, Tween t)
-        {
-            if (s != null) s.AddTween(s.LastAppendStart, t);
-            return s;
-        }
-
-        public static Sequence Prepend(this Sequence s, Tween t)
-        {
-            if (s == null || t == null || !s.CanBuild() || t.parent != null || !t.active) return s;
-            s.ShiftAll(t.NestedFullDuration);
-            s.AddTween(0f, t);
             return s;
         }
 
@@ -200,21 +111,9 @@ namespace DG.Tweening
             return s;
         }
 
-        public static Sequence PrependInterval(this Sequence s, float interval)
-        {
-            if (s != null) s.ShiftAll(interval);
-            return s;
-        }
-
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
         {
             if (s != null) s.AddCallback(s.Length, callback);
-            return s;
-        }
-
-        public static Sequence PrependCallback(this Sequence s, TweenCallback callback)
-        {
-            if (s != null) s.AddCallback(0f, callback);
             return s;
         }
 
@@ -231,33 +130,6 @@ namespace DG.Tweening
         {
             if (t != null && t.active && t.parent == null && !t.isComplete) t.isPlaying = true;
             return t;
-        }
-
-        public static T Pause<T>(this T t) where T : Tween
-        {
-            if (t != null && t.active && t.parent == null) t.isPlaying = false;
-            return t;
-        }
-
-        /// <summary>Back to the start values and plays again (delay again too unless told not to).</summary>
-        public static void Restart(this Tween t, bool includeDelay = true)
-        {
-            if (t == null || !t.active || t.parent != null) return;
-            Rewind(t, includeDelay);
-            t.isPlaying = true;
-        }
-
-        /// <summary>Back to the start values, paused.</summary>
-        public static void Rewind(this Tween t, bool includeDelay = true)
-        {
-            if (t == null || !t.active || t.parent != null) return;
-            if (t.startupDone) t.GotoFull(0f, false);
-            if (!t.active) return;
-            t.completedLoops = 0;
-            t.fullPos = 0f;
-            t.isComplete = false;
-            t.isPlaying = false;
-            if (includeDelay) t.elapsedDelay = 0f;
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for DOTween (DG.Tweening): the concrete tweeners — a value tweener over float, Vector2,
+// Stand-in for DOTween (DG.Tweening): the concrete tweeners — a value tweener over float,
 // Vector3 and Color (through a getter and setter) and the punch tweener.
 using System;
 using UnityEngine;
@@ -16,7 +16,6 @@ namespace DG.Tweening
     internal static class Ops
     {
         internal static readonly ValueOps<float> Float = new FloatOps();
-        internal static readonly ValueOps<Vector2> V2 = new Vector2Ops();
         internal static readonly ValueOps<Vector3> V3 = new Vector3Ops();
         internal static readonly ValueOps<Color> Col = new ColorOps();
 
@@ -25,13 +24,6 @@ namespace DG.Tweening
             internal override float Add(float a, float b) { return a + b; }
             internal override float Sub(float a, float b) { return a - b; }
             internal override float Scale(float a, float k) { return a * k; }
-        }
-
-        sealed class Vector2Ops : ValueOps<Vector2>
-        {
-            internal override Vector2 Add(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-            internal override Vector2 Sub(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-            internal override Vector2 Scale(Vector2 a, float k) { return new Vector2(a.x * k, a.y * k); }
         }
 
         sealed class Vector3Ops : ValueOps<Vector3>
@@ -112,8 +104,6 @@ namespace DG.Tweening
         {
             float e = EasedProgress(loopIndex, pos);
             T v = ops.Add(startValue, ops.Scale(change, e));
-            if (loopType == LoopType.Incremental && loopIndex > 0)
-                v = ops.Add(v, ops.Scale(change, loopIndex));
             setter(v);
         }
     }

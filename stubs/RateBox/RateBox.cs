@@ -11,7 +11,6 @@ namespace PaperPlaneTools
 			public string Title;
 			public string Message;
 			public string RateButton;
-			public string PostponeButton;
 			public string RejectButton;
 		}
 
@@ -32,12 +31,6 @@ namespace PaperPlaneTools
 		/// <summary>Every dialog shown, in order (tests may Clear it).</summary>
 		public readonly List<Dialog> Shown = new List<Dialog>();
 
-		/// <summary>The last dialog shown, or null.</summary>
-		public Dialog Last
-		{
-			get { return Shown.Count == 0 ? null : Shown[Shown.Count - 1]; }
-		}
-
 		public void Show(string title, string message, string rateButton, string postponeButton, string rejectButton)
 		{
 			Shown.Add(new Dialog
@@ -45,7 +38,6 @@ namespace PaperPlaneTools
 				Title = title,
 				Message = message,
 				RateButton = rateButton,
-				PostponeButton = postponeButton,
 				RejectButton = rejectButton,
 			});
 			UnityEngine.Debug.Log("RateBox shows \"" + title + "\": " + message + " [" + rateButton + "] [" + postponeButton + "] [" + rejectButton + "]");

@@ -178,11 +178,6 @@ namespace SimpleJSON
 			return d == null ? null : d.Value;
 		}
 
-		public static implicit operator JSONNode(string s)
-		{
-			return s == null ? null : new JSONNode(JsonValue.Create(s), true);
-		}
-
 		/// <summary>Equal to null when missing or JSON null; equal to a string with the same Value.</summary>
 		public static bool operator ==(JSONNode a, object b)
 		{

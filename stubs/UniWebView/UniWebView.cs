@@ -35,19 +35,13 @@ public class UniWebView : MonoBehaviour
 	public string Url { get; private set; }
 	public bool IsShown { get; private set; }
 	public bool ToolbarShown { get; private set; }
-	public bool ToolbarOnTop { get; private set; } = true;
 	public bool BackButtonEnabled { get; private set; } = true;
 	public bool ZoomEnabled { get; private set; }
 	public bool UseWideViewPort { get; private set; }
-	/// <summary>Where the view sits on screen, in screen points (kept; nothing is drawn).</summary>
-	public Rect Frame { get; set; }
 	/// <summary>Pages visited, the current one last.</summary>
 	public readonly List<string> History = new List<string>();
 	/// <summary>Every URL given to Load, in order.</summary>
 	public readonly List<string> LoadedUrls = new List<string>();
-	/// <summary>HTTP status of the last finished page (0 while none), and the reason of the last failed load.</summary>
-	public int LastStatusCode { get; private set; }
-	public string LastError { get; private set; }
 
 	string pendingStart;
 	Task<KeyValuePair<int, string>> pendingLoad;
@@ -74,7 +68,6 @@ public class UniWebView : MonoBehaviour
 	public void SetShowToolbar(bool show, bool animated = false, bool onTop = true, bool adjustInset = false)
 	{
 		ToolbarShown = show;
-		ToolbarOnTop = onTop;
 	}
 
 	public void SetBackButtonEnabled(bool enabled)
@@ -199,11 +192,10 @@ public class UniWebView : MonoBehaviour
 		{
 			// A page that cannot be reached reports an error, not a finished page.
 			Exception e = done.Exception == null ? null : done.Exception.GetBaseException();
-			LastError = e == null ? "the load was cancelled" : e.Message;
-			Debug.Log("UniWebView could not load " + pendingLoadUrl + ": " + LastError);
+			string error = e == null ? "the load was cancelled" : e.Message;
+			Debug.Log("UniWebView could not load " + pendingLoadUrl + ": " + error);
 			return;
 		}
-		LastStatusCode = done.Result.Key;
 		if (OnPageFinished != null)
 		{
 			OnPageFinished(this, done.Result.Key, done.Result.Value);

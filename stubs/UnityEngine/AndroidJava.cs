@@ -6,12 +6,11 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		const BindingFlags StaticMembers = BindingFlags.Public | BindingFlags.Static;
 
 		readonly Type javaClass;
-		readonly object instance;
 
 		/// <summary>new ClassName(args): runs the matching constructor of the mapped class.</summary>
 		public AndroidJavaObject(string className, params object[] args)
@@ -22,7 +21,7 @@ namespace UnityEngine
 			{
 				if (Matches(ctor.GetParameters(), args))
 				{
-					instance = ctor.Invoke(args);
+					ctor.Invoke(args);
 					return;
 				}
 			}
@@ -58,10 +57,6 @@ namespace UnityEngine
 				return (T)Convert(property.GetValue(null), typeof(T));
 			}
 			throw new Exception("java.lang.NoSuchFieldError: " + JavaName(javaClass) + "." + fieldName);
-		}
-
-		public void Dispose()
-		{
 		}
 
 		object InvokeStatic(string methodName, object[] args)

@@ -7,12 +7,12 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16,
+		WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
 	}
 
 	public enum SystemLanguage
 	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
+		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish,
 		French, German, Greek, Hebrew, Hugarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian,
 		Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian,
 		Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
@@ -112,7 +112,6 @@ namespace UnityEngine
 	{
 		public int width { get; set; }
 		public int height { get; set; }
-		public int refreshRate { get; set; }
 	}
 
 	public static class Screen
@@ -125,7 +124,7 @@ namespace UnityEngine
 		public static float dpi => s_dpi;
 
 		/// <summary>The display's resolution: on a phone the same as the screen.</summary>
-		public static Resolution currentResolution => new Resolution { width = s_width, height = s_height, refreshRate = 60 };
+		public static Resolution currentResolution => new Resolution { width = s_width, height = s_height };
 	}
 
 	public static class SystemInfo

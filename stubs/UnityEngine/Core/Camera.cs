@@ -13,20 +13,6 @@ namespace UnityEngine
 		internal float m_nearClipPlane = 0.3f;
 		internal float m_aspect = -1f;
 
-		/// <summary>The first enabled camera tagged "MainCamera" on an active object.</summary>
-		public static Camera main
-		{
-			get
-			{
-				foreach (Camera c in allCameras)
-				{
-					if (c.CompareTag("MainCamera"))
-						return c;
-				}
-				return null;
-			}
-		}
-
 		/// <summary>The enabled cameras on active objects.</summary>
 		public static Camera[] allCameras
 		{
@@ -61,12 +47,6 @@ namespace UnityEngine
 		{
 			get => m_orthographicSize;
 			set => m_orthographicSize = value;
-		}
-
-		public float nearClipPlane
-		{
-			get => m_nearClipPlane;
-			set => m_nearClipPlane = value;
 		}
 
 		/// <summary>Width / height: the screen's unless set.</summary>

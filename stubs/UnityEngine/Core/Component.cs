@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's Component, Behaviour and MonoBehaviour (UnityEngine): component access, enabled state,
 // coroutines and Invoke by name. The engine hooks EngineFrame/EngineState are for components defined in the stand-ins.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -19,8 +18,6 @@ namespace UnityEngine
 			set => m_gameObject.tag = value;
 		}
 
-		public bool CompareTag(string tag) => m_gameObject.CompareTag(tag);
-
 		/// <summary>Engine hook: called once a frame after Update for components on active objects (Behaviours only when enabled).</summary>
 		protected internal virtual void EngineFrame(float deltaTime) { }
 
@@ -28,21 +25,11 @@ namespace UnityEngine
 		protected internal virtual string EngineState() => null;
 
 		public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
 		public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
-		public T GetComponentInParent<T>(bool includeInactive) => m_gameObject.GetComponentInParent<T>(includeInactive);
-		public T[] GetComponentsInParent<T>() => m_gameObject.GetComponentsInParent<T>();
-		public T[] GetComponentsInParent<T>(bool includeInactive) => m_gameObject.GetComponentsInParent<T>(includeInactive);
-
-		public void SendMessage(string methodName) => m_gameObject.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => m_gameObject.SendMessage(methodName, value);
-		public void SendMessage(string methodName, SendMessageOptions options) => m_gameObject.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_gameObject.SendMessage(methodName, value, options);
 	}
 
 	public class Behaviour : Component
@@ -65,8 +52,6 @@ namespace UnityEngine
 					Engine.RefreshBehaviour(this);
 			}
 		}
-
-		public bool isActiveAndEnabled => !m_destroyed && m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -76,9 +61,7 @@ namespace UnityEngine
 		/// <summary>Starts a coroutine; runs it at once to its first yield. Fails (logs, returns null) on an inactive object.</summary>
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
 		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine);
-		public void StopAllCoroutines() => Engine.StopAllCoroutines(this);
 
 		// ---- invoke ----
 
@@ -87,12 +70,6 @@ namespace UnityEngine
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
 
-		public void CancelInvoke() => Engine.CancelInvoke(this, null);
-
 		public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-
-		public bool IsInvoking() => Engine.IsInvoking(this, null);
-
-		public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
 	}
 }

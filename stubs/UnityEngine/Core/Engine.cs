@@ -51,8 +51,6 @@ namespace UnityEngine
 				Roots[i] = t;
 		}
 
-		internal static int RootIndex(Transform t) => Roots.IndexOf(t);
-
 		/// <summary>Pre-order list of the object and its descendants.</summary>
 		internal static List<GameObject> Subtree(GameObject go)
 		{
@@ -527,7 +525,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var co = new Coroutine { m_owner = owner, m_routine = routine };
+			var co = new Coroutine { m_owner = owner };
 			co.m_stack.Push(routine);
 			s_coroutines.Add(co);
 			Advance(co);
@@ -677,15 +675,6 @@ namespace UnityEngine
 				Stop(routine);
 		}
 
-		internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in s_coroutines.ToArray())
-			{
-				if (co.m_owner == owner && co.m_routine == routine)
-					Stop(co);
-			}
-		}
-
 		internal static void StopAllCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in s_coroutines.ToArray())
@@ -723,11 +712,6 @@ namespace UnityEngine
 		internal static void CancelInvoke(MonoBehaviour owner, string name)
 		{
 			s_invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (name == null || i.name == name));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string name)
-		{
-			return s_invokes.Exists(i => ReferenceEquals(i.owner, owner) && (name == null || i.name == name));
 		}
 
 		static void RunInvokes()

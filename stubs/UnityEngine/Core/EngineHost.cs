@@ -7,7 +7,7 @@
 //     Identifier               string  Application.identifier
 //     SetScreen(w, h, dpi)     screen size in pixels (Screen.width/height/currentResolution) and Screen.dpi
 //     SetLayers(names...)      user layers from index 8 on (0..5 are the engine's: Default, TransparentFX, Ignore Raycast, -, Water, UI)
-//     RegisterScene(name, build)        a scene builder; build index = registration order. SceneManager.LoadScene runs it
+//     RegisterScene(name, build)        a scene builder. SceneManager.LoadScene runs it
 //                                       at the end of the frame, after destroying the old scene's objects
 //     RegisterPrefab(path, build)       a prefab builder for Resources.Load(path): built once into a template (not in the
 //                                       scene, no Awake); Instantiate of it makes live copies
@@ -26,10 +26,9 @@
 //     AddTouch(fingerId, phase, x, y)   one touch in the next frame (screen pixels, origin bottom left)
 //     Tap(x, y)                         steps 2 frames: finger 0 Began, then Ended
 //     Drag(x1, y1, x2, y2, frames=10)   steps frames+2 frames: Began, Moved along the line, Ended at (x2, y2)
-//     MouseDown(x, y, button=0) / MouseUp(x, y, button=0) / MouseMove(x, y)
-//     KeyDown(key)                      key pressed in the next frame (GetKeyDown, GetKey), released the frame after (GetKeyUp)
+//     KeyDown(key)                      key pressed in the next frame (GetKeyDown, GetKey), released the frame after
 //   Output
-//     Logged (List<LogEntry>)   every Debug.Log/LogWarning/LogError/LogException: LogEntry { Type, Message, Frame }; exceptions
+//     Logged (List<LogEntry>)   every Debug.Log/LogWarning/LogError/LogException: LogEntry { Type, Message }; exceptions
 //                               thrown by scripts (Update, coroutines, Invoke, messages) are caught and logged as LogType.Exception
 //     Console                   bool, default true: also write each entry to the console
 //     OnLog                     event Action<LogEntry> raised for each entry
@@ -49,7 +48,6 @@ namespace UnityEngine
 		{
 			public LogType Type;
 			public string Message;
-			public int Frame;
 
 			public override string ToString() => "[" + Type + "] " + Message;
 		}
@@ -206,12 +204,6 @@ namespace UnityEngine
 			Step();
 		}
 
-		public static void MouseDown(float x, float y, int button = 0) => Input.InjectMouse(button, true, new Vector2(x, y));
-
-		public static void MouseUp(float x, float y, int button = 0) => Input.InjectMouse(button, false, new Vector2(x, y));
-
-		public static void MouseMove(float x, float y) => Input.InjectMousePosition(new Vector2(x, y));
-
 		public static void KeyDown(KeyCode key) => Input.InjectKey(key);
 
 		// ---- output ----
@@ -219,7 +211,7 @@ namespace UnityEngine
 		internal static void Write(LogType type, object message)
 		{
 			string text = message is Exception e ? e.ToString() : message?.ToString() ?? "Null";
-			var entry = new LogEntry { Type = type, Message = text, Frame = Time.s_frameCount };
+			var entry = new LogEntry { Type = type, Message = text };
 			Logged.Add(entry);
 			if (Console)
 			{

@@ -5,7 +5,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+	public enum SendMessageOptions { RequireReceiver = 0 }
 
 	public sealed class GameObject : Object
 	{
@@ -22,8 +22,6 @@ namespace UnityEngine
 		/// <summary>Whether OnEnable-style activation has been applied to this object's components.</summary>
 		[NoClone] internal bool m_activated;
 		[NoClone] internal bool m_registered;
-
-		public GameObject() : this("New Game Object") { }
 
 		public GameObject(string name)
 		{
@@ -49,8 +47,6 @@ namespace UnityEngine
 			get => m_tag;
 			set => m_tag = value ?? "Untagged";
 		}
-
-		public bool CompareTag(string tag) => m_tag == tag;
 
 		public bool activeSelf => m_activeSelf;
 
@@ -114,11 +110,8 @@ namespace UnityEngine
 			}
 			foreach (RequireComponent rc in componentType.GetCustomAttributes<RequireComponent>(true))
 			{
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-				{
-					if (req != null && GetComponent(req) == null)
-						AddComponent(req);
-				}
+				if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null)
+					AddComponent(rc.m_Type0);
 			}
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			if (c is MonoBehaviour)
@@ -209,26 +202,12 @@ namespace UnityEngine
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => Engine.CollectInChildren<T>(this, includeInactive, false);
 
-		public T GetComponentInParent<T>() => GetComponentInParent<T>(false);
-
-		public T GetComponentInParent<T>(bool includeInactive)
-		{
-			T[] all = Engine.CollectInParent<T>(this, includeInactive, true);
-			return all.Length > 0 ? all[0] : default(T);
-		}
-
 		public T[] GetComponentsInParent<T>() => Engine.CollectInParent<T>(this, false, false);
-
-		public T[] GetComponentsInParent<T>(bool includeInactive) => Engine.CollectInParent<T>(this, includeInactive, false);
 
 		// ---- messages ----
 
 		/// <summary>Calls the named method (any visibility) on every Behaviour of this object, if the object is active.</summary>
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{

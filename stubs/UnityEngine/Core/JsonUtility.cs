@@ -114,14 +114,5 @@ namespace UnityEngine
 				throw new ArgumentException("JSON parse error: " + e.Message, e);
 			}
 		}
-
-		public static string ToJson(object obj) => ToJson(obj, false);
-
-		public static string ToJson(object obj, bool prettyPrint)
-		{
-			if (obj == null)
-				return "";
-			return JsonSerializer.Serialize(obj, obj.GetType(), Options(prettyPrint));
-		}
 	}
 }

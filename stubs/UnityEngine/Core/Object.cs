@@ -8,8 +8,7 @@ namespace UnityEngine
 	[Flags]
 	public enum HideFlags
 	{
-		None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61,
+		None = 0, HideInHierarchy = 1, DontSave = 52,
 	}
 
 	public class Object
@@ -119,29 +118,12 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
 
-		public static Object Instantiate(Object original, Transform parent) => Cloner.Instantiate(original, parent, false, null, null);
-
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-			=> Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-			=> Cloner.Instantiate(original, null, true, position, rotation);
-
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-			=> Cloner.Instantiate(original, parent, true, position, rotation);
-
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
 
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
 
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-			=> (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
-
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
 			=> (T)Cloner.Instantiate(original, null, true, position, rotation);
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-			=> (T)Cloner.Instantiate(original, parent, true, position, rotation);
 
 		// ---- search ----
 
@@ -160,14 +142,6 @@ namespace UnityEngine
 			var list = new List<T>();
 			foreach (Object o in Engine.FindObjects(typeof(T), false))
 				list.Add((T)o);
-			return list.ToArray();
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			var list = new List<Object>();
-			foreach (Object o in Engine.FindObjects(type, false))
-				list.Add(o);
 			return list.ToArray();
 		}
 	}

@@ -45,20 +45,12 @@ namespace UnityEngine
 		internal float m_Distance;
 
 		public Collider collider => m_Collider;
-		public Transform transform => m_Collider != null ? m_Collider.transform : null;
 		public Vector3 point => m_Point;
-		public float distance => m_Distance;
 	}
 
 	public class Collider : Component
 	{
 		internal bool m_enabled = true;
-
-		public bool enabled
-		{
-			get => m_enabled;
-			set => m_enabled = value;
-		}
 
 		/// <summary>Distance along the (unit) ray to the first hit, or false.</summary>
 		internal virtual bool Intersect(Ray ray, out float distance)
@@ -79,12 +71,6 @@ namespace UnityEngine
 		internal Vector3 m_center = Vector3.zero;
 		internal Vector3 m_size = Vector3.one;
 
-		public Vector3 center
-		{
-			get => m_center;
-			set => m_center = value;
-		}
-
 		public Vector3 size
 		{
 			get => m_size;
@@ -104,24 +90,6 @@ namespace UnityEngine
 			Vector3 worldHit = t.TransformPoint(localHit);
 			distance = (worldHit - ray.origin).magnitude;
 			return true;
-		}
-
-		public override Bounds bounds
-		{
-			get
-			{
-				Transform tr = transform;
-				Vector3 h = m_size * 0.5f;
-				Vector3 mn = Vector3.positiveInfinity, mx = Vector3.negativeInfinity;
-				for (int i = 0; i < 8; i++)
-				{
-					Vector3 c = m_center + new Vector3((i & 1) != 0 ? h.x : -h.x, (i & 2) != 0 ? h.y : -h.y, (i & 4) != 0 ? h.z : -h.z);
-					Vector3 w = tr.TransformPoint(c);
-					mn = Vector3.Min(mn, w);
-					mx = Vector3.Max(mx, w);
-				}
-				return new Bounds((mn + mx) * 0.5f, mx - mn);
-			}
 		}
 	}
 
@@ -146,7 +114,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
 
 	/// <summary>Only rotation: torque changes the angular velocity (clamped to maxAngularVelocity, rad/s), which turns the
 	/// object in each fixed step; no forces, gravity or collisions.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's PlayerPrefs (UnityEngine): int/float/string values kept in PlayerPrefs.json under
+// Stand-in for the Unity engine's PlayerPrefs (UnityEngine): int/string values kept in PlayerPrefs.json under
 // EngineHost.DataPath; loaded on first use (again after EngineHost.Reset or a new DataPath), written on every change and on Save.
 using System.Collections.Generic;
 using System.Globalization;
@@ -52,20 +52,12 @@ namespace UnityEngine
 		}
 
 		public static void SetInt(string key, int value) => Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
-		public static void SetFloat(string key, float value) => Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture));
 		public static void SetString(string key, string value) => Set(key, "string", value ?? "");
 
 		/// <summary>The stored int, or defaultValue when the key is missing or holds another type.</summary>
 		public static int GetInt(string key, int defaultValue = 0)
 		{
 			if (Values.TryGetValue(key, out Entry e) && e.type == "int" && int.TryParse(e.value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v))
-				return v;
-			return defaultValue;
-		}
-
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			if (Values.TryGetValue(key, out Entry e) && e.type == "float" && float.TryParse(e.value, NumberStyles.Float, CultureInfo.InvariantCulture, out float v))
 				return v;
 			return defaultValue;
 		}

@@ -11,13 +11,6 @@ namespace UnityEngine
 	{
 		readonly byte[] m_bytes;
 
-		public TextAsset() : this("") { }
-
-		public TextAsset(string text)
-		{
-			m_bytes = Encoding.UTF8.GetBytes(text ?? "");
-		}
-
 		internal TextAsset(string name, byte[] bytes)
 		{
 			m_name = name;
@@ -33,8 +26,6 @@ namespace UnityEngine
 				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
 			}
 		}
-
-		public byte[] bytes => (byte[])m_bytes.Clone();
 
 		public override string ToString() => text;
 	}

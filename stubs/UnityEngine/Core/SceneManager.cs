@@ -8,20 +8,17 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		internal string m_name;
-		internal int m_buildIndex;
 
 		public string name => m_name;
-		public int buildIndex => m_buildIndex;
 	}
 
 	public static class SceneManager
 	{
-		internal static readonly List<string> s_order = new List<string>();
 		internal static readonly Dictionary<string, Action> s_builders = new Dictionary<string, Action>();
 		internal static string s_active;
 		internal static string s_pending;
 
-		public static Scene GetActiveScene() => new Scene { m_name = s_active, m_buildIndex = s_active == null ? -1 : s_order.IndexOf(s_active) };
+		public static Scene GetActiveScene() => new Scene { m_name = s_active };
 
 		/// <summary>Loads the registered scene at the end of the frame; an unknown name logs an error and changes nothing.</summary>
 		public static void LoadScene(string sceneName)
@@ -32,16 +29,6 @@ namespace UnityEngine.SceneManagement
 				return;
 			}
 			s_pending = sceneName;
-		}
-
-		public static void LoadScene(int sceneBuildIndex)
-		{
-			if (sceneBuildIndex < 0 || sceneBuildIndex >= s_order.Count)
-			{
-				Debug.LogError("Scene with build index: " + sceneBuildIndex + " couldn't be loaded because it has not been added to the build settings.");
-				return;
-			}
-			s_pending = s_order[sceneBuildIndex];
 		}
 
 		internal static void ProcessPendingLoad()
@@ -63,8 +50,6 @@ namespace UnityEngine.SceneManagement
 
 		internal static void Register(string name, Action build)
 		{
-			if (!s_builders.ContainsKey(name))
-				s_order.Add(name);
 			s_builders[name] = build;
 		}
 

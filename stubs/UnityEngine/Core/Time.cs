@@ -14,11 +14,6 @@ namespace UnityEngine
 		/// <summary>Seconds of the last frame, scaled; the fixed step inside FixedUpdate.</summary>
 		public static float deltaTime => s_inFixedStep ? fixedDeltaTime : s_deltaTime;
 
-		public static float unscaledDeltaTime => s_unscaledDeltaTime;
-
-		/// <summary>Scaled seconds since start (the fixed-step time inside FixedUpdate).</summary>
-		public static float time => s_inFixedStep ? Engine.s_fixedTime : s_time;
-
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 
 		public static float timeScale
@@ -26,11 +21,6 @@ namespace UnityEngine
 			get => s_timeScale;
 			set => s_timeScale = value < 0f ? 0f : value;
 		}
-
-		public static int frameCount => s_frameCount;
-
-		/// <summary>Unscaled simulated seconds since the start (the stand-in has no real clock).</summary>
-		public static float realtimeSinceStartup => s_unscaledTime;
 
 		internal static void Reset()
 		{

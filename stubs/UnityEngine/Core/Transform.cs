@@ -189,12 +189,6 @@ namespace UnityEngine
 			set => m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value;
 		}
 
-		public Vector3 eulerAngles
-		{
-			get => rotation.eulerAngles;
-			set => rotation = Quaternion.Euler(value);
-		}
-
 		/// <summary>World scale as the product of the local scales up the hierarchy.</summary>
 		public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
 
@@ -229,8 +223,6 @@ namespace UnityEngine
 			else
 				position += TransformDirection(translation);
 		}
-
-		public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 
 		public void Rotate(Vector3 eulers, Space relativeTo)
 		{
@@ -289,12 +281,6 @@ namespace UnityEngine
 		{
 			get => m_anchorMax;
 			set => KeepAnchored(this, () => m_anchorMax = value);
-		}
-
-		public Vector2 pivot
-		{
-			get => m_pivot;
-			set => KeepAnchored(this, () => m_pivot = value);
 		}
 
 		public Vector2 sizeDelta

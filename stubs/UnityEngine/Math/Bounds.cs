@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Bounds (UnityEngine): axis-aligned box (center, extents) with
-// min/max, Contains, Encapsulate, Intersects and ray intersection.
+// min/max and ray intersection.
 using System;
 
 namespace UnityEngine
@@ -14,18 +14,6 @@ namespace UnityEngine
         {
             m_Center = center;
             m_Extents = size * 0.5f;
-        }
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        public Vector3 size
-        {
-            get { return m_Extents * 2f; }
-            set { m_Extents = value * 0.5f; }
         }
 
         public Vector3 extents
@@ -50,39 +38,6 @@ namespace UnityEngine
         {
             m_Extents = (max - min) * 0.5f;
             m_Center = min + m_Extents;
-        }
-
-        public void Encapsulate(Vector3 point)
-        {
-            SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-        }
-
-        public void Encapsulate(Bounds bounds)
-        {
-            Encapsulate(bounds.center - bounds.extents);
-            Encapsulate(bounds.center + bounds.extents);
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 mn = min, mx = max;
-            return point.x >= mn.x && point.x <= mx.x
-                && point.y >= mn.y && point.y <= mx.y
-                && point.z >= mn.z && point.z <= mx.z;
-        }
-
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 mn = min, mx = max, omn = bounds.min, omx = bounds.max;
-            return mn.x <= omx.x && mx.x >= omn.x
-                && mn.y <= omx.y && mx.y >= omn.y
-                && mn.z <= omx.z && mx.z >= omn.z;
-        }
-
-        public bool IntersectRay(Ray ray)
-        {
-            float d;
-            return IntersectRay(ray, out d);
         }
 
         // distance: along the ray to the entry point (0 when the origin is inside the box).
@@ -122,9 +77,6 @@ namespace UnityEngine
             distance = (float)Math.Max(tMin, 0.0);
             return true;
         }
-
-        public static bool operator ==(Bounds lhs, Bounds rhs) { return lhs.center == rhs.center && lhs.extents == rhs.extents; }
-        public static bool operator !=(Bounds lhs, Bounds rhs) { return !(lhs == rhs); }
 
         public bool Equals(Bounds other) { return m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents); }
         public override bool Equals(object other) { return other is Bounds b && Equals(b); }

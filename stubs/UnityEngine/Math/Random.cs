@@ -34,12 +34,6 @@ namespace UnityEngine
             s_State = Seeded(seed);
         }
 
-        public static State state
-        {
-            get { return s_State; }
-            set { s_State = value; }
-        }
-
         private static uint NextUInt()
         {
             uint t = s_State.s0 ^ (s_State.s0 << 11);

@@ -40,7 +40,6 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         private AudioClip m_Clip;
-        private float m_Volume = 1f;
         private bool m_Loop;
         // Seconds left of the main clip (Play) and of each one-shot.
         private float m_ClipLeft;
@@ -54,12 +53,6 @@ namespace UnityEngine
         {
             get { return m_Clip; }
             set { m_Clip = value; }
-        }
-
-        public float volume
-        {
-            get { return m_Volume; }
-            set { m_Volume = Mathf.Clamp01(value); }
         }
 
         public bool loop
@@ -83,8 +76,8 @@ namespace UnityEngine
             Played.Add(m_Clip);
         }
 
-        /// <summary>Plays clip once on top of whatever plays; volumeScale scales the source's volume.</summary>
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
+        /// <summary>Plays clip once on top of whatever plays.</summary>
+        public void PlayOneShot(AudioClip clip)
         {
             if (clip == null)
             {
@@ -127,7 +120,7 @@ namespace UnityEngine
         {
             string last = Played.Count > 0 ? UiStateText.Name(Played[Played.Count - 1]) : "none";
             return "clip=" + UiStateText.Name(m_Clip) + (isPlaying ? " playing" : " stopped") + " played=" + Played.Count
-                + " last=" + last + " volume=" + UiStateText.Num(m_Volume);
+                + " last=" + last;
         }
     }
 }

@@ -19,13 +19,12 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Group alpha and input switches for a UI subtree (Selectable.IsInteractable reads them).</summary>
+    /// <summary>Group alpha and input switches for a UI subtree (Button.IsInteractable reads them).</summary>
     public class CanvasGroup : Behaviour
     {
         private float m_Alpha = 1f;
         private bool m_Interactable = true;
         private bool m_BlocksRaycasts = true;
-        private bool m_IgnoreParentGroups;
 
         public float alpha
         {
@@ -43,12 +42,6 @@ namespace UnityEngine
         {
             get { return m_BlocksRaycasts; }
             set { m_BlocksRaycasts = value; }
-        }
-
-        public bool ignoreParentGroups
-        {
-            get { return m_IgnoreParentGroups; }
-            set { m_IgnoreParentGroups = value; }
         }
 
         protected internal override string EngineState()

@@ -11,33 +11,19 @@ namespace UnityEngine
     public sealed class Shader : Object
     {
         private static readonly Dictionary<string, int> s_PropertyIds = new Dictionary<string, int>();
-        private static readonly List<string> s_PropertyNames = new List<string>();
         private static readonly object s_Lock = new object();
         private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
 
-        // Built-in shaders and the colour/texture/float properties they declare.
+        // Built-in shaders and the colour properties they declare.
         private static readonly Color s_Grey = new Color(0.5f, 0.5f, 0.5f, 0.5f);
         private static readonly Dictionary<string, Action<Shader>> s_BuiltIn = new Dictionary<string, Action<Shader>>
         {
-            { "Standard", s => { s.Col("_Color", Color.white); s.Tex("_MainTex"); s.Flt("_Glossiness", 0.5f); s.Flt("_Metallic", 0f); } },
-            { "Diffuse", s => { s.Col("_Color", Color.white); s.Tex("_MainTex"); } },
-            { "Legacy Shaders/Diffuse", s => { s.Col("_Color", Color.white); s.Tex("_MainTex"); } },
-            { "Unlit/Color", s => s.Col("_Color", Color.white) },
-            { "Unlit/Texture", s => s.Tex("_MainTex") },
-            { "Unlit/Transparent", s => s.Tex("_MainTex") },
-            { "Sprites/Default", s => { s.Col("_Color", Color.white); s.Tex("_MainTex"); } },
-            { "UI/Default", s => { s.Col("_Color", Color.white); s.Tex("_MainTex"); } },
-            { "GUI/Text Shader", s => { s.Col("_Color", Color.white); s.Tex("_MainTex"); } },
-            { "Particles/Additive", s => { s.Col("_TintColor", s_Grey); s.Tex("_MainTex"); } },
-            { "Particles/Alpha Blended", s => { s.Col("_TintColor", s_Grey); s.Tex("_MainTex"); } },
-            { "Legacy Shaders/Particles/Additive", s => { s.Col("_TintColor", s_Grey); s.Tex("_MainTex"); } },
-            { "Legacy Shaders/Particles/Alpha Blended", s => { s.Col("_TintColor", s_Grey); s.Tex("_MainTex"); } },
-            { "Particles/Standard Unlit", s => { s.Col("_Color", Color.white); s.Tex("_MainTex"); } },
+            { "Standard", s => s.Col("_Color", Color.white) },
+            { "GUI/Text Shader", s => s.Col("_Color", Color.white) },
+            { "Particles/Additive", s => s.Col("_TintColor", s_Grey) },
         };
 
         internal readonly Dictionary<int, Color> DefaultColors = new Dictionary<int, Color>();
-        internal readonly Dictionary<int, float> DefaultFloats = new Dictionary<int, float>();
-        internal readonly HashSet<int> TextureProperties = new HashSet<int>();
 
         private Shader(string name)
         {
@@ -45,8 +31,6 @@ namespace UnityEngine
         }
 
         private void Col(string property, Color value) { DefaultColors[PropertyToID(property)] = value; }
-        private void Flt(string property, float value) { DefaultFloats[PropertyToID(property)] = value; }
-        private void Tex(string property) { TextureProperties.Add(PropertyToID(property)); }
 
         /// <summary>The built-in shader of that name, or null when there is none.</summary>
         public static Shader Find(string name)
@@ -78,30 +62,16 @@ namespace UnityEngine
                 int id;
                 if (!s_PropertyIds.TryGetValue(name, out id))
                 {
-                    id = s_PropertyNames.Count;
-                    s_PropertyNames.Add(name);
+                    id = s_PropertyIds.Count;
                     s_PropertyIds[name] = id;
                 }
                 return id;
             }
         }
-
-        internal static string PropertyName(int id)
-        {
-            lock (s_Lock)
-            {
-                return id >= 0 && id < s_PropertyNames.Count ? s_PropertyNames[id] : "#" + id;
-            }
-        }
-
-        internal bool Declares(int id)
-        {
-            return DefaultColors.ContainsKey(id) || DefaultFloats.ContainsKey(id) || TextureProperties.Contains(id);
-        }
     }
 
     /// <summary>
-    /// A shader plus property values. Values start at the shader's defaults; values set by scripts
+    /// Property values of a shader. Values start at the shader's defaults; values set by scripts
     /// are kept even when the shader does not declare them.
     /// </summary>
     public class Material : Object
@@ -109,10 +79,8 @@ namespace UnityEngine
         private static readonly int s_Color = Shader.PropertyToID("_Color");
         private static readonly int s_MainTex = Shader.PropertyToID("_MainTex");
 
-        private Shader m_Shader;
         private Dictionary<int, Color> m_Colors = new Dictionary<int, Color>();
         private Dictionary<int, float> m_Floats = new Dictionary<int, float>();
-        private Dictionary<int, Texture> m_Textures = new Dictionary<int, Texture>();
         private Dictionary<int, Vector2> m_TextureOffsets = new Dictionary<int, Vector2>();
         private Dictionary<int, Vector2> m_TextureScales = new Dictionary<int, Vector2>();
 
@@ -123,44 +91,21 @@ namespace UnityEngine
         {
             if (shader == null)
                 throw new ArgumentNullException(nameof(shader));
-            m_Shader = shader;
             name = "";
             foreach (KeyValuePair<int, Color> p in shader.DefaultColors)
                 m_Colors[p.Key] = p.Value;
-            foreach (KeyValuePair<int, float> p in shader.DefaultFloats)
-                m_Floats[p.Key] = p.Value;
         }
 
-        /// <summary>A copy of source with the same shader, name and values.</summary>
+        /// <summary>A copy of source with the same name and values.</summary>
         public Material(Material source)
         {
             if (source == null)
                 throw new ArgumentNullException(nameof(source));
-            m_Shader = source.m_Shader;
             name = source.name;
             m_Colors = new Dictionary<int, Color>(source.m_Colors);
             m_Floats = new Dictionary<int, float>(source.m_Floats);
-            m_Textures = new Dictionary<int, Texture>(source.m_Textures);
             m_TextureOffsets = new Dictionary<int, Vector2>(source.m_TextureOffsets);
             m_TextureScales = new Dictionary<int, Vector2>(source.m_TextureScales);
-        }
-
-        public Shader shader
-        {
-            get { return m_Shader; }
-            set
-            {
-                if (value == null)
-                    return;
-                m_Shader = value;
-                // Properties the new shader declares and the material lacks get their defaults.
-                foreach (KeyValuePair<int, Color> p in value.DefaultColors)
-                    if (!m_Colors.ContainsKey(p.Key))
-                        m_Colors[p.Key] = p.Value;
-                foreach (KeyValuePair<int, float> p in value.DefaultFloats)
-                    if (!m_Floats.ContainsKey(p.Key))
-                        m_Floats[p.Key] = p.Value;
-            }
         }
 
         /// <summary>The main colour (_Color).</summary>
@@ -168,13 +113,6 @@ namespace UnityEngine
         {
             get { return GetColor(s_Color); }
             set { SetColor(s_Color, value); }
-        }
-
-        /// <summary>The main texture (_MainTex).</summary>
-        public Texture mainTexture
-        {
-            get { return GetTexture(s_MainTex); }
-            set { SetTexture(s_MainTex, value); }
         }
 
         public Vector2 mainTextureOffset
@@ -187,17 +125,6 @@ namespace UnityEngine
         {
             get { return GetTextureScale(s_MainTex); }
             set { m_TextureScales[s_MainTex] = value; }
-        }
-
-        public bool HasProperty(string name)
-        {
-            return HasProperty(Shader.PropertyToID(name));
-        }
-
-        public bool HasProperty(int nameID)
-        {
-            return m_Shader.Declares(nameID) || m_Colors.ContainsKey(nameID) || m_Floats.ContainsKey(nameID)
-                || m_Textures.ContainsKey(nameID);
         }
 
         public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
@@ -216,8 +143,6 @@ namespace UnityEngine
             return m_Colors.TryGetValue(nameID, out value) ? value : new Color(0f, 0f, 0f, 0f);
         }
 
-        public void SetFloat(string name, float value) { SetFloat(Shader.PropertyToID(name), value); }
-
         public void SetFloat(int nameID, float value)
         {
             m_Floats[nameID] = value;
@@ -229,21 +154,6 @@ namespace UnityEngine
         {
             float value;
             return m_Floats.TryGetValue(nameID, out value) ? value : 0f;
-        }
-
-        public void SetTexture(string name, Texture value) { SetTexture(Shader.PropertyToID(name), value); }
-
-        public void SetTexture(int nameID, Texture value)
-        {
-            m_Textures[nameID] = value;
-        }
-
-        public Texture GetTexture(string name) { return GetTexture(Shader.PropertyToID(name)); }
-
-        public Texture GetTexture(int nameID)
-        {
-            Texture value;
-            return m_Textures.TryGetValue(nameID, out value) ? value : null;
         }
 
         private Vector2 GetTextureOffset(int nameID)

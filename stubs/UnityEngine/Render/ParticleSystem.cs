@@ -4,15 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ParticleSystemStopBehavior
-    {
-        StopEmittingAndClear = 0,
-        StopEmitting = 1
-    }
-
     /// <summary>
     /// Emits particles while playing: rateOverTime per second and bursts at their times within
-    /// each cycle of main.duration (repeating when main.loop). Particles live main.startLifetime
+    /// each cycle of main.duration (repeating when main.loop). Particles live 5
     /// seconds; EmittedCount counts every particle ever emitted (for tests). Starts playing in its
     /// first frame when main.playOnAwake.
     /// </summary>
@@ -40,46 +34,16 @@ namespace UnityEngine
             }
         }
 
-        public struct MinMaxGradient
-        {
-            private Color m_Color;
-
-            public MinMaxGradient(Color color)
-            {
-                m_Color = color;
-            }
-
-            public Color color
-            {
-                get { return m_Color; }
-                set { m_Color = value; }
-            }
-
-            public static implicit operator MinMaxGradient(Color color)
-            {
-                return new MinMaxGradient(color);
-            }
-        }
-
         /// <summary>A number of particles emitted at once, time seconds into each cycle.</summary>
         public struct Burst
         {
             private float m_Time;
             private short m_MinCount;
-            private short m_MaxCount;
 
             public Burst(float time, short count)
             {
                 m_Time = time;
                 m_MinCount = count;
-                m_MaxCount = count;
-            }
-
-            public Burst(float time, short minCount, short maxCount)
-            {
-                m_Time = time;
-                m_MinCount = minCount;
-                m_MaxCount = maxCount;
             }
 
             public float time
@@ -92,12 +56,6 @@ namespace UnityEngine
             {
                 get { return m_MinCount; }
                 set { m_MinCount = value; }
-            }
-
-            public short maxCount
-            {
-                get { return m_MaxCount; }
-                set { m_MaxCount = value; }
             }
         }
 
@@ -128,24 +86,6 @@ namespace UnityEngine
                 get { return m_System.m_PlayOnAwake; }
                 set { m_System.m_PlayOnAwake = value; }
             }
-
-            public MinMaxCurve startLifetime
-            {
-                get { return m_System.m_StartLifetime; }
-                set { m_System.m_StartLifetime = value; }
-            }
-
-            public MinMaxGradient startColor
-            {
-                get { return m_System.m_StartColor; }
-                set { m_System.m_StartColor = value; }
-            }
-
-            public int maxParticles
-            {
-                get { return m_System.m_MaxParticles; }
-                set { m_System.m_MaxParticles = Math.Max(0, value); }
-            }
         }
 
         /// <summary>View of the system's emission settings; writes go straight to the system.</summary>
@@ -156,12 +96,6 @@ namespace UnityEngine
             internal EmissionModule(ParticleSystem system)
             {
                 m_System = system;
-            }
-
-            public bool enabled
-            {
-                get { return m_System.m_EmissionEnabled; }
-                set { m_System.m_EmissionEnabled = value; }
             }
 
             public MinMaxCurve rateOverTime
@@ -216,9 +150,7 @@ namespace UnityEngine
         private bool m_Loop = true;
         private bool m_PlayOnAwake = true;
         private MinMaxCurve m_StartLifetime = new MinMaxCurve(5f);
-        private MinMaxGradient m_StartColor = new MinMaxGradient(Color.white);
         private int m_MaxParticles = 1000;
-        private bool m_EmissionEnabled = true;
         private MinMaxCurve m_RateOverTime = new MinMaxCurve(10f);
         private List<Burst> m_Bursts = new List<Burst>();
         private bool m_CollisionEnabled;
@@ -267,22 +199,6 @@ namespace UnityEngine
             get { return !m_Playing && !m_Paused; }
         }
 
-        public bool isEmitting
-        {
-            get { return m_Playing && !m_Paused && m_Emitting; }
-        }
-
-        public int particleCount
-        {
-            get { return m_Particles.Count; }
-        }
-
-        /// <summary>Seconds into the current cycle.</summary>
-        public float time
-        {
-            get { return m_Time; }
-        }
-
         public void Play()
         {
             m_AwakeHandled = true;
@@ -311,31 +227,6 @@ namespace UnityEngine
             }
         }
 
-        public void Stop()
-        {
-            Stop(true, ParticleSystemStopBehavior.StopEmitting);
-        }
-
-        public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior = ParticleSystemStopBehavior.StopEmitting)
-        {
-            m_AwakeHandled = true;
-            m_Emitting = false;
-            m_Paused = false;
-            m_Time = 0f;
-            m_EmitRemainder = 0f;
-            if (stopBehavior == ParticleSystemStopBehavior.StopEmittingAndClear)
-                m_Particles.Clear();
-            // Stays "playing" while emitted particles are still alive.
-            m_Playing = m_Particles.Count > 0;
-        }
-
-        public void Clear()
-        {
-            m_Particles.Clear();
-            if (!m_Emitting)
-                m_Playing = false;
-        }
-
         /// <summary>Emits count particles now, whether or not the system plays.</summary>
         public void Emit(int count)
         {
@@ -345,18 +236,14 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Fast-forwards t seconds (from the start when restart) and leaves the system paused, like
-        /// the engine.
+        /// Fast-forwards t seconds from the start and leaves the system paused, like the engine.
         /// </summary>
-        public void Simulate(float t, bool withChildren = true, bool restart = true, bool fixedTimeStep = true)
+        public void Simulate(float t)
         {
             m_AwakeHandled = true;
-            if (restart)
-            {
-                m_Particles.Clear();
-                m_Time = 0f;
-                m_EmitRemainder = 0f;
-            }
+            m_Particles.Clear();
+            m_Time = 0f;
+            m_EmitRemainder = 0f;
             m_Playing = true;
             m_Emitting = true;
             m_Paused = false;
@@ -393,7 +280,7 @@ namespace UnityEngine
         private void Advance(float dt)
         {
             AgeParticles(dt);
-            if (m_Emitting && m_EmissionEnabled)
+            if (m_Emitting)
             {
                 float start = m_Time;
                 float end = m_Time + dt;
@@ -461,7 +348,7 @@ namespace UnityEngine
         protected internal override string EngineState()
         {
             string state = isPlaying ? "playing" : (m_Paused ? "paused" : "stopped");
-            return state + (isEmitting ? " emitting" : "") + " rate=" + UiStateText.Num(m_RateOverTime.constant)
+            return state + (isPlaying && m_Emitting ? " emitting" : "") + " rate=" + UiStateText.Num(m_RateOverTime.constant)
                 + " particles=" + m_Particles.Count + " emitted=" + EmittedCount;
         }
     }

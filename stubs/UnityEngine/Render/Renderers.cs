@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// Draws its object with a material. Reading material gives the renderer its own copy of the
-    /// shared material the first time, like the engine; sharedMaterial is the one assigned.
+    /// shared material the first time, like the engine.
     /// </summary>
     public class Renderer : Component
     {
@@ -16,12 +16,6 @@ namespace UnityEngine
         {
             get { return m_Enabled; }
             set { m_Enabled = value; }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return m_SharedMaterial; }
-            set { m_SharedMaterial = value; }
         }
 
         public Material material
@@ -132,11 +126,6 @@ namespace UnityEngine
     {
         private Material m_Material;
 
-        public Font()
-        {
-            name = "";
-        }
-
         public Font(string name)
         {
             this.name = name;
@@ -189,12 +178,6 @@ namespace UnityEngine
         {
             get { return m_FontSize; }
             set { m_FontSize = value; }
-        }
-
-        public float characterSize
-        {
-            get { return m_CharacterSize; }
-            set { m_CharacterSize = value; }
         }
 
         /// <summary>Unscaled width and height of the text.</summary>

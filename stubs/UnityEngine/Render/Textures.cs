@@ -1,17 +1,11 @@
-// Stand-in for the Unity engine's Texture, Texture2D and Sprite (UnityEngine): RGBA pixels in memory; PNG/JPG decoding by StbImageSharp, PNG encoding by StbImageWriteSharp.
+// Stand-in for the Unity engine's Texture2D and Sprite (UnityEngine): RGBA pixels in memory; PNG/JPG decoding by StbImageSharp, PNG encoding by StbImageWriteSharp.
 using System;
 using System.IO;
 
 namespace UnityEngine
 {
-    public abstract class Texture : Object
-    {
-        public abstract int width { get; }
-        public abstract int height { get; }
-    }
-
     /// <summary>A texture whose pixels live in memory as RGBA bytes, rows from the top.</summary>
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
         private int m_Width;
         private int m_Height;
@@ -29,12 +23,12 @@ namespace UnityEngine
                 m_Pixels[i] = 255;
         }
 
-        public override int width
+        public int width
         {
             get { return m_Width; }
         }
 
-        public override int height
+        public int height
         {
             get { return m_Height; }
         }
@@ -81,18 +75,14 @@ namespace UnityEngine
     {
         private Texture2D m_Texture;
         private Rect m_Rect;
-        private Vector2 m_Pivot;
         private float m_PixelsPerUnit = 100f;
 
         private Sprite()
         {
         }
 
-        /// <summary>
-        /// A sprite over rect of texture; pivot is given relative to the rect (0..1) and kept in
-        /// pixels, as the engine does.
-        /// </summary>
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
+        /// <summary>A sprite over rect of texture; pivot is given relative to the rect (0..1).</summary>
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
             if (texture == null)
                 throw new ArgumentNullException(nameof(texture));
@@ -101,8 +91,6 @@ namespace UnityEngine
             Sprite sprite = new Sprite();
             sprite.m_Texture = texture;
             sprite.m_Rect = rect;
-            sprite.m_Pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            sprite.m_PixelsPerUnit = pixelsPerUnit;
             sprite.name = texture.name;
             return sprite;
         }
@@ -115,12 +103,6 @@ namespace UnityEngine
         public Rect rect
         {
             get { return m_Rect; }
-        }
-
-        /// <summary>Pivot in pixels from the rect's lower left corner.</summary>
-        public Vector2 pivot
-        {
-            get { return m_Pivot; }
         }
 
         public float pixelsPerUnit

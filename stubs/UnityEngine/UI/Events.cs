@@ -21,18 +21,6 @@ namespace UnityEngine.Events
             m_Listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            if (call == null)
-                return;
-            m_Listeners.RemoveAll(l => l.Equals(call));
-        }
-
-        public void RemoveAllListeners()
-        {
-            m_Listeners.Clear();
-        }
-
         public void Invoke()
         {
             // A copy, so listeners may add or remove listeners while the event runs.
@@ -40,7 +28,7 @@ namespace UnityEngine.Events
                 listener();
         }
 
-        /// <summary>Number of runtime listeners (host side: tests and the player read it).</summary>
+        /// <summary>Number of runtime listeners (the state dump reads it).</summary>
         public int ListenerCount => m_Listeners.Count;
     }
 
@@ -74,7 +62,5 @@ namespace UnityEngine.Events
             foreach (UnityAction<T0> listener in m_Listeners.ToArray())
                 listener(arg0);
         }
-
-        public int ListenerCount => m_Listeners.Count;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's UI graphics (UnityEngine.UI Graphic, MaskableGraphic, Image, Text): plain state, no drawing.
+// Stand-in for the Unity engine's UI graphics (UnityEngine.UI Graphic, Image, Text): plain state, no drawing.
 namespace UnityEngine.UI
 {
     /// <summary>Base of all UI visuals: a tint colour and whether it catches pointer rays.</summary>
@@ -42,12 +42,8 @@ namespace UnityEngine.UI
         }
     }
 
-    public abstract class MaskableGraphic : Graphic
-    {
-    }
-
     /// <summary>Shows a sprite; fillAmount is the filled share (0..1) of a filled image.</summary>
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         private Sprite m_Sprite;
         private float m_FillAmount = 1f;
@@ -74,7 +70,7 @@ namespace UnityEngine.UI
     }
 
     /// <summary>A UI label.</summary>
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         private string m_Text = "";
         private Font m_Font;

@@ -1,11 +1,7 @@
-// Stand-in for the Unity engine's UI layout groups (UnityEngine.UI LayoutGroup, HorizontalOrVerticalLayoutGroup, HorizontalLayoutGroup): settings only.
+// Stand-in for the Unity engine's UI layout group (UnityEngine.UI HorizontalLayoutGroup): settings only.
 namespace UnityEngine.UI
 {
-    public abstract class LayoutGroup : Behaviour
-    {
-    }
-
-    public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
+    public class HorizontalLayoutGroup : Behaviour
     {
         private float m_Spacing;
 
@@ -20,9 +16,5 @@ namespace UnityEngine.UI
         {
             return "spacing=" + UiStateText.Num(m_Spacing);
         }
-    }
-
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
-    {
     }
 }

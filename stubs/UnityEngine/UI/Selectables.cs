@@ -1,13 +1,19 @@
-// Stand-in for the Unity engine's UI controls (UnityEngine.UI Selectable, Button, Scrollbar): state and click events, no input system.
+// Stand-in for the Unity engine's UI controls (UnityEngine.UI Button, Scrollbar): state and click events, no input system.
 using System;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-    /// <summary>Base of the controls: whether the control takes input.</summary>
-    public class Selectable : Behaviour
+    /// <summary>A push button; tapping it invokes onClick.</summary>
+    public class Button : Behaviour
     {
+        [Serializable]
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
         private bool m_Interactable = true;
+        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public bool interactable
         {
@@ -15,9 +21,15 @@ namespace UnityEngine.UI
             set { m_Interactable = value; }
         }
 
+        public ButtonClickedEvent onClick
+        {
+            get { return m_OnClick; }
+            set { m_OnClick = value; }
+        }
+
         /// <summary>
-        /// True when the control itself is interactable and no CanvasGroup above it (up to one that
-        /// ignores its parent groups) switches interaction off.
+        /// True when the button itself is interactable and no enabled CanvasGroup above it switches
+        /// interaction off.
         /// </summary>
         public virtual bool IsInteractable()
         {
@@ -32,8 +44,6 @@ namespace UnityEngine.UI
                         continue;
                     if (!group.interactable)
                         return false;
-                    if (group.ignoreParentGroups)
-                        return true;
                 }
                 t = t.parent;
             }
@@ -42,39 +52,12 @@ namespace UnityEngine.UI
 
         protected internal override string EngineState()
         {
-            return (IsInteractable() ? "interactable" : "noninteractable") + ControlState();
-        }
-
-        internal virtual string ControlState()
-        {
-            return "";
-        }
-    }
-
-    /// <summary>A push button; tapping it invokes onClick.</summary>
-    public class Button : Selectable
-    {
-        [Serializable]
-        public class ButtonClickedEvent : UnityEvent
-        {
-        }
-
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick
-        {
-            get { return m_OnClick; }
-            set { m_OnClick = value; }
-        }
-
-        internal override string ControlState()
-        {
-            return " listeners=" + m_OnClick.ListenerCount;
+            return (IsInteractable() ? "interactable" : "noninteractable") + " listeners=" + m_OnClick.ListenerCount;
         }
     }
 
     /// <summary>A scroll bar: size is the handle's share of the bar (0..1).</summary>
-    public class Scrollbar : Selectable
+    public class Scrollbar : Behaviour
     {
         private float m_Size = 0.2f;
 
@@ -84,9 +67,9 @@ namespace UnityEngine.UI
             set { m_Size = Mathf.Clamp01(value); }
         }
 
-        internal override string ControlState()
+        protected internal override string EngineState()
         {
-            return " size=" + UiStateText.Num(m_Size);
+            return "size=" + UiStateText.Num(m_Size);
         }
     }
 }
