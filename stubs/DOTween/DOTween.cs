@@ -75,36 +75,22 @@ namespace DG.Tweening
             if (fireOnKill) Tween.Fire(t.onKill);
         }
 
-        static bool Matches(Tween t, object target)
-        {
-            if (target == null) return false;
-            return t.target != null && ReferenceEquals(t.target, target);
-        }
-
+        /// <summary>The live root tweens whose target is this object (none for null).</summary>
         static List<Tween> Find(object target)
         {
-            List<Tween> list = new List<Tween>();
-            foreach (Tween t in activeTweens)
-            {
-                if (t.active && t.parent == null && Matches(t, target)) list.Add(t);
-            }
-            return list;
+            return activeTweens.FindAll(t => target != null && ReferenceEquals(t.target, target));
         }
 
         // ---- public API ----
 
         public static Sequence Sequence()
         {
-            Sequence s = new Sequence();
-            Register(s);
-            return s;
+            return new Sequence();
         }
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            ValueTweener<float> t = new ValueTweener<float>(() => getter(), x => setter(x), endValue, duration, Ops.Float);
-            Register(t);
-            return t;
+            return new ValueTweener<float>(null, () => getter(), x => setter(x), endValue, duration, Ops.Float);
         }
 
         /// <summary>Kills the tweens with this target (completing them first if asked); returns how many.</summary>
@@ -114,8 +100,7 @@ namespace DG.Tweening
             foreach (Tween t in Find(target))
             {
                 if (!t.active) continue;
-                if (complete) t.DoComplete(true);
-                if (t.active) KillTween(t, true);
+                t.Kill(complete);
                 n++;
             }
             return n;

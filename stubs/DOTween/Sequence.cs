@@ -12,89 +12,55 @@ namespace DG.Tweening
             internal Tween tween;            // null for a callback
             internal TweenCallback callback;
             internal bool done;              // tween fully rendered at its end / callback fired
-            internal int order;
         }
 
-        readonly List<Item> items = new List<Item>();
+        readonly List<Item> items = new List<Item>();   // by start time; equal starts in the order added
         float length;                        // timeline length of one loop
         float lastPos;                       // last rendered timeline position
-        int orderCounter;
-        bool sorted = true;
 
-        internal Sequence() : base(Ease.Linear)
+        internal Sequence() : base(null, Ease.Linear)
         {
         }
 
         internal override float LoopDuration { get { return length; } }
 
-        // ---- building ----
-
-        internal bool CanBuild()
-        {
-            // A sequence is locked once it has started.
-            return active && !startupDone;
-        }
+        // ---- building (a sequence is locked once it has started) ----
 
         internal void AddTween(float at, Tween t)
         {
-            if (t == null || !CanBuild()) return;
-            if (t.parent != null || !t.active) return;
+            if (t == null || t.parent != null || !t.active) return;
+            at = Math.Max(0f, at);
+            if (!Add(new Item { start = at, tween = t })) return;
             DOTween.RemoveFromActive(t);
             t.parent = this;
             t.isPlaying = true;
-            if (at < 0f) at = 0f;
-            items.Add(new Item { start = at, tween = t, order = orderCounter++ });
-            sorted = false;
-            float end = at + t.NestedFullDuration;
-            if (end > length) length = end;
+            length = Math.Max(length, at + t.NestedFullDuration);
         }
 
         internal void AddCallback(float at, TweenCallback cb)
         {
-            if (!CanBuild()) return;
-            if (at < 0f) at = 0f;
-            items.Add(new Item { start = at, callback = cb, order = orderCounter++ });
-            sorted = false;
-            if (at > length) length = at;
+            at = Math.Max(0f, at);
+            if (Add(new Item { start = at, callback = cb })) length = Math.Max(length, at);
         }
 
         internal void AddInterval(float interval)
         {
-            if (!CanBuild()) return;
-            length += interval;
+            if (active && !startupDone) length += interval;
         }
 
-        internal float Length { get { return length; } }
-
-        void Sort()
+        bool Add(Item item)
         {
-            if (sorted) return;
-            items.Sort((a, b) =>
-            {
-                int c = a.start.CompareTo(b.start);
-                return c != 0 ? c : a.order.CompareTo(b.order);
-            });
-            sorted = true;
-        }
-
-        internal override void Startup()
-        {
-            startupDone = true;
-            Sort();
+            if (!active || startupDone) return false;
+            items.Insert(items.FindLastIndex(x => x.start <= item.start) + 1, item);
+            return true;
         }
 
         // ---- rendering ----
 
         internal override void RenderAt(int loopIndex, float pos, bool fireInternal)
         {
-            float d = length;
-            float p = pos;
-            if (d > 0f)
-            {
-                // The sequence's own ease maps its time (Linear by default).
-                p = EasedProgress(loopIndex, pos) * d;
-            }
-            RenderTimeline(p, fireInternal);
+            // The sequence's own ease maps its time (Linear by default).
+            RenderTimeline(length > 0f ? EasedProgress(loopIndex, pos) * length : pos, fireInternal);
         }
 
         internal override void OnLoopBegins(int loopIndex, bool fireInternal)
@@ -107,36 +73,22 @@ namespace DG.Tweening
 
         void RenderTimeline(float p, bool fireInternal)
         {
-            Sort();
             if (p >= lastPos)
             {
                 for (int i = 0; i < items.Count && active; i++)
                 {
                     Item it = items[i];
-                    if (it.start > p) continue;
+                    if (it.start > p || it.done) continue;
                     if (it.callback != null)
                     {
-                        if (it.done) continue;
                         it.done = true;
                         if (fireInternal) Fire(it.callback);
                         continue;
                     }
-                    if (it.done || !it.tween.active) continue;
+                    if (!it.tween.active) continue;
                     float local = p - it.start;
                     float full = it.tween.NestedFullDuration;
-                    if (it.tween.TargetDestroyed) { it.done = true; continue; }
-                    try
-                    {
-                        it.tween.GotoNested(Math.Min(local, full), fireInternal);
-                    }
-                    catch (Exception e)
-                    {
-                        // Safe mode: a nested tween that fails is dropped, the sequence goes on.
-                        UnityEngine.Debug.LogWarning("DOTween: nested tween dropped: " + e.Message);
-                        it.done = true;
-                        continue;
-                    }
-                    if (local >= full) it.done = true;
+                    if (!RenderNested(it.tween, Math.Min(local, full), fireInternal) || local >= full) it.done = true;
                 }
             }
             else
@@ -152,21 +104,29 @@ namespace DG.Tweening
                     if (!it.tween.active || !it.tween.startupDone) continue;
                     if (it.start > lastPos) continue;
                     float local = p - it.start;
-                    float full = it.tween.NestedFullDuration;
-                    if (local >= full) continue;
+                    if (local >= it.tween.NestedFullDuration) continue;
                     it.done = false;
-                    if (it.tween.TargetDestroyed) continue;
-                    try
-                    {
-                        it.tween.GotoNested(Math.Max(local, 0f), false);
-                    }
-                    catch (Exception e)
-                    {
-                        UnityEngine.Debug.LogWarning("DOTween: nested tween dropped: " + e.Message);
-                    }
+                    RenderNested(it.tween, Math.Max(local, 0f), false);
                 }
             }
             lastPos = p;
+        }
+
+        /// <summary>Renders a nested tween; false when its target is destroyed or it failed (safe mode: the
+        /// sequence goes on without it).</summary>
+        static bool RenderNested(Tween t, float local, bool fireInternal)
+        {
+            if (t.TargetDestroyed) return false;
+            try
+            {
+                t.GotoNested(local, fireInternal);
+                return true;
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogWarning("DOTween: nested tween dropped: " + e.Message);
+                return false;
+            }
         }
 
         /// <summary>Kills the nested tweens with their sequence.</summary>

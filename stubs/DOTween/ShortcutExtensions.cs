@@ -14,10 +14,29 @@ namespace DG.Tweening
 
         static Tweener Make<T>(object target, Func<T> get, Action<T> set, T end, float duration, ValueOps<T> ops)
         {
-            ValueTweener<T> t = new ValueTweener<T>(get, set, end, duration, ops);
-            t.target = target;
-            DOTween.Register(t);
-            return t;
+            return new ValueTweener<T>(target, get, set, end, duration, ops);
+        }
+
+        /// <summary>A tween of one coordinate (0 = x, 1 = y, 2 = z) of a vector; the other coordinates stay
+        /// as they are at each step.</summary>
+        static Tweener Coordinate(object target, Func<Vector3> get, Action<Vector3> set, int axis, float end, float duration)
+        {
+            return Make(target, () => get()[axis], v => { Vector3 p = get(); p[axis] = v; set(p); }, end, duration, Ops.Float);
+        }
+
+        /// <summary>A tween of a colour's alpha; r, g and b stay as they are at each step.</summary>
+        static Tweener Alpha(object target, Func<Color> get, Action<Color> set, float end, float duration)
+        {
+            return Make(target, () => get().a, v => { Color c = get(); c.a = v; set(c); }, end, duration, Ops.Float);
+        }
+
+        /// <summary>A blendable tween from start (read when the tween starts) to end: each step adds only its
+        /// own change since the last step to the value as it is now, so several of them (and other changes)
+        /// add up.</summary>
+        static Tweener Blendable<T>(object target, Func<T> start, Action<T> addChange, T end, float duration, ValueOps<T> ops)
+        {
+            T applied = default(T);
+            return Make(target, () => applied = start(), v => { addChange(ops.Sub(v, applied)); applied = v; }, end, duration, ops);
         }
 
         static float Wrap180(float a)
@@ -28,84 +47,16 @@ namespace DG.Tweening
             return a;
         }
 
-        /// <summary>A rotation tween on a euler value: Fast takes the short way per axis, the AxisAdd modes add
-        /// the value around world or local axes.</summary>
-        static Tweener Rotate(object target, Func<Quaternion> read, Action<Quaternion> write, Vector3 end, float duration, RotateMode mode)
+        /// <summary>A blendable rotation by euler angles, added around world (WorldAxisAdd) or local
+        /// (LocalAxisAdd) axes.</summary>
+        static Tweener BlendableRotate(object target, Func<Quaternion> get, Action<Quaternion> set, Vector3 by, float duration, RotateMode mode)
         {
-            if (mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd)
-            {
-                Quaternion baseRot = Quaternion.identity;
-                bool local = mode == RotateMode.LocalAxisAdd;
-                ValueTweener<Vector3> add = new ValueTweener<Vector3>(
-                    () => Vector3.zero,
-                    v => write(local ? baseRot * Quaternion.Euler(v) : Quaternion.Euler(v) * baseRot),
-                    end, duration, Ops.V3);
-                add.startFromZero = true;
-                add.isRelative = true;
-                add.beforeStartup = () => baseRot = read();
-                add.target = target;
-                DOTween.Register(add);
-                return add;
-            }
-            ValueTweener<Vector3> t = new ValueTweener<Vector3>(
-                () => read().eulerAngles,
-                v => write(Quaternion.Euler(v)),
-                end, duration, Ops.V3);
-            t.changeRule = (a, b) => new Vector3(Wrap180(b.x - a.x), Wrap180(b.y - a.y), Wrap180(b.z - a.z));
-            t.target = target;
-            DOTween.Register(t);
-            return t;
-        }
-
-        /// <summary>A blendable rotation: each step adds its share of the rotation to whatever the rotation is now,
-        /// so several of them (and other changes) add up.</summary>
-        static Tweener BlendableRotate(object target, Func<Quaternion> read, Action<Quaternion> write, Vector3 by, float duration, RotateMode mode)
-        {
-            Vector3 applied = Vector3.zero;
             bool local = mode == RotateMode.LocalAxisAdd;
-            ValueTweener<Vector3> t = new ValueTweener<Vector3>(
-                () => applied,
-                v =>
-                {
-                    Vector3 delta = v - applied;
-                    applied = v;
-                    Quaternion d = Quaternion.Euler(delta);
-                    write(local ? read() * d : d * read());
-                },
-                by, duration, Ops.V3);
-            t.startFromZero = true;
-            t.isRelative = true;
-            t.target = target;
-            DOTween.Register(t);
-            return t;
-        }
-
-        /// <summary>A blendable tween: its start is the value at start, and each step adds only its own change.</summary>
-        static Tweener Blendable<T>(object target, Func<T> read, Action<T> write, T end, float duration, ValueOps<T> ops)
-        {
-            bool has = false;
-            T tracked = default(T);
-            ValueTweener<T> t = new ValueTweener<T>(
-                () => has ? tracked : read(),
-                v =>
-                {
-                    T cur = has ? tracked : read();
-                    write(ops.Add(read(), ops.Sub(v, cur)));
-                    tracked = v;
-                    has = true;
-                },
-                end, duration, ops);
-            t.target = target;
-            DOTween.Register(t);
-            return t;
-        }
-
-        static Tweener Punch(object target, Func<Vector3> read, Action<Vector3> write, Vector3 punch, float duration, int vibrato, float elasticity)
-        {
-            PunchTweener t = new PunchTweener(read, write, punch, duration, vibrato, elasticity);
-            t.target = target;
-            DOTween.Register(t);
-            return t;
+            return Blendable(target, () => Vector3.zero, d =>
+            {
+                Quaternion q = Quaternion.Euler(d);
+                set(local ? get() * q : q * get());
+            }, by, duration, Ops.V3);
         }
 
         // ---- Transform: position ----
@@ -117,16 +68,12 @@ namespace DG.Tweening
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration)
         {
-            return Make(target, () => target.position.x,
-                v => { Vector3 p = target.position; p.x = v; target.position = p; },
-                endValue, duration, Ops.Float);
+            return Coordinate(target, () => target.position, p => target.position = p, 0, endValue, duration);
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration)
         {
-            return Make(target, () => target.position.y,
-                v => { Vector3 p = target.position; p.y = v; target.position = p; },
-                endValue, duration, Ops.Float);
+            return Coordinate(target, () => target.position, p => target.position = p, 1, endValue, duration);
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
@@ -136,9 +83,7 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
-            return Make(target, () => target.localPosition.y,
-                v => { Vector3 p = target.localPosition; p.y = v; target.localPosition = p; },
-                endValue, duration, Ops.Float);
+            return Coordinate(target, () => target.localPosition, p => target.localPosition = p, 1, endValue, duration);
         }
 
         // ---- Transform: scale ----
@@ -155,9 +100,14 @@ namespace DG.Tweening
 
         // ---- Transform: rotation ----
 
+        /// <summary>Euler angles the short way per axis (RotateMode.Fast, the only mode the scripts use here).</summary>
         public static Tweener DOLocalRotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
-            return Rotate(target, () => target.localRotation, q => target.localRotation = q, endValue, duration, mode);
+            if (mode != RotateMode.Fast) throw new NotSupportedException("DOLocalRotate supports RotateMode.Fast only");
+            ValueTweener<Vector3> t = new ValueTweener<Vector3>(target,
+                () => target.localRotation.eulerAngles, v => target.localRotation = Quaternion.Euler(v), endValue, duration, Ops.V3);
+            t.changeRule = (a, b) => new Vector3(Wrap180(b.x - a.x), Wrap180(b.y - a.y), Wrap180(b.z - a.z));
+            return t;
         }
 
         public static Tweener DOBlendableRotateBy(this Transform target, Vector3 byValue, float duration, RotateMode mode = RotateMode.Fast)
@@ -174,16 +124,13 @@ namespace DG.Tweening
 
         public static Tweener DOPunchScale(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
         {
-            return Punch(target, () => target.localScale, v => target.localScale = v, punch, duration, vibrato, elasticity);
+            return new PunchTweener(target, () => target.localScale, v => target.localScale = v, punch, duration, vibrato, elasticity);
         }
 
         /// <summary>Punches the local euler angles.</summary>
         public static Tweener DOPunchRotation(this Transform target, Vector3 punch, float duration, int vibrato = 10, float elasticity = 1f)
         {
-            Vector3 baseEuler = Vector3.zero;
-            return Punch(target,
-                () => { baseEuler = target.localRotation.eulerAngles; return baseEuler; },
-                v => target.localRotation = Quaternion.Euler(v),
+            return new PunchTweener(target, () => target.localRotation.eulerAngles, v => target.localRotation = Quaternion.Euler(v),
                 punch, duration, vibrato, elasticity);
         }
 
@@ -191,38 +138,32 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration)
         {
-            return Make(target, () => target.anchoredPosition.y,
-                v => { Vector2 p = target.anchoredPosition; p.y = v; target.anchoredPosition = p; },
-                endValue, duration, Ops.Float);
+            return Coordinate(target, () => target.anchoredPosition, p => target.anchoredPosition = p, 1, endValue, duration);
         }
 
         // ---- UI graphics (Image, Text, ...) ----
 
         public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
-            return Make(target, () => target.color.a,
-                v => { Color c = target.color; c.a = v; target.color = c; }, endValue, duration, Ops.Float);
+            return Alpha(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         public static Tweener DOBlendableColor(this Graphic target, Color endValue, float duration)
         {
-            return Blendable(target, () => target.color, v => target.color = v, endValue, duration, Ops.Col);
+            return Blendable(target, () => target.color, d => target.color = Ops.Col.Add(target.color, d), endValue, duration, Ops.Col);
         }
 
         /// <summary>endValue is clamped to 0..1.</summary>
         public static Tweener DOFillAmount(this Image target, float endValue, float duration)
         {
-            if (endValue > 1f) endValue = 1f;
-            else if (endValue < 0f) endValue = 0f;
-            return Make(target, () => target.fillAmount, v => target.fillAmount = v, endValue, duration, Ops.Float);
+            return Make(target, () => target.fillAmount, v => target.fillAmount = v, Mathf.Clamp01(endValue), duration, Ops.Float);
         }
 
         // ---- Material (main colour) ----
 
         public static Tweener DOFade(this Material target, float endValue, float duration)
         {
-            return Make(target, () => target.color.a,
-                v => { Color c = target.color; c.a = v; target.color = c; }, endValue, duration, Ops.Float);
+            return Alpha(target, () => target.color, c => target.color = c, endValue, duration);
         }
 
         // ---- controls by target ----

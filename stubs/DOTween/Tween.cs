@@ -7,16 +7,14 @@ namespace DG.Tweening
     public abstract class Tween
     {
         // ---- settings ----
-        internal object target;
+        internal readonly object target;
         internal float delay;
-        internal int loops = 1;                 // -1 = infinite
+        internal int loops = 1;                 // -1 = infinite, else 1 or more (SetLoops keeps it so)
         internal LoopType loopType = LoopType.Restart;
         internal Ease ease;
         internal float easeOvershoot = EaseCurves.DefaultOvershoot;
         internal UpdateType updateType = UpdateType.Normal;
         internal bool isIndependentUpdate;
-        internal bool isRelative;
-        internal bool isFrom;
 
         internal TweenCallback onStart, onStepComplete, onComplete, onKill;
 
@@ -31,16 +29,16 @@ namespace DG.Tweening
         internal float fullPos;                 // position with loops, without the delay
         internal int completedLoops;
 
-        internal Tween(Ease defaultEase)
+        /// <summary>A new tween on target (null for none), registered with DOTween: it plays from the next tick.</summary>
+        internal Tween(object target, Ease defaultEase)
         {
+            this.target = target;
             ease = defaultEase;
+            DOTween.Register(this);
         }
 
         /// <summary>Length of one loop in seconds.</summary>
         internal abstract float LoopDuration { get; }
-
-        /// <summary>Captures start values (lazily, when the tween first needs to render).</summary>
-        internal virtual void Startup() { startupDone = true; }
 
         /// <summary>Renders the given loop at the given position inside it (0..LoopDuration).</summary>
         internal abstract void RenderAt(int loopIndex, float pos, bool fireInternal);
@@ -48,10 +46,20 @@ namespace DG.Tweening
         /// <summary>Called when a new loop begins after a crossed boundary (sequences rewind there).</summary>
         internal virtual void OnLoopBegins(int loopIndex, bool fireInternal) { }
 
+        /// <summary>Captures the start values; runs once, when the tween first needs to render.</summary>
+        internal virtual void CaptureStart() { }
+
+        internal void Startup()
+        {
+            if (startupDone) return;
+            startupDone = true;
+            CaptureStart();
+        }
+
         /// <summary>Whole length of a nested tween inside a sequence: delay plus all loops (infinite counts once).</summary>
         internal float NestedFullDuration
         {
-            get { return delay + LoopDuration * (loops < 0 ? 1 : Math.Max(1, loops)); }
+            get { return delay + LoopDuration * Math.Max(1, loops); }
         }
 
         // ---- public read-only info ----
@@ -68,35 +76,31 @@ namespace DG.Tweening
         {
             if (!active || parent != null) return;
             if (complete) DoComplete(true);
-            if (!active) return;
             DOTween.KillTween(this, true);
         }
 
         internal void DoComplete(bool fireInternal)
         {
-            EnsureStarted();
+            EnsureStarted(true);
             if (!active) return;
             elapsedDelay = delay;
-            float end;
-            if (loops < 0)
+            if (!isComplete)
             {
-                // An infinite tween cannot reach its end; it jumps to the end of the current loop
-                // and stops there as completed.
-                float d = LoopDuration;
-                int idx = completedLoops;
-                if (!isComplete)
+                if (loops > 0)
                 {
-                    RenderAt(idx, d, fireInternal);
+                    GotoFull(LoopDuration * loops, fireInternal);
+                }
+                else
+                {
+                    // An infinite tween cannot reach its end; it jumps to the end of the current loop
+                    // and stops there as completed.
+                    RenderAt(completedLoops, LoopDuration, fireInternal);
                     isComplete = true;
                     isPlaying = false;
                     Fire(onStepComplete);
                     Fire(onComplete);
                 }
-                AutoKillIfDone();
-                return;
             }
-            end = LoopDuration * Math.Max(1, loops);
-            if (!isComplete) GotoFull(end, fireInternal);
             AutoKillIfDone();
         }
 
@@ -105,13 +109,14 @@ namespace DG.Tweening
             if (active && parent == null && isComplete) DOTween.KillTween(this, true);
         }
 
-        internal void EnsureStarted()
+        /// <summary>Captures the start values and, the first time, fires OnStart if asked.</summary>
+        internal void EnsureStarted(bool fireOnStart)
         {
-            if (!startupDone) Startup();
+            Startup();
             if (!startFired)
             {
                 startFired = true;
-                Fire(onStart);
+                if (fireOnStart) Fire(onStart);
             }
         }
 
@@ -128,7 +133,7 @@ namespace DG.Tweening
                 dt = elapsedDelay - delay;
                 elapsedDelay = delay;
             }
-            EnsureStarted();
+            EnsureStarted(true);
             if (!active || !isPlaying) return;
             GotoFull(fullPos + dt, true);
         }
@@ -136,20 +141,13 @@ namespace DG.Tweening
         /// <summary>Renders a nested tween at a local time of its parent sequence (its delay included).</summary>
         internal void GotoNested(float local, bool fireInternal)
         {
-            if (!active) return;
-            if (target is UnityEngine.Object uo && uo == null) return;
             float t = local - delay;
             if (t < 0f)
             {
                 if (startupDone) GotoFull(0f, false);
                 return;
             }
-            if (!startupDone) Startup();
-            if (!startFired)
-            {
-                startFired = true;
-                if (fireInternal) Fire(onStart);
-            }
+            EnsureStarted(fireInternal);
             GotoFull(t, fireInternal);
         }
 
@@ -157,10 +155,10 @@ namespace DG.Tweening
         /// completion callbacks that position reaches.</summary>
         internal void GotoFull(float to, bool fireCallbacks)
         {
-            if (!startupDone) Startup();
+            Startup();
             float d = LoopDuration;
             bool infinite = loops < 0;
-            int total = infinite ? int.MaxValue : Math.Max(1, loops);
+            int total = infinite ? int.MaxValue : loops;
             if (to < 0f) to = 0f;
             int prevLoops = completedLoops;
             int newLoops;
@@ -187,8 +185,7 @@ namespace DG.Tweening
             else
             {
                 newLoops = (int)Math.Floor(to / d);
-                pos = to - newLoops * d;
-                if (pos < 0f) pos = 0f;
+                pos = Math.Max(0f, to - newLoops * d);
                 renderIndex = newLoops;
                 done = false;
             }
@@ -221,8 +218,7 @@ namespace DG.Tweening
         internal float EasedProgress(int loopIndex, float pos)
         {
             float d = LoopDuration;
-            float t = d > 0f ? pos / d : 1f;
-            if (t > 1f) t = 1f;
+            float t = d > 0f ? Math.Min(1f, pos / d) : 1f;
             if (loopType == LoopType.Yoyo && (loopIndex & 1) == 1) t = 1f - t;
             return EaseCurves.Evaluate(ease, t, easeOvershoot);
         }
@@ -250,16 +246,16 @@ namespace DG.Tweening
     /// <summary>A tween that animates one value from a start to an end.</summary>
     public abstract class Tweener : Tween
     {
-        internal float duration;
+        readonly float duration;
 
-        internal Tweener(float duration) : base(Ease.OutQuad)
+        internal Tweener(object target, float duration) : base(target, Ease.OutQuad)
         {
-            this.duration = duration < 0f ? 0f : duration;
+            this.duration = Math.Max(0f, duration);
         }
 
         internal override float LoopDuration { get { return duration; } }
 
-        /// <summary>Applies the from-value at once (From()).</summary>
-        internal abstract void ApplyFrom(bool relative);
+        /// <summary>Applies the from-value at once and makes the value at this moment the end (From()).</summary>
+        internal abstract void ApplyFrom();
     }
 }

@@ -8,12 +8,7 @@ namespace DG.Tweening
 
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            if (t != null && t.active)
-            {
-                t.ease = ease;
-                t.easeOvershoot = EaseCurves.DefaultOvershoot;
-            }
-            return t;
+            return SetEase(t, ease, EaseCurves.DefaultOvershoot);
         }
 
         /// <summary>overshoot: Back overshoot (default 1.70158).</summary>
@@ -36,10 +31,7 @@ namespace DG.Tweening
         /// <summary>loops: -1 = infinite; 0 or 1 = once.</summary>
         public static T SetLoops<T>(this T t, int loops) where T : Tween
         {
-            if (t != null && t.active && !t.startFired)
-            {
-                t.loops = loops == 0 ? 1 : (loops < -1 ? -1 : loops);
-            }
+            if (t != null) SetLoops(t, loops, t.loopType);
             return t;
         }
 
@@ -84,10 +76,7 @@ namespace DG.Tweening
         /// <summary>Plays from the given value to the current one; the given value is applied at once.</summary>
         public static Tweener From(this Tweener t)
         {
-            if (t != null && t.active && !t.startupDone)
-            {
-                t.ApplyFrom(t.isRelative);
-            }
+            if (t != null && t.active) t.ApplyFrom();
             return t;
         }
 
@@ -95,7 +84,7 @@ namespace DG.Tweening
 
         public static Sequence Append(this Sequence s, Tween t)
         {
-            if (s != null) s.AddTween(s.Length, t);
+            if (s != null) s.AddTween(s.LoopDuration, t);
             return s;
         }
 
@@ -113,7 +102,7 @@ namespace DG.Tweening
 
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
         {
-            if (s != null) s.AddCallback(s.Length, callback);
+            if (s != null) s.AddCallback(s.LoopDuration, callback);
             return s;
         }
 

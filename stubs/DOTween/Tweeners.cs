@@ -28,9 +28,9 @@ namespace DG.Tweening
 
         sealed class Vector3Ops : ValueOps<Vector3>
         {
-            internal override Vector3 Add(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-            internal override Vector3 Sub(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-            internal override Vector3 Scale(Vector3 a, float k) { return new Vector3(a.x * k, a.y * k, a.z * k); }
+            internal override Vector3 Add(Vector3 a, Vector3 b) { return a + b; }
+            internal override Vector3 Sub(Vector3 a, Vector3 b) { return a - b; }
+            internal override Vector3 Scale(Vector3 a, float k) { return a * k; }
         }
 
         sealed class ColorOps : ValueOps<Color>
@@ -41,24 +41,21 @@ namespace DG.Tweening
         }
     }
 
-    /// <summary>Animates a value read by a getter and written by a setter from its value at start to an end value.</summary>
+    /// <summary>Animates a value from its value at start (read once by the getter) to an end value, writing
+    /// each step through the setter.</summary>
     internal sealed class ValueTweener<T> : Tweener
     {
         readonly Func<T> getter;
         readonly Action<T> setter;
         readonly ValueOps<T> ops;
-        readonly T given;                 // end value as passed (or the offset when relative)
-        T startValue, endValue, change;
+        readonly T given;                 // end value as passed (the start value after From())
+        T startValue, change;
 
         /// <summary>Optional: computes the change from start to end (rotations take the short way).</summary>
         internal Func<T, T, T> changeRule;
-        /// <summary>Optional: runs before the start value is read (rotations capture their base rotation).</summary>
-        internal Action beforeStartup;
-        /// <summary>When set, the start value is this instead of the getter's (relative tweens from zero).</summary>
-        internal bool startFromZero;
 
-        internal ValueTweener(Func<T> getter, Action<T> setter, T endValue, float duration, ValueOps<T> ops)
-            : base(duration)
+        internal ValueTweener(object target, Func<T> getter, Action<T> setter, T endValue, float duration, ValueOps<T> ops)
+            : base(target, duration)
         {
             this.getter = getter;
             this.setter = setter;
@@ -66,45 +63,28 @@ namespace DG.Tweening
             given = endValue;
         }
 
-        T Current()
+        void Capture(T from, T to)
         {
-            return startFromZero ? ops.Scale(given, 0f) : getter();
+            startValue = from;
+            change = changeRule != null ? changeRule(from, to) : ops.Sub(to, from);
         }
 
-        T Change(T from, T to)
+        internal override void CaptureStart()
         {
-            return changeRule != null ? changeRule(from, to) : ops.Sub(to, from);
+            Capture(getter(), given);
         }
 
-        internal override void Startup()
+        internal override void ApplyFrom()
         {
             if (startupDone) return;
             startupDone = true;
-            if (isFrom) return;   // From() already set start and end
-            if (beforeStartup != null) beforeStartup();
-            startValue = Current();
-            endValue = isRelative ? ops.Add(startValue, given) : given;
-            change = Change(startValue, endValue);
-        }
-
-        internal override void ApplyFrom(bool relative)
-        {
-            if (startupDone) return;
-            isFrom = true;
-            startupDone = true;
-            if (beforeStartup != null) beforeStartup();
-            T current = Current();
-            startValue = relative ? ops.Add(current, given) : given;
-            endValue = current;
-            change = Change(startValue, endValue);
+            Capture(given, getter());
             setter(startValue);
         }
 
         internal override void RenderAt(int loopIndex, float pos, bool fireInternal)
         {
-            float e = EasedProgress(loopIndex, pos);
-            T v = ops.Add(startValue, ops.Scale(change, e));
-            setter(v);
+            setter(ops.Add(startValue, ops.Scale(change, EasedProgress(loopIndex, pos))));
         }
     }
 
@@ -119,8 +99,8 @@ namespace DG.Tweening
         readonly float elasticity;
         Vector3 baseValue;
 
-        internal PunchTweener(Func<Vector3> getter, Action<Vector3> setter, Vector3 punch, float duration, int vibrato, float elasticity)
-            : base(duration)
+        internal PunchTweener(object target, Func<Vector3> getter, Action<Vector3> setter, Vector3 punch, float duration, int vibrato, float elasticity)
+            : base(target, duration)
         {
             this.getter = getter;
             this.setter = setter;
@@ -129,14 +109,12 @@ namespace DG.Tweening
             this.elasticity = Mathf.Clamp01(elasticity);
         }
 
-        internal override void Startup()
+        internal override void CaptureStart()
         {
-            if (startupDone) return;
-            startupDone = true;
             baseValue = getter();
         }
 
-        internal override void ApplyFrom(bool relative)
+        internal override void ApplyFrom()
         {
             // A punch has no from-value: it starts and ends at the current value.
         }
@@ -149,10 +127,9 @@ namespace DG.Tweening
             float x = Mathf.Clamp01(e) * segments;
             int k = (int)Math.Floor(x);
             if (k >= segments) return 0f;
-            float f = x - k;
             float a = Peak(k - 1, segments);
             float b = Peak(k, segments);
-            return a + (b - a) * f;
+            return a + (b - a) * (x - k);
         }
 
         float Peak(int k, int segments)
@@ -165,8 +142,7 @@ namespace DG.Tweening
 
         internal override void RenderAt(int loopIndex, float pos, bool fireInternal)
         {
-            float s = Share(EasedProgress(loopIndex, pos));
-            setter(new Vector3(baseValue.x + punch.x * s, baseValue.y + punch.y * s, baseValue.z + punch.z * s));
+            setter(baseValue + punch * Share(EasedProgress(loopIndex, pos)));
         }
     }
 }

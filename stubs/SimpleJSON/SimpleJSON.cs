@@ -11,7 +11,6 @@ namespace SimpleJSON
 {
 	public static class JSON
 	{
-		static readonly JsonNodeOptions NodeOptions = new JsonNodeOptions { PropertyNameCaseInsensitive = false };
 		static readonly JsonDocumentOptions DocumentOptions = new JsonDocumentOptions
 		{
 			AllowTrailingCommas = true,
@@ -44,14 +43,14 @@ namespace SimpleJSON
 			switch (element.ValueKind)
 			{
 				case JsonValueKind.Object:
-					JsonObject obj = new JsonObject(NodeOptions);
+					JsonObject obj = new JsonObject();
 					foreach (JsonProperty property in element.EnumerateObject())
 					{
 						obj[property.Name] = Build(property.Value);
 					}
 					return obj;
 				case JsonValueKind.Array:
-					JsonArray array = new JsonArray(NodeOptions);
+					JsonArray array = new JsonArray();
 					foreach (JsonElement item in element.EnumerateArray())
 					{
 						array.Add(Build(item));
@@ -60,7 +59,7 @@ namespace SimpleJSON
 				case JsonValueKind.Null:
 					return null;
 				default:
-					return JsonValue.Create(element.Clone(), NodeOptions);
+					return JsonValue.Create(element.Clone());
 			}
 		}
 	}
@@ -83,11 +82,6 @@ namespace SimpleJSON
 			_exists = exists;
 		}
 
-		bool IsNullLike
-		{
-			get { return _node == null; }
-		}
-
 		/// <summary>The member of an object; a node that == null (Value "") when this is no object or lacks the key.</summary>
 		public JSONNode this[string aKey]
 		{
@@ -108,13 +102,13 @@ namespace SimpleJSON
 		{
 			get
 			{
-				if (_node is JsonObject)
+				if (_node is JsonObject obj)
 				{
-					return ((JsonObject)_node).Count;
+					return obj.Count;
 				}
-				if (_node is JsonArray)
+				if (_node is JsonArray array)
 				{
-					return ((JsonArray)_node).Count;
+					return array.Count;
 				}
 				return 0;
 			}
@@ -178,32 +172,21 @@ namespace SimpleJSON
 			return d == null ? null : d.Value;
 		}
 
-		/// <summary>Equal to null when missing or JSON null; equal to a string with the same Value.</summary>
+		/// <summary>Missing keys and JSON null equal null and each other; any other node equals a string with the
+		/// same Value, and itself.</summary>
 		public static bool operator ==(JSONNode a, object b)
 		{
 			if (ReferenceEquals(a, b))
 			{
 				return true;
 			}
-			bool aNull = ReferenceEquals(a, null) || a.IsNullLike;
-			if (b == null)
+			bool aNull = ReferenceEquals(a, null) || a._node == null;
+			bool bNull = b == null || (b is JSONNode other && other._node == null);
+			if (aNull || bNull)
 			{
-				return aNull;
+				return aNull && bNull;
 			}
-			if (b is JSONNode)
-			{
-				JSONNode other = (JSONNode)b;
-				if (other.IsNullLike)
-				{
-					return aNull;
-				}
-				return !aNull && JsonNode.DeepEquals(a._node, other._node);
-			}
-			if (b is string)
-			{
-				return !ReferenceEquals(a, null) && !a.IsNullLike && a.Value == (string)b;
-			}
-			return false;
+			return b is string text && a.Value == text;
 		}
 
 		public static bool operator !=(JSONNode a, object b)
@@ -218,7 +201,7 @@ namespace SimpleJSON
 
 		public override int GetHashCode()
 		{
-			return IsNullLike ? 0 : ToString().GetHashCode();
+			return Value.GetHashCode();
 		}
 	}
 }

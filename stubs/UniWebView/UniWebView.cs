@@ -13,8 +13,8 @@ using UnityEngine;
 
 public class UniWebView : MonoBehaviour
 {
-	/// <summary>The Android key code the view reports for the back key.</summary>
-	public const int BackKeyCode = 4;
+	// The Android key code the view reports for the back key.
+	const int BackKeyCode = 4;
 
 	public delegate void MessageReceivedDelegate(UniWebView webView, UniWebViewMessage message);
 	public delegate void PageStartedDelegate(UniWebView webView, string url);
@@ -265,8 +265,7 @@ public class UniWebView : MonoBehaviour
 	// Resolved as WWW resolves it: only this machine is reached (UNITY_WWW_BASE_URL stands for every other host).
 	static Uri Resolve(string url)
 	{
-		string problem;
-		string resolved = UnityEngine.WWW.Resolve(url, out problem);
+		string resolved = UnityEngine.WWW.Resolve(url, out _);
 		return resolved != null ? new Uri(resolved) : null;
 	}
 

@@ -12,7 +12,8 @@ namespace UnityEngine
 
 		readonly Type javaClass;
 
-		/// <summary>new ClassName(args): runs the matching constructor of the mapped class.</summary>
+		/// <summary>new ClassName(args): runs the matching constructor of the mapped class (the instance is not kept:
+		/// the scripts call only static members).</summary>
 		public AndroidJavaObject(string className, params object[] args)
 		{
 			javaClass = FindClass(className);
@@ -21,7 +22,7 @@ namespace UnityEngine
 			{
 				if (Matches(ctor.GetParameters(), args))
 				{
-					ctor.Invoke(args);
+					ctor.Invoke(BindingFlags.DoNotWrapExceptions, null, args, null);
 					return;
 				}
 			}
@@ -51,11 +52,6 @@ namespace UnityEngine
 			{
 				return (T)Convert(field.GetValue(null), typeof(T));
 			}
-			PropertyInfo property = javaClass.GetProperty(fieldName, StaticMembers);
-			if (property != null)
-			{
-				return (T)Convert(property.GetValue(null), typeof(T));
-			}
 			throw new Exception("java.lang.NoSuchFieldError: " + JavaName(javaClass) + "." + fieldName);
 		}
 
@@ -66,15 +62,7 @@ namespace UnityEngine
 			{
 				if (method.Name == methodName && Matches(method.GetParameters(), args))
 				{
-					try
-					{
-						return method.Invoke(null, args);
-					}
-					catch (TargetInvocationException e)
-					{
-						System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-						throw;
-					}
+					return method.Invoke(null, BindingFlags.DoNotWrapExceptions, null, args, null);
 				}
 			}
 			throw new Exception("java.lang.NoSuchMethodError: no static method " + methodName + " of " + JavaName(javaClass) + " takes " + args.Length + " argument(s) of these types");

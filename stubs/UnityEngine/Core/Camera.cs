@@ -124,6 +124,6 @@ namespace UnityEngine
 		public Ray ScreenPointToRay(Vector3 position) => ViewportPointToRay(ScreenToViewport(position));
 
 		protected internal override string EngineState()
-			=> (m_orthographic ? "orthographic size=" + m_orthographicSize : "perspective fov=" + m_fieldOfView) + (enabled ? "" : " disabled");
+			=> m_orthographic ? "orthographic size=" + m_orthographicSize : "perspective fov=" + m_fieldOfView;
 	}
 }

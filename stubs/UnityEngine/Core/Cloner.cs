@@ -2,7 +2,6 @@
 // Project scripts keep their public and [SerializeField] fields; stand-in classes (this assembly) keep all instance fields.
 // References to objects inside the copied hierarchy point at the copies; arrays, List<T>, [Serializable] classes and this
 // assembly's plain classes are copied deeply; delegates aimed at copied objects are re-aimed at the copies.
-#pragma warning disable SYSLIB0050 // the engine's serialization rules read the [Serializable]/[NonSerialized] flags
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,25 +15,26 @@ namespace UnityEngine
 		static readonly Assembly s_stubs = typeof(Object).Assembly;
 		static readonly Dictionary<Type, FieldInfo[]> s_fields = new Dictionary<Type, FieldInfo[]>();
 
-		internal static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+		/// <summary>A copy under parent (local values kept) or at the root; with position it is placed there with rotation,
+		/// else at the root it keeps the original's world position and rotation.</summary>
+		internal static Object Instantiate(Object original, Transform parent, Vector3? position, Quaternion? rotation)
 		{
 			if (Object.IsNull(original))
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			if (original is Component comp)
 			{
-				GameObject go = (GameObject)Instantiate(comp.gameObject, parent, worldSpace, position, rotation);
+				GameObject go = (GameObject)Instantiate(comp.gameObject, parent, position, rotation);
 				int index = comp.gameObject.m_components.IndexOf(comp);
 				return go.m_components[index];
 			}
+			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			if (!(original is GameObject src))
 			{
-				var map0 = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
-				var copy = (Object)CopyObject(original, map0);
+				var copy = (Object)CopyObject(original, map);
 				copy.m_name = original.m_name + "(Clone)";
 				return copy;
 			}
 
-			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var objects = Engine.Subtree(src);
 			// 1. empty copies of every object and component
 			foreach (GameObject g in objects)
@@ -66,18 +66,12 @@ namespace UnityEngine
 					foreach (Component c in cg.m_components)
 						Engine.RegisterComponent(c);
 				}
-				Transform st = src.m_transform;
-				bool hasParent = !Object.IsNull(parent);
-				if (hasParent)
+				if (!Object.IsNull(parent))
 				{
 					Engine.RemoveRoot(rt);
-					Action attach = () =>
-					{
-						rt.m_parent = parent;
-						parent.m_children.Add(rt);
-					};
-					attach();
-					if (!worldSpace && !position.HasValue)
+					rt.m_parent = parent;
+					parent.m_children.Add(rt);
+					if (!position.HasValue)
 					{
 						// the engine keeps the anchored positions of rect transforms placed under a new parent
 						foreach (GameObject g in objects)
@@ -92,11 +86,11 @@ namespace UnityEngine
 					rt.position = position.Value;
 					rt.rotation = rotation ?? Quaternion.identity;
 				}
-				else if (!hasParent || worldSpace)
+				else if (Object.IsNull(parent))
 				{
 					// keeps the original's world position and rotation
-					rt.position = st.position;
-					rt.rotation = st.rotation;
+					rt.position = src.m_transform.position;
+					rt.rotation = src.m_transform.rotation;
 				}
 			}
 			finally
@@ -123,7 +117,7 @@ namespace UnityEngine
 			}
 			object o = RuntimeHelpers.GetUninitializedObject(t);
 			if (o is Object uo)
-				uo.m_instanceId = new Object().m_instanceId;
+				uo.m_instanceId = Object.NextInstanceId();
 			return o;
 		}
 
@@ -141,37 +135,13 @@ namespace UnityEngine
 				{
 					if (f.GetCustomAttribute<NoCloneAttribute>() != null)
 						continue;
-					if (!IsStubType(t))
-					{
-						if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly)
-							continue;
-						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
-							continue;
-						if (!Serializable(f.FieldType))
-							continue;
-					}
-					list.Add(f);
+					if (IsStubType(t) || (Serialization.IsSerialized(f) && Serialization.IsSerializable(f.FieldType)))
+						list.Add(f);
 				}
 			}
 			fs = list.ToArray();
 			s_fields[type] = fs;
 			return fs;
-		}
-
-		/// <summary>Field types the engine serializes on project scripts.</summary>
-		static bool Serializable(Type t)
-		{
-			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t))
-				return true;
-			if (t.IsArray)
-				return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
-			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-				return Serializable(t.GetGenericArguments()[0]);
-			if (typeof(Delegate).IsAssignableFrom(t) || t.IsInterface || t.IsAbstract)
-				return false;
-			if (IsStubType(t))
-				return true;
-			return (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsGenericTypeDefinition;
 		}
 
 		static void CopyFields(object src, object dst, Dictionary<object, object> map)
@@ -234,7 +204,7 @@ namespace UnityEngine
 					nd[CopyValue(e.Key, map)] = CopyValue(e.Value, map);
 				return nd;
 			}
-			if (IsStubType(t) || ((t.Attributes & TypeAttributes.Serializable) != 0 && !t.Name.Contains("<") && !(t.Namespace ?? "").StartsWith("System")))
+			if (Serialization.IsSerializable(t))
 				return CopyObject(v, map);
 			return v;
 		}

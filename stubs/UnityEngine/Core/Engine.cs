@@ -22,7 +22,6 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go)
 		{
-			go.m_registered = true;
 			go.m_isTemplate = s_templateDepth > 0;
 			Objects.Add(go);
 		}
@@ -30,15 +29,15 @@ namespace UnityEngine
 		internal static void RegisterComponent(Component c)
 		{
 			Components.Add(c);
-			if (c is Transform t && t.m_parent == null && c.m_gameObject.m_registered && !Roots.Contains(t))
-				Roots.Add(t);
+			if (c is Transform t && t.m_parent == null)
+				AddRoot(t);
 		}
 
 		internal static void UnregisterComponent(Component c) => Components.Remove(c);
 
 		internal static void AddRoot(Transform t)
 		{
-			if (t.m_gameObject != null && t.m_gameObject.m_registered && !t.m_destroyed && !Roots.Contains(t))
+			if (!t.m_destroyed && !Roots.Contains(t))
 				Roots.Add(t);
 		}
 
@@ -139,7 +138,7 @@ namespace UnityEngine
 				ParameterInfo[] ps = m.GetParameters();
 				if (ps.Length == 0)
 					zero = m;
-				else if (ps.Length == 1 && (value == null ? !ps[0].ParameterType.IsValueType || Nullable.GetUnderlyingType(ps[0].ParameterType) != null : ps[0].ParameterType.IsInstanceOfType(value)))
+				else if (ps.Length == 1 && Accepts(ps[0].ParameterType, value))
 					one = m;
 			}
 			if (value != null && one != null)
@@ -153,12 +152,16 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// <summary>Invoke by name: calls the parameterless method of that name.</summary>
-		static void CallByName(Behaviour b, string name)
+		static bool Accepts(Type parameter, object value)
+			=> value == null ? !parameter.IsValueType || Nullable.GetUnderlyingType(parameter) != null : parameter.IsInstanceOfType(value);
+
+		/// <summary>OnDisable for a behaviour that counted as enabled.</summary>
+		static void Disable(Behaviour b)
 		{
-			MethodInfo m = FindNoArg(b.GetType(), name);
-			if (m != null)
-				Invoke(b, m, null);
+			if (!b.m_onEnabled)
+				return;
+			b.m_onEnabled = false;
+			CallMessage(b, "OnDisable");
 		}
 
 		// ---------------------------------------------------------------- activation
@@ -192,11 +195,7 @@ namespace UnityEngine
 					{
 						if (c is Behaviour b && !b.m_destroyed)
 						{
-							if (b.m_onEnabled)
-							{
-								b.m_onEnabled = false;
-								CallMessage(b, "OnDisable");
-							}
+							Disable(b);
 							if (b is MonoBehaviour mb)
 								StopAllCoroutines(mb);
 						}
@@ -225,7 +224,7 @@ namespace UnityEngine
 		internal static void OnComponentAdded(Component c)
 		{
 			GameObject g = c.m_gameObject;
-			if (s_deferDepth > 0 || g.m_isTemplate || !g.activeInHierarchy)
+			if (s_deferDepth > 0 || !g.activeInHierarchy)
 				return;
 			if (!g.m_activated)
 			{
@@ -243,11 +242,8 @@ namespace UnityEngine
 				return;
 			if (b.m_enabled)
 				ActivateBehaviour(b);
-			else if (b.m_onEnabled)
-			{
-				b.m_onEnabled = false;
-				CallMessage(b, "OnDisable");
-			}
+			else
+				Disable(b);
 		}
 
 		/// <summary>Runs build with activation held back, then activates every object (Awake and OnEnable for all, after all exist).</summary>
@@ -284,24 +280,18 @@ namespace UnityEngine
 
 		internal static void ScheduleDestroy(Object obj, float t) => s_destroyQueue.Add(new PendingDestroy { obj = obj, due = Time.s_time + Math.Max(0f, t) });
 
+		/// <summary>Destroys what is due; what OnDestroy destroys in turn goes in the same frame (a few rounds at most).</summary>
 		static void ProcessDestroyQueue()
 		{
-			for (int pass = 0; pass < 10 && s_destroyQueue.Count > 0; pass++)
+			for (int pass = 0; pass < 10; pass++)
 			{
-				var due = new List<Object>();
-				for (int i = 0; i < s_destroyQueue.Count; i++)
-				{
-					if (s_destroyQueue[i].due <= Time.s_time + 1e-5f)
-					{
-						due.Add(s_destroyQueue[i].obj);
-						s_destroyQueue.RemoveAt(i);
-						i--;
-					}
-				}
+				float now = Time.s_time + 1e-5f;
+				List<PendingDestroy> due = s_destroyQueue.FindAll(p => p.due <= now);
 				if (due.Count == 0)
-					break;
-				foreach (Object o in due)
-					DestroyNow(o);
+					return;
+				s_destroyQueue.RemoveAll(p => p.due <= now);
+				foreach (PendingDestroy p in due)
+					DestroyNow(p.obj);
 			}
 		}
 
@@ -333,13 +323,8 @@ namespace UnityEngine
 			{
 				foreach (Component c in g.m_components.ToArray())
 				{
-					if (c is Behaviour b && b.m_onEnabled)
-					{
-						b.m_onEnabled = false;
-						CallMessage(b, "OnDisable");
-					}
-					if (c is MonoBehaviour mb)
-						StopAllCoroutines(mb);
+					if (c is Behaviour b)
+						Disable(b);
 				}
 				g.m_activated = false;
 			}
@@ -354,16 +339,8 @@ namespace UnityEngine
 			go.m_transform?.Detach();
 			foreach (GameObject g in all)
 			{
-				foreach (Component c in g.m_components.ToArray())
-				{
-					if (c is MonoBehaviour mb)
-					{
-						StopAllCoroutines(mb);
-						CancelInvoke(mb, null);
-					}
-					c.m_destroyed = true;
-					Components.Remove(c);
-				}
+				foreach (Component c in g.m_components)
+					Release(c);
 				g.m_destroyed = true;
 				Objects.Remove(g);
 				Roots.Remove(g.m_transform);
@@ -375,21 +352,23 @@ namespace UnityEngine
 			c.m_destroying = true;
 			if (c is Behaviour b)
 			{
-				if (b.m_onEnabled)
-				{
-					b.m_onEnabled = false;
-					CallMessage(b, "OnDisable");
-				}
+				Disable(b);
 				if (b.m_awoken)
 					CallMessage(b, "OnDestroy");
 			}
+			Release(c);
+			c.m_gameObject?.m_components.Remove(c);
+		}
+
+		/// <summary>The end of a destroyed component: its coroutines and invokes stop, it counts as null.</summary>
+		static void Release(Component c)
+		{
 			if (c is MonoBehaviour mb)
 			{
 				StopAllCoroutines(mb);
 				CancelInvoke(mb, null);
 			}
 			c.m_destroyed = true;
-			c.m_gameObject?.m_components.Remove(c);
 			Components.Remove(c);
 		}
 
@@ -419,15 +398,6 @@ namespace UnityEngine
 		{
 			if (name == null)
 				return null;
-			if (name.IndexOf('/') < 0)
-			{
-				foreach (GameObject g in Objects)
-				{
-					if (g.m_name == name && g.activeInHierarchy)
-						return g;
-				}
-				return null;
-			}
 			bool rooted = name.StartsWith("/");
 			string[] parts = name.Trim('/').Split('/');
 			foreach (GameObject g in Objects)
@@ -458,37 +428,37 @@ namespace UnityEngine
 			return list;
 		}
 
+		/// <summary>Adds the live components of type T on the object to list; with firstOnly, only while list is empty.</summary>
+		internal static void AddComponents<T>(GameObject g, bool firstOnly, List<T> list)
+		{
+			foreach (Component c in g.m_components)
+			{
+				if (firstOnly && list.Count > 0)
+					return;
+				if (!c.m_destroyed && c is T x)
+					list.Add(x);
+			}
+		}
+
 		/// <summary>Components of type T on the object and its descendants (depth first); inactive objects skipped unless includeInactive.</summary>
 		internal static T[] CollectInChildren<T>(GameObject go, bool includeInactive, bool firstOnly)
 		{
 			var list = new List<T>();
-			if (includeInactive || go.ActiveChain)
-				CollectInChildren(go.m_transform, includeInactive, firstOnly, list, true);
+			if (!go.m_destroyed && (includeInactive || go.ActiveChain))
+				CollectInChildren(go.m_transform, includeInactive, firstOnly, list);
 			return list.ToArray();
 		}
 
-		static bool CollectInChildren<T>(Transform t, bool includeInactive, bool firstOnly, List<T> list, bool top)
+		static void CollectInChildren<T>(Transform t, bool includeInactive, bool firstOnly, List<T> list)
 		{
-			GameObject g = t.m_gameObject;
-			if (g.m_destroyed)
-				return false;
-			if (!top && !includeInactive && !g.m_activeSelf)
-				return false;
-			foreach (Component c in g.m_components)
-			{
-				if (!c.m_destroyed && c is T x)
-				{
-					list.Add(x);
-					if (firstOnly)
-						return true;
-				}
-			}
+			AddComponents(t.m_gameObject, firstOnly, list);
 			foreach (Transform child in t.m_children)
 			{
-				if (CollectInChildren(child, includeInactive, firstOnly, list, false) && firstOnly)
-					return true;
+				if (firstOnly && list.Count > 0)
+					return;
+				if (includeInactive || child.m_gameObject.m_activeSelf)
+					CollectInChildren(child, includeInactive, firstOnly, list);
 			}
-			return false;
 		}
 
 		internal static T[] CollectInParent<T>(GameObject go, bool includeInactive, bool firstOnly)
@@ -496,18 +466,8 @@ namespace UnityEngine
 			var list = new List<T>();
 			for (Transform t = go.m_transform; t != null; t = t.m_parent)
 			{
-				GameObject g = t.m_gameObject;
-				if (!includeInactive && !g.ActiveChain)
-					continue;
-				foreach (Component c in g.m_components)
-				{
-					if (!c.m_destroyed && c is T x)
-					{
-						list.Add(x);
-						if (firstOnly)
-							return list.ToArray();
-					}
-				}
+				if (includeInactive || t.m_gameObject.ActiveChain)
+					AddComponents(t.m_gameObject, firstOnly, list);
 			}
 			return list.ToArray();
 		}
@@ -520,7 +480,7 @@ namespace UnityEngine
 		{
 			if (routine == null)
 				throw new NullReferenceException("routine is null");
-			if (owner.m_destroyed || owner.m_gameObject == null || !owner.m_gameObject.activeInHierarchy)
+			if (owner.m_destroying || owner.m_destroyed || owner.m_gameObject == null || !owner.m_gameObject.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
@@ -698,10 +658,7 @@ namespace UnityEngine
 
 		internal static void AddInvoke(MonoBehaviour owner, string name, float time, float rate)
 		{
-			bool ok = false;
-			foreach (MethodInfo m in FindMethods(owner.GetType(), name))
-				ok |= m.GetParameters().Length == 0;
-			if (!ok)
+			if (FindNoArg(owner.GetType(), name) == null)
 			{
 				Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + name + " couldn't be called.");
 				return;
@@ -731,24 +688,11 @@ namespace UnityEngine
 					inv.due += inv.rate;
 				else
 					s_invokes.Remove(inv);
-				CallByName(inv.owner, inv.name);
+				CallMessage(inv.owner, inv.name);
 			}
 		}
 
 		// ---------------------------------------------------------------- the frame
-
-		static readonly Dictionary<Type, bool[]> s_hasLoop = new Dictionary<Type, bool[]>();
-
-		static bool Has(Behaviour b, int which)
-		{
-			Type t = b.GetType();
-			if (!s_hasLoop.TryGetValue(t, out bool[] has))
-			{
-				has = new[] { FindNoArg(t, "Update") != null, FindNoArg(t, "FixedUpdate") != null, FindNoArg(t, "LateUpdate") != null };
-				s_hasLoop[t] = has;
-			}
-			return has[which];
-		}
 
 		static bool Live(Behaviour b) => !b.m_destroyed && b.m_onEnabled && b.m_gameObject.activeInHierarchy;
 
@@ -766,11 +710,11 @@ namespace UnityEngine
 			}
 		}
 
-		static void RunLoop(string message, int which)
+		static void RunLoop(string message)
 		{
 			foreach (Component c in Components.ToArray())
 			{
-				if (c is MonoBehaviour b && b.m_started && Has(b, which) && Live(b))
+				if (c is MonoBehaviour b && b.m_started && Live(b))
 					CallMessage(b, message);
 			}
 		}
@@ -783,14 +727,20 @@ namespace UnityEngine
 					continue;
 				if (c is Behaviour b && !b.m_enabled)
 					continue;
-				try
-				{
-					c.EngineFrame(dt);
-				}
-				catch (Exception e)
-				{
-					Debug.LogException(e);
-				}
+				Guarded(() => c.EngineFrame(dt));
+			}
+		}
+
+		/// <summary>Runs a part of the frame that calls into the game; an exception is logged and the frame goes on.</summary>
+		internal static void Guarded(Action part)
+		{
+			try
+			{
+				part();
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
 			}
 		}
 
@@ -800,10 +750,8 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			Time.s_frameCount++;
-			Time.s_unscaledDeltaTime = dt;
 			Time.s_deltaTime = dt * Time.s_timeScale;
 			Time.s_time += Time.s_deltaTime;
-			Time.s_unscaledTime += dt;
 			Input.BeginFrame();
 
 			RunStarts();
@@ -814,16 +762,9 @@ namespace UnityEngine
 				Time.s_inFixedStep = true;
 				try
 				{
-					RunLoop("FixedUpdate", 1);
+					RunLoop("FixedUpdate");
 					Physics.FixedStep(fixedStep);
-					try
-					{
-						DG.Tweening.DOTween.EngineFixedUpdate(fixedStep);
-					}
-					catch (Exception e)
-					{
-						Debug.LogException(e);
-					}
+					Guarded(() => DG.Tweening.DOTween.EngineFixedUpdate(fixedStep));
 				}
 				finally
 				{
@@ -831,19 +772,12 @@ namespace UnityEngine
 				}
 			}
 			RunStarts();
-			RunLoop("Update", 0);
+			RunLoop("Update");
 			ResumeCoroutines(false);
 			RunInvokes();
 			RunEngineFrame(Time.s_deltaTime);
-			try
-			{
-				DG.Tweening.DOTween.EngineUpdate(Time.s_deltaTime, Time.s_unscaledDeltaTime);
-			}
-			catch (Exception e)
-			{
-				Debug.LogException(e);
-			}
-			RunLoop("LateUpdate", 2);
+			Guarded(() => DG.Tweening.DOTween.EngineUpdate(Time.s_deltaTime, dt));
+			RunLoop("LateUpdate");
 			ResumeCoroutines(true);
 			ProcessDestroyQueue();
 			UnityEngine.SceneManagement.SceneManager.ProcessPendingLoad();
@@ -858,11 +792,6 @@ namespace UnityEngine
 			{
 				foreach (Transform root in Roots.ToArray())
 					DestroyNow(root.m_gameObject);
-				foreach (GameObject g in Objects.ToArray())
-				{
-					if (!g.m_destroyed && g.m_transform != null && g.m_transform.m_parent == null)
-						DestroyNow(g);
-				}
 			}
 			foreach (GameObject g in Objects)
 				g.m_destroyed = true;
@@ -893,12 +822,7 @@ namespace UnityEngine
 			foreach (Component c in Components.ToArray())
 			{
 				if (c is MonoBehaviour b && !b.m_destroyed && InScene(b.m_gameObject))
-				{
-					if (value == null)
-						CallMessage(b, message);
-					else
-						CallMessageWithValue(b, message, value);
-				}
+					CallMessageWithValue(b, message, value);
 			}
 		}
 	}

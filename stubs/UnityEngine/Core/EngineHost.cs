@@ -120,32 +120,16 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action build) => UnityEngine.SceneManagement.SceneManager.Register(name, build);
 
-		public static void RegisterPrefab(string path, Func<GameObject> build)
-		{
-			Resources.s_prefabBuilders[path.Trim('/')] = build;
-			Resources.Reset();
-		}
+		public static void RegisterPrefab(string path, Func<GameObject> build) => Resources.RegisterPrefab(path, build);
 
 		// ---- running ----
 
 		public static void Reset()
 		{
-			try
-			{
-				DG.Tweening.DOTween.KillAll();
-			}
-			catch (Exception e)
-			{
-				Debug.LogException(e);
-			}
+			// tweens go before their targets, and again after, with those that OnDisable/OnDestroy started
+			Engine.Guarded(() => DG.Tweening.DOTween.KillAll());
 			Engine.Reset();
-			try
-			{
-				DG.Tweening.DOTween.KillAll();
-			}
-			catch (Exception)
-			{
-			}
+			Engine.Guarded(() => DG.Tweening.DOTween.KillAll());
 			Time.Reset();
 			Input.Reset();
 			UnityEngine.SceneManagement.SceneManager.Reset();

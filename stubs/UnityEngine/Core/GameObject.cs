@@ -21,7 +21,6 @@ namespace UnityEngine
 		[NoClone] internal bool m_isTemplate;
 		/// <summary>Whether OnEnable-style activation has been applied to this object's components.</summary>
 		[NoClone] internal bool m_activated;
-		[NoClone] internal bool m_registered;
 
 		public GameObject(string name)
 		{
@@ -102,7 +101,7 @@ namespace UnityEngine
 			}
 			if (componentType == typeof(Transform))
 				return null;
-			if (componentType == typeof(RectTransform) || typeof(RectTransform).IsAssignableFrom(componentType))
+			if (componentType == typeof(RectTransform))
 			{
 				if (m_transform is RectTransform existing)
 					return existing;
@@ -129,13 +128,13 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					Type ft = f.FieldType;
-					if (f.IsInitOnly || f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(o) != null)
+					if (!Serialization.IsSerialized(f) || !Serialization.IsSerializable(ft) || f.GetValue(o) != null)
 						continue;
 					if (ft == typeof(string))
 						f.SetValue(o, "");
 					else if (ft.IsArray)
 						f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
-					else if ((ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) || (ft.IsSerializable && ft.IsClass && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null))
+					else if (ft.IsClass && !typeof(Object).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
 						f.SetValue(o, Activator.CreateInstance(ft));
 				}
 			}
@@ -182,11 +181,7 @@ namespace UnityEngine
 		public T[] GetComponents<T>()
 		{
 			var list = new List<T>();
-			foreach (Component c in m_components)
-			{
-				if (!c.m_destroyed && c is T t)
-					list.Add(t);
-			}
+			Engine.AddComponents(this, false, list);
 			return list.ToArray();
 		}
 

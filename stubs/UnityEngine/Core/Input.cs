@@ -23,18 +23,16 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		// state of the current frame
+		// state of the current frame; an injected key is down (and held) for one frame
 		static Touch[] s_touches = new Touch[0];
 		static Vector3 s_mousePosition;
-		static readonly bool[] s_mouseDown = new bool[3];
-		static readonly bool[] s_mouseUp = new bool[3];
-		static readonly HashSet<KeyCode> s_keysHeld = new HashSet<KeyCode>();
+		static bool s_mouseDown;
+		static bool s_mouseUp;
 		static readonly HashSet<KeyCode> s_keysDown = new HashSet<KeyCode>();
 
 		// injected for the next frame
 		static readonly List<Touch> s_nextTouches = new List<Touch>();
 		static readonly List<KeyCode> s_nextKeys = new List<KeyCode>();
-		static readonly HashSet<KeyCode> s_releaseNext = new HashSet<KeyCode>();
 
 		public static Touch[] touches => (Touch[])s_touches.Clone();
 		public static int touchCount => s_touches.Length;
@@ -47,10 +45,10 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition => s_mousePosition;
 
-		public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && s_mouseDown[button];
-		public static bool GetMouseButtonUp(int button) => button >= 0 && button < 3 && s_mouseUp[button];
+		public static bool GetMouseButtonDown(int button) => button == 0 && s_mouseDown;
+		public static bool GetMouseButtonUp(int button) => button == 0 && s_mouseUp;
 
-		public static bool GetKey(KeyCode key) => s_keysHeld.Contains(key);
+		public static bool GetKey(KeyCode key) => s_keysDown.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => s_keysDown.Contains(key) && !(key == KeyCode.Escape && s_backKeyTaken);
 
 		// A shown native view (the web view) takes the back key, as on a device: the scripts don't see that Escape.
@@ -73,49 +71,32 @@ namespace UnityEngine
 			s_touches = s_nextTouches.ToArray();
 			s_nextTouches.Clear();
 
-			for (int i = 0; i < 3; i++)
-				s_mouseDown[i] = s_mouseUp[i] = false;
+			s_mouseDown = s_mouseUp = false;
 			if (s_touches.Length > 0)
 			{
 				// Touches drive mouse button 0 like a device does.
 				Touch first = s_touches[0];
 				s_mousePosition = first.position;
-				if (first.phase == TouchPhase.Began)
-					s_mouseDown[0] = true;
-				else if (first.phase == TouchPhase.Ended || first.phase == TouchPhase.Canceled)
-					s_mouseUp[0] = true;
+				s_mouseDown = first.phase == TouchPhase.Began;
+				s_mouseUp = first.phase == TouchPhase.Ended || first.phase == TouchPhase.Canceled;
 			}
 
 			s_keysDown.Clear();
+			s_keysDown.UnionWith(s_nextKeys);
+			s_nextKeys.Clear();
 			s_backKeyTakers.RemoveWhere(v => v == null);
 			s_backKeyTaken = s_backKeyTakers.Count > 0;
-			foreach (KeyCode k in s_releaseNext)
-			{
-				if (!s_nextKeys.Contains(k))
-					s_keysHeld.Remove(k);
-			}
-			s_releaseNext.Clear();
-			foreach (KeyCode k in s_nextKeys)
-			{
-				s_keysDown.Add(k);
-				s_keysHeld.Add(k);
-				s_releaseNext.Add(k);
-			}
-			s_nextKeys.Clear();
 		}
 
 		internal static void Reset()
 		{
 			s_touches = new Touch[0];
 			s_mousePosition = Vector3.zero;
-			for (int i = 0; i < 3; i++)
-				s_mouseDown[i] = s_mouseUp[i] = false;
-			s_keysHeld.Clear();
+			s_mouseDown = s_mouseUp = false;
 			s_backKeyTakers.Clear();
 			s_keysDown.Clear();
 			s_nextTouches.Clear();
 			s_nextKeys.Clear();
-			s_releaseNext.Clear();
 		}
 	}
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's JsonUtility (UnityEngine) over System.Text.Json: maps public fields and [SerializeField] fields
 // (not properties, not [NonSerialized]); keys without a field are ignored, fields without a key keep their initial value.
-#pragma warning disable SYSLIB0050 // the engine's serialization rules read the [Serializable]/[NonSerialized] flags
 using System;
 using System.Reflection;
 using System.Text.Json;
@@ -11,27 +10,15 @@ namespace UnityEngine
 {
 	public static class JsonUtility
 	{
-		static JsonSerializerOptions s_options;
-		static JsonSerializerOptions s_pretty;
+		static readonly JsonSerializerOptions s_options = MakeOptions();
 
-		static JsonSerializerOptions Options(bool pretty)
-		{
-			if (s_options == null)
-			{
-				s_options = Make(false);
-				s_pretty = Make(true);
-			}
-			return pretty ? s_pretty : s_options;
-		}
-
-		static JsonSerializerOptions Make(bool pretty)
+		static JsonSerializerOptions MakeOptions()
 		{
 			var resolver = new DefaultJsonTypeInfoResolver();
 			resolver.Modifiers.Add(FieldsOnly);
 			var o = new JsonSerializerOptions
 			{
 				IncludeFields = true,
-				WriteIndented = pretty,
 				AllowTrailingCommas = true,
 				ReadCommentHandling = JsonCommentHandling.Skip,
 				NumberHandling = JsonNumberHandling.AllowReadingFromString | JsonNumberHandling.AllowNamedFloatingPointLiterals,
@@ -48,15 +35,14 @@ namespace UnityEngine
 				return;
 			for (int i = info.Properties.Count - 1; i >= 0; i--)
 			{
-				JsonPropertyInfo p = info.Properties[i];
-				if (!(p.AttributeProvider is FieldInfo f) || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly)
+				if (!(info.Properties[i].AttributeProvider is FieldInfo f) || !Serialization.IsSerialized(f))
 					info.Properties.RemoveAt(i);
 			}
 			for (Type t = info.Type; t != null && t != typeof(object); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.GetCustomAttribute<SerializeField>() == null || (f.Attributes & FieldAttributes.NotSerialized) != 0)
+					if (!Serialization.IsSerialized(f))
 						continue;
 					JsonPropertyInfo p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
 					FieldInfo field = f;
@@ -107,7 +93,7 @@ namespace UnityEngine
 				throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
 			try
 			{
-				return JsonSerializer.Deserialize(json, type, Options(false));
+				return JsonSerializer.Deserialize(json, type, s_options);
 			}
 			catch (JsonException e)
 			{

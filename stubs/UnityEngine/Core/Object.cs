@@ -23,8 +23,10 @@ namespace UnityEngine
 
 		public Object()
 		{
-			m_instanceId = s_nextId++;
+			m_instanceId = NextInstanceId();
 		}
+
+		internal static int NextInstanceId() => s_nextId++;
 
 		/// <summary>The object's name; a component shares its GameObject's name.</summary>
 		public string name
@@ -116,14 +118,14 @@ namespace UnityEngine
 
 		// ---- instantiation ----
 
-		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, false, null, null);
+		public static Object Instantiate(Object original) => Cloner.Instantiate(original, null, null, null);
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, false, null, null);
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, null, null);
 
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, false, null, null);
+		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, parent, null, null);
 
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-			=> (T)Cloner.Instantiate(original, null, true, position, rotation);
+			=> (T)Cloner.Instantiate(original, null, position, rotation);
 
 		// ---- search ----
 

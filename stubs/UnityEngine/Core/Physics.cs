@@ -9,33 +9,21 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		static readonly string[] s_builtin = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
-		internal static readonly string[] s_names = new string[32];
+		static string[] s_names = Layers();
 
 		/// <summary>The built-in layers 0..5 and the host's user layers from 8 on.</summary>
-		internal static void SetUserLayers(string[] names)
-		{
-			Array.Clear(s_names, 0, s_names.Length);
-			Array.Copy(s_builtin, s_names, s_builtin.Length);
-			for (int i = 0; i < names.Length && 8 + i < 32; i++)
-				s_names[8 + i] = names[i];
-		}
+		internal static void SetUserLayers(string[] names) => s_names = Layers(names);
 
-		static LayerMask()
+		static string[] Layers(params string[] user)
 		{
-			if (s_names[0] == null)
-				Array.Copy(s_builtin, s_names, s_builtin.Length);
+			var names = new string[32];
+			Array.Copy(s_builtin, names, s_builtin.Length);
+			Array.Copy(user, 0, names, 8, Math.Min(user.Length, 32 - 8));
+			return names;
 		}
 
 		/// <summary>The layer index of the name, or -1.</summary>
-		public static int NameToLayer(string layerName)
-		{
-			for (int i = 0; i < 32; i++)
-			{
-				if (s_names[i] != null && s_names[i] == layerName)
-					return i;
-			}
-			return -1;
-		}
+		public static int NameToLayer(string layerName) => layerName == null ? -1 : Array.IndexOf(s_names, layerName);
 	}
 
 	public struct RaycastHit
@@ -48,27 +36,16 @@ namespace UnityEngine
 		public Vector3 point => m_Point;
 	}
 
-	public class Collider : Component
+	public abstract class Collider : Component
 	{
-		internal bool m_enabled = true;
-
-		/// <summary>Distance along the (unit) ray to the first hit, or false.</summary>
-		internal virtual bool Intersect(Ray ray, out float distance)
-		{
-			distance = 0f;
-			return false;
-		}
-
-		/// <summary>World-space axis-aligned box of the collider.</summary>
-		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
-
-		protected internal override string EngineState() => m_enabled ? null : "disabled";
+		/// <summary>Distance along the (unit) ray to where it enters the collider, or false; a ray that starts inside
+		/// the collider does not hit it, as in the engine.</summary>
+		internal abstract bool Intersect(Ray ray, out float distance);
 	}
 
-	/// <summary>A box in the object's local space (center, size), turned and scaled with the object.</summary>
+	/// <summary>A box of the given size around the object's origin in its local space, turned and scaled with the object.</summary>
 	public class BoxCollider : Collider
 	{
-		internal Vector3 m_center = Vector3.zero;
 		internal Vector3 m_size = Vector3.one;
 
 		public Vector3 size
@@ -81,13 +58,11 @@ namespace UnityEngine
 		{
 			Transform t = transform;
 			Vector3 lo = t.InverseTransformPoint(ray.origin);
-			Vector3 ld = t.InverseTransformPoint(ray.origin + ray.direction) - lo;
-			var box = new Bounds(m_center, m_size);
+			var local = new Ray(lo, t.InverseTransformPoint(ray.origin + ray.direction) - lo);
 			distance = 0f;
-			if (ld.sqrMagnitude <= 0f || !box.IntersectRay(new Ray(lo, ld), out float ldist))
+			if (local.direction == Vector3.zero || !new Bounds(Vector3.zero, m_size).IntersectRay(local, out float ldist) || ldist <= 0f)
 				return false;
-			Vector3 localHit = lo + ld.normalized * ldist;
-			Vector3 worldHit = t.TransformPoint(localHit);
+			Vector3 worldHit = t.TransformPoint(lo + local.direction * ldist);
 			distance = (worldHit - ray.origin).magnitude;
 			return true;
 		}
@@ -96,7 +71,7 @@ namespace UnityEngine
 	/// <summary>Treated as the object's bounds box: its Renderer's bounds, else a unit box scaled by the object.</summary>
 	public class MeshCollider : Collider
 	{
-		public override Bounds bounds
+		Bounds Box
 		{
 			get
 			{
@@ -108,10 +83,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal override bool Intersect(Ray ray, out float distance)
-		{
-			return bounds.IntersectRay(ray, out distance);
-		}
+		internal override bool Intersect(Ray ray, out float distance) => Box.IntersectRay(ray, out distance) && distance > 0f;
 	}
 
 	public enum ForceMode { Force = 0, Impulse = 1, Acceleration = 5 }
@@ -159,7 +131,7 @@ namespace UnityEngine
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 			=> Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
 
-		/// <summary>The nearest enabled collider on an active object in the layer mask within maxDistance.</summary>
+		/// <summary>The nearest collider on an active object in the layer mask within maxDistance.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			hitInfo = default(RaycastHit);
@@ -167,7 +139,7 @@ namespace UnityEngine
 			foreach (Object o in Engine.FindObjects(typeof(Collider), false))
 			{
 				var c = (Collider)o;
-				if (!c.m_enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
+				if ((layerMask & (1 << c.gameObject.layer)) == 0)
 					continue;
 				if (!c.Intersect(ray, out float d) || d > maxDistance)
 					continue;

@@ -15,8 +15,8 @@ namespace UnityEngine
 			public string value { get; set; }
 		}
 
+		static readonly JsonSerializerOptions s_indented = new JsonSerializerOptions { WriteIndented = true };
 		static Dictionary<string, Entry> s_values;
-		static string s_loadedFrom;
 
 		internal static string FilePath => Path.Combine(EngineHost.DataPath, "PlayerPrefs.json");
 
@@ -24,11 +24,10 @@ namespace UnityEngine
 		{
 			get
 			{
-				string path = FilePath;
-				if (s_values == null || s_loadedFrom != path)
+				if (s_values == null)
 				{
 					s_values = new Dictionary<string, Entry>();
-					s_loadedFrom = path;
+					string path = FilePath;
 					if (File.Exists(path))
 					{
 						try
@@ -83,17 +82,13 @@ namespace UnityEngine
 			Save();
 		}
 
+		/// <summary>Writes the file (EngineHost.DataPath makes sure its folder exists).</summary>
 		public static void Save()
 		{
-			Directory.CreateDirectory(EngineHost.DataPath);
-			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, new JsonSerializerOptions { WriteIndented = true }));
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(Values, s_indented));
 		}
 
 		/// <summary>Forgets the cached values; the next use reads the file again.</summary>
-		internal static void Unload()
-		{
-			s_values = null;
-			s_loadedFrom = null;
-		}
+		internal static void Unload() => s_values = null;
 	}
 }

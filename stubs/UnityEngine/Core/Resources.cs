@@ -17,14 +17,14 @@ namespace UnityEngine
 			m_bytes = bytes;
 		}
 
-		/// <summary>The file as UTF-8 text (a byte order mark is dropped).</summary>
-		public string text
+		/// <summary>The file as UTF-8 text.</summary>
+		public string text => Decode(m_bytes);
+
+		/// <summary>UTF-8 text without a byte order mark (also WWW.text).</summary>
+		internal static string Decode(byte[] bytes)
 		{
-			get
-			{
-				string s = Encoding.UTF8.GetString(m_bytes);
-				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
-			}
+			string s = Encoding.UTF8.GetString(bytes);
+			return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
 		}
 
 		public override string ToString() => text;
@@ -32,7 +32,7 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		internal static readonly Dictionary<string, Func<GameObject>> s_prefabBuilders = new Dictionary<string, Func<GameObject>>(StringComparer.OrdinalIgnoreCase);
+		static readonly Dictionary<string, Func<GameObject>> s_prefabBuilders = new Dictionary<string, Func<GameObject>>(StringComparer.OrdinalIgnoreCase);
 		static readonly Dictionary<string, GameObject> s_templates = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
 		static readonly Dictionary<(string, Type), Object> s_cache = new Dictionary<(string, Type), Object>();
 
@@ -48,7 +48,7 @@ namespace UnityEngine
 		{
 			if (path == null)
 				return null;
-			path = path.Replace('\\', '/').Trim('/');
+			path = Normalize(path);
 			Type type = systemTypeInstance ?? typeof(Object);
 
 			GameObject template = LoadPrefab(path);
@@ -68,9 +68,17 @@ namespace UnityEngine
 			return asset;
 		}
 
+		static string Normalize(string path) => path.Replace('\\', '/').Trim('/');
+
+		internal static void RegisterPrefab(string path, Func<GameObject> build)
+		{
+			s_prefabBuilders[Normalize(path)] = build;
+			Reset();
+		}
+
 		public static Object GetBuiltinResource(Type type, string path)
 		{
-			if (type == typeof(Font) || typeof(Font).IsAssignableFrom(type))
+			if (typeof(Font).IsAssignableFrom(type))
 				return new Font(Path.GetFileNameWithoutExtension(path));
 			return null;
 		}
@@ -187,10 +195,7 @@ namespace UnityEngine
 			s_cache.Clear();
 		}
 	}
-}
 
-namespace UnityEngine
-{
 	/// <summary>The engine's download cache: the stand-in keeps no downloads, so cleaning always succeeds.</summary>
 	public static class Caching
 	{

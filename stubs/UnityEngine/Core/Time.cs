@@ -4,9 +4,7 @@ namespace UnityEngine
 	public static class Time
 	{
 		internal static float s_time;
-		internal static float s_unscaledTime;
 		internal static float s_deltaTime;
-		internal static float s_unscaledDeltaTime;
 		internal static float s_timeScale = 1f;
 		internal static int s_frameCount;
 		internal static bool s_inFixedStep;
@@ -24,7 +22,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			s_time = s_unscaledTime = s_deltaTime = s_unscaledDeltaTime = 0f;
+			s_time = s_deltaTime = 0f;
 			s_timeScale = 1f;
 			s_frameCount = 0;
 			s_inFixedStep = false;

@@ -56,10 +56,7 @@ namespace UnityEngine
 				Debug.LogError("Cannot make a transform a child of itself or of its own children.");
 				return;
 			}
-			Vector3 wp = position;
-			Quaternion wr = rotation;
-			Vector3 ws = lossyScale;
-			Action attach = () =>
+			void Attach()
 			{
 				Detach();
 				if (!ReferenceEquals(p, null) && !p.m_destroyed)
@@ -69,24 +66,21 @@ namespace UnityEngine
 				}
 				else
 					Engine.AddRoot(this);
-			};
-			if (worldPositionStays)
-				attach();
-			else
-				RectTransform.KeepAnchored(this, attach);
+			}
 			if (worldPositionStays)
 			{
-				m_localRotation = m_parent == null ? wr : Quaternion.Inverse(m_parent.rotation) * wr;
-				m_localPosition = m_parent == null ? wp : m_parent.InverseTransformPoint(wp);
-				if (m_parent != null)
-				{
-					Vector3 ps = m_parent.lossyScale;
-					m_localScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
-				}
-				else
-					m_localScale = ws;
+				Vector3 wp = position;
+				Quaternion wr = rotation;
+				Vector3 ws = lossyScale;
+				Attach();
+				rotation = wr;
+				position = wp;
+				Vector3 ps = m_parent != null ? m_parent.lossyScale : Vector3.one;
+				m_localScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
 			}
-			if (m_gameObject != null && m_gameObject.m_registered)
+			else
+				RectTransform.KeepAnchored(this, Attach);
+			if (m_gameObject != null)
 				Engine.RefreshActivation(m_gameObject);
 		}
 
@@ -137,15 +131,12 @@ namespace UnityEngine
 			return cur;
 		}
 
-		void SetSiblingIndex(int index)
+		public void SetAsLastSibling()
 		{
-			List<Transform> list = m_parent != null ? m_parent.m_children : Engine.Roots;
-			list.Remove(this);
-			index = Math.Max(0, Math.Min(index, list.Count));
-			list.Insert(index, this);
+			List<Transform> siblings = m_parent != null ? m_parent.m_children : Engine.Roots;
+			siblings.Remove(this);
+			siblings.Add(this);
 		}
-
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
 		public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 
@@ -242,29 +233,15 @@ namespace UnityEngine
 		internal Vector2 m_pivot = new Vector2(0.5f, 0.5f);
 		internal Vector2 m_sizeDelta = new Vector2(100f, 100f);
 
-		RectTransform ParentRect => m_parent as RectTransform;
-
-		Vector2 ParentSize
-		{
-			get
-			{
-				RectTransform p = ParentRect;
-				if (p == null)
-					return Vector2.zero;
-				Rect r = p.rect;
-				return new Vector2(r.width, r.height);
-			}
-		}
+		/// <summary>The parent's rect; an empty one at the origin when the parent is no RectTransform.</summary>
+		Rect ParentRect => m_parent is RectTransform p ? p.rect : default(Rect);
 
 		/// <summary>The point in the parent's local space that anchoredPosition is measured from.</summary>
 		Vector2 AnchorReference
 		{
 			get
 			{
-				RectTransform p = ParentRect;
-				if (p == null)
-					return Vector2.zero;
-				Rect pr = p.rect;
+				Rect pr = ParentRect;
 				float x0 = pr.xMin + pr.width * m_anchorMin.x, x1 = pr.xMin + pr.width * m_anchorMax.x;
 				float y0 = pr.yMin + pr.height * m_anchorMin.y, y1 = pr.yMin + pr.height * m_anchorMax.y;
 				return new Vector2(x0 + (x1 - x0) * m_pivot.x, y0 + (y1 - y0) * m_pivot.y);
@@ -308,9 +285,9 @@ namespace UnityEngine
 		{
 			get
 			{
-				Vector2 ps = ParentSize;
-				float w = ps.x * (m_anchorMax.x - m_anchorMin.x) + m_sizeDelta.x;
-				float h = ps.y * (m_anchorMax.y - m_anchorMin.y) + m_sizeDelta.y;
+				Rect pr = ParentRect;
+				float w = pr.width * (m_anchorMax.x - m_anchorMin.x) + m_sizeDelta.x;
+				float h = pr.height * (m_anchorMax.y - m_anchorMin.y) + m_sizeDelta.y;
 				return new Rect(-m_pivot.x * w, -m_pivot.y * h, w, h);
 			}
 		}

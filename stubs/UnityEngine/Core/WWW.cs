@@ -6,7 +6,6 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -145,14 +144,7 @@ namespace UnityEngine
 			}
 		}
 
-		public string text
-		{
-			get
-			{
-				string s = Encoding.UTF8.GetString(bytes);
-				return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
-			}
-		}
+		public string text => TextAsset.Decode(bytes);
 
 		/// <summary>A new texture from the downloaded image (a 2x2 texture when the bytes are no image).</summary>
 		public Texture2D texture

@@ -109,15 +109,10 @@ namespace UnityEngine
                 double m22 = 1 - 2 * (qx * qx + qy * qy);
                 double sinX = -m12;
                 double ex, ey, ez;
-                if (sinX >= 0.999999)
+                if (Math.Abs(sinX) >= 0.999999)
                 {
-                    ex = Math.PI / 2;
-                    ey = Math.Atan2(-m20, m00);
-                    ez = 0;
-                }
-                else if (sinX <= -0.999999)
-                {
-                    ex = -Math.PI / 2;
+                    // looking straight up or down: the turn is all in y
+                    ex = Math.Sign(sinX) * Math.PI / 2;
                     ey = Math.Atan2(-m20, m00);
                     ez = 0;
                 }
@@ -141,8 +136,7 @@ namespace UnityEngine
             deg %= 360.0;
             if (deg < 0) deg += 360.0;
             float f = (float)deg;
-            if (f >= 360f) f = 0f;
-            if (Math.Abs(f) < 1e-4f || Math.Abs(f - 360f) < 1e-4f) f = 0f;
+            if (f < 1e-4f || 360f - f < 1e-4f) f = 0f;
             return f;
         }
 

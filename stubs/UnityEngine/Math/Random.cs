@@ -6,8 +6,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        [Serializable]
-        public struct State
+        private struct State
         {
             internal uint s0;
             internal uint s1;

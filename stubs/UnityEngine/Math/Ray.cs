@@ -1,7 +1,4 @@
 // Stand-in for the Unity engine's Ray (UnityEngine): origin and a normalised direction.
-using System;
-using System.Globalization;
-
 namespace UnityEngine
 {
     public struct Ray

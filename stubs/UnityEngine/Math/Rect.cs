@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine's Rect (UnityEngine): x/y/width/height rectangle with xMin/yMin/xMax/yMax
+// Stand-in for the Unity engine's Rect (UnityEngine): x/y/width/height rectangle with xMin/yMin
 // and "(x:0.00, y:0.00, width:1.00, height:1.00)" text.
 using System;
 
@@ -25,30 +25,8 @@ namespace UnityEngine
         public float width { get { return m_Width; } set { m_Width = value; } }
         public float height { get { return m_Height; } set { m_Height = value; } }
 
-        // Setting a min edge keeps the opposite edge where it is.
-        public float xMin
-        {
-            get { return m_XMin; }
-            set { float oldMax = xMax; m_XMin = value; m_Width = oldMax - m_XMin; }
-        }
-
-        public float yMin
-        {
-            get { return m_YMin; }
-            set { float oldMax = yMax; m_YMin = value; m_Height = oldMax - m_YMin; }
-        }
-
-        public float xMax
-        {
-            get { return m_Width + m_XMin; }
-            set { m_Width = value - m_XMin; }
-        }
-
-        public float yMax
-        {
-            get { return m_Height + m_YMin; }
-            set { m_Height = value - m_YMin; }
-        }
+        public float xMin { get { return m_XMin; } }
+        public float yMin { get { return m_YMin; } }
 
         public static bool operator ==(Rect lhs, Rect rhs)
         {

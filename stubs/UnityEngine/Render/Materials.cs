@@ -11,7 +11,6 @@ namespace UnityEngine
     public sealed class Shader : Object
     {
         private static readonly Dictionary<string, int> s_PropertyIds = new Dictionary<string, int>();
-        private static readonly object s_Lock = new object();
         private static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
 
         // Built-in shaders and the colour properties they declare.
@@ -37,19 +36,16 @@ namespace UnityEngine
         {
             if (name == null)
                 return null;
-            lock (s_Lock)
-            {
-                Shader shader;
-                if (s_Shaders.TryGetValue(name, out shader) && shader != null)
-                    return shader;
-                Action<Shader> declare;
-                if (!s_BuiltIn.TryGetValue(name, out declare))
-                    return null;
-                shader = new Shader(name);
-                declare(shader);
-                s_Shaders[name] = shader;
+            Shader shader;
+            if (s_Shaders.TryGetValue(name, out shader) && shader != null)
                 return shader;
-            }
+            Action<Shader> declare;
+            if (!s_BuiltIn.TryGetValue(name, out declare))
+                return null;
+            shader = new Shader(name);
+            declare(shader);
+            s_Shaders[name] = shader;
+            return shader;
         }
 
         /// <summary>A stable number per property name, the same for the whole run.</summary>
@@ -57,16 +53,13 @@ namespace UnityEngine
         {
             if (name == null)
                 throw new ArgumentNullException(nameof(name));
-            lock (s_Lock)
+            int id;
+            if (!s_PropertyIds.TryGetValue(name, out id))
             {
-                int id;
-                if (!s_PropertyIds.TryGetValue(name, out id))
-                {
-                    id = s_PropertyIds.Count;
-                    s_PropertyIds[name] = id;
-                }
-                return id;
+                id = s_PropertyIds.Count;
+                s_PropertyIds[name] = id;
             }
+            return id;
         }
     }
 
@@ -77,12 +70,12 @@ namespace UnityEngine
     public class Material : Object
     {
         private static readonly int s_Color = Shader.PropertyToID("_Color");
-        private static readonly int s_MainTex = Shader.PropertyToID("_MainTex");
+        private static readonly int s_TintColor = Shader.PropertyToID("_TintColor");
 
         private Dictionary<int, Color> m_Colors = new Dictionary<int, Color>();
         private Dictionary<int, float> m_Floats = new Dictionary<int, float>();
-        private Dictionary<int, Vector2> m_TextureOffsets = new Dictionary<int, Vector2>();
-        private Dictionary<int, Vector2> m_TextureScales = new Dictionary<int, Vector2>();
+        private Vector2 m_MainTextureOffset = new Vector2(0f, 0f);
+        private Vector2 m_MainTextureScale = new Vector2(1f, 1f);
 
         // The renderer that made this material as its own copy (Renderer.material).
         internal Renderer InstanceOwner;
@@ -104,8 +97,8 @@ namespace UnityEngine
             name = source.name;
             m_Colors = new Dictionary<int, Color>(source.m_Colors);
             m_Floats = new Dictionary<int, float>(source.m_Floats);
-            m_TextureOffsets = new Dictionary<int, Vector2>(source.m_TextureOffsets);
-            m_TextureScales = new Dictionary<int, Vector2>(source.m_TextureScales);
+            m_MainTextureOffset = source.m_MainTextureOffset;
+            m_MainTextureScale = source.m_MainTextureScale;
         }
 
         /// <summary>The main colour (_Color).</summary>
@@ -117,14 +110,14 @@ namespace UnityEngine
 
         public Vector2 mainTextureOffset
         {
-            get { return GetTextureOffset(s_MainTex); }
-            set { m_TextureOffsets[s_MainTex] = value; }
+            get { return m_MainTextureOffset; }
+            set { m_MainTextureOffset = value; }
         }
 
         public Vector2 mainTextureScale
         {
-            get { return GetTextureScale(s_MainTex); }
-            set { m_TextureScales[s_MainTex] = value; }
+            get { return m_MainTextureScale; }
+            set { m_MainTextureScale = value; }
         }
 
         public void SetColor(string name, Color value) { SetColor(Shader.PropertyToID(name), value); }
@@ -156,27 +149,14 @@ namespace UnityEngine
             return m_Floats.TryGetValue(nameID, out value) ? value : 0f;
         }
 
-        private Vector2 GetTextureOffset(int nameID)
-        {
-            Vector2 value;
-            return m_TextureOffsets.TryGetValue(nameID, out value) ? value : new Vector2(0f, 0f);
-        }
-
-        private Vector2 GetTextureScale(int nameID)
-        {
-            Vector2 value;
-            return m_TextureScales.TryGetValue(nameID, out value) ? value : new Vector2(1f, 1f);
-        }
-
-        /// <summary>Short description for the state dump: name and the alpha of its main colour.</summary>
+        /// <summary>Short description for the state dump: name, main colour and tint colour (those it has).</summary>
         internal string StateText()
         {
             string s = UiStateText.Quote(name);
             Color c;
             if (m_Colors.TryGetValue(s_Color, out c))
                 s += " color=" + UiStateText.Rgba(c);
-            int tint = Shader.PropertyToID("_TintColor");
-            if (m_Colors.TryGetValue(tint, out c))
+            if (m_Colors.TryGetValue(s_TintColor, out c))
                 s += " tint=" + UiStateText.Rgba(c);
             return s;
         }

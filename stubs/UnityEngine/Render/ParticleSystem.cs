@@ -145,12 +145,14 @@ namespace UnityEngine
             }
         }
 
+        // Fixed settings: every particle lives this long; at most this many live at once.
+        private const float StartLifetime = 5f;
+        private const int MaxParticles = 1000;
+
         // Settings (copied by Instantiate like every field).
         private float m_Duration = 5f;
         private bool m_Loop = true;
         private bool m_PlayOnAwake = true;
-        private MinMaxCurve m_StartLifetime = new MinMaxCurve(5f);
-        private int m_MaxParticles = 1000;
         private MinMaxCurve m_RateOverTime = new MinMaxCurve(10f);
         private List<Burst> m_Bursts = new List<Burst>();
         private bool m_CollisionEnabled;
@@ -202,8 +204,6 @@ namespace UnityEngine
         public void Play()
         {
             m_AwakeHandled = true;
-            if (m_Playing && !m_Paused && m_Emitting)
-                return;
             if (!m_Playing && !m_Paused)
             {
                 m_Time = 0f;
@@ -217,14 +217,8 @@ namespace UnityEngine
         public void Pause()
         {
             m_AwakeHandled = true;
-            if (m_Playing)
-            {
+            if (m_Playing || m_Particles.Count > 0)
                 m_Paused = true;
-            }
-            else if (m_Particles.Count > 0)
-            {
-                m_Paused = true;
-            }
         }
 
         /// <summary>Emits count particles now, whether or not the system plays.</summary>
@@ -257,8 +251,6 @@ namespace UnityEngine
                 left -= dt;
             }
             m_Paused = m_Playing || m_Particles.Count > 0;
-            if (!m_Paused)
-                m_Playing = false;
         }
 
         protected internal override void EngineFrame(float deltaTime)
@@ -339,10 +331,9 @@ namespace UnityEngine
         private void AddParticles(int count)
         {
             EmittedCount += count;
-            float lifetime = Math.Max(0f, m_StartLifetime.constant);
-            int room = Math.Max(0, m_MaxParticles - m_Particles.Count);
+            int room = Math.Max(0, MaxParticles - m_Particles.Count);
             for (int i = 0; i < Math.Min(count, room); i++)
-                m_Particles.Add(lifetime);
+                m_Particles.Add(StartLifetime);
         }
 
         protected internal override string EngineState()

@@ -37,29 +37,21 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// World-space box around what the renderer draws: a TextMesh's text, a sprite's rect, else a
-        /// unit mesh; sized by the object's lossy scale (rotation ignored).
+        /// World-space box around what the renderer draws (LocalSize), sized by the object's lossy scale
+        /// (rotation ignored).
         /// </summary>
         public Bounds bounds
         {
             get
             {
-                Vector3 position = transform.position;
+                Vector3 size = LocalSize();
                 Vector3 scale = transform.lossyScale;
-                Vector3 scaleAbs = new Vector3(Math.Abs(scale.x), Math.Abs(scale.y), Math.Abs(scale.z));
-                TextMesh textMesh = GetComponent<TextMesh>();
-                if (textMesh != null)
-                {
-                    Vector2 size = textMesh.LocalSize();
-                    Vector3 worldSize = new Vector3(size.x * scaleAbs.x, size.y * scaleAbs.y, 0f);
-                    return new Bounds(position, worldSize);
-                }
-                Vector3 local = LocalSize();
-                return new Bounds(position, new Vector3(local.x * scaleAbs.x, local.y * scaleAbs.y, local.z * scaleAbs.z));
+                return new Bounds(transform.position,
+                    new Vector3(size.x * Math.Abs(scale.x), size.y * Math.Abs(scale.y), size.z * Math.Abs(scale.z)));
             }
         }
 
-        /// <summary>Unscaled size of what this renderer draws.</summary>
+        /// <summary>Unscaled size of what this renderer draws: a unit mesh unless a subclass knows better.</summary>
         internal virtual Vector3 LocalSize()
         {
             return new Vector3(1f, 1f, 1f);
@@ -67,11 +59,9 @@ namespace UnityEngine
 
         protected internal override string EngineState()
         {
-            string s = RendererState();
-            if (m_SharedMaterial != null)
-                s += (s.Length > 0 ? " " : "") + "material=" + m_SharedMaterial.StateText();
             // Renderers are no Behaviours, so the dump does not mark them disabled itself.
-            return m_Enabled ? s : s + (s.Length > 0 ? " " : "") + "disabled";
+            return UiStateText.Join(RendererState(), m_SharedMaterial != null ? "material=" + m_SharedMaterial.StateText() : "",
+                m_Enabled ? "" : "disabled");
         }
 
         internal virtual string RendererState()
@@ -80,8 +70,14 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Draws the object's mesh, or the text of a TextMesh beside it.</summary>
     public class MeshRenderer : Renderer
     {
+        internal override Vector3 LocalSize()
+        {
+            TextMesh textMesh = GetComponent<TextMesh>();
+            return textMesh != null ? textMesh.LocalSize() : base.LocalSize();
+        }
     }
 
     /// <summary>The renderer of a ParticleSystem on the same object.</summary>
@@ -180,20 +176,20 @@ namespace UnityEngine
             set { m_FontSize = value; }
         }
 
-        /// <summary>Unscaled width and height of the text.</summary>
-        internal Vector2 LocalSize()
+        /// <summary>Unscaled width and height of the text (no depth).</summary>
+        internal Vector3 LocalSize()
         {
             string[] lines = m_Text.Replace("\r\n", "\n").Split('\n');
             int longest = 0;
             foreach (string line in lines)
                 longest = Math.Max(longest, line.Length);
             float lineHeight = m_CharacterSize * (m_FontSize > 0 ? m_FontSize : DefaultFontSize) / 10f;
-            return new Vector2(longest * lineHeight * 0.5f, (m_Text.Length == 0 ? 0 : lines.Length) * lineHeight);
+            return new Vector3(longest * lineHeight * 0.5f, (m_Text.Length == 0 ? 0 : lines.Length) * lineHeight, 0f);
         }
 
         protected internal override string EngineState()
         {
-            return "text=" + UiStateText.Quote(m_Text) + " font=" + UiStateText.Name(m_Font) + " size=" + m_FontSize;
+            return UiStateText.Label(m_Text, m_Font, m_FontSize);
         }
     }
 }

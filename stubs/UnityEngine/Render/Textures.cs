@@ -19,8 +19,7 @@ namespace UnityEngine
             m_Width = width;
             m_Height = height;
             m_Pixels = new byte[width * height * 4];
-            for (int i = 0; i < m_Pixels.Length; i++)
-                m_Pixels[i] = 255;
+            Array.Fill(m_Pixels, (byte)255);
         }
 
         public int width
@@ -75,7 +74,6 @@ namespace UnityEngine
     {
         private Texture2D m_Texture;
         private Rect m_Rect;
-        private float m_PixelsPerUnit = 100f;
 
         private Sprite()
         {
@@ -105,9 +103,10 @@ namespace UnityEngine
             get { return m_Rect; }
         }
 
+        /// <summary>Texture pixels per world unit: the engine's default, as Sprite.Create(texture, rect, pivot) gives.</summary>
         public float pixelsPerUnit
         {
-            get { return m_PixelsPerUnit; }
+            get { return 100f; }
         }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in helper for the Unity engine's render/UI stand-ins: formats values for the state dump (EngineState).
+using System;
 using System.Globalization;
 
 namespace UnityEngine
@@ -33,6 +34,18 @@ namespace UnityEngine
             if (o == null)
                 return "none";
             return Quote(o.name);
+        }
+
+        /// <summary>The non-empty parts, separated by spaces.</summary>
+        public static string Join(params string[] parts)
+        {
+            return string.Join(" ", Array.FindAll(parts, p => !string.IsNullOrEmpty(p)));
+        }
+
+        /// <summary>A label's text, font and size (UI Text and TextMesh).</summary>
+        public static string Label(string text, Font font, int size)
+        {
+            return "text=" + Quote(text) + " font=" + Name(font) + " size=" + size;
         }
 
         /// <summary>"alpha=a", preceded by "rgb=(r,g,b)" unless the colour is white.</summary>

@@ -28,11 +28,7 @@ namespace UnityEngine.UI
 
         protected internal override string EngineState()
         {
-            string s = GraphicState();
-            s += (s.Length > 0 ? " " : "") + UiStateText.Tint(m_Color);
-            if (!m_RaycastTarget)
-                s += " noraycast";
-            return s;
+            return UiStateText.Join(GraphicState(), UiStateText.Tint(m_Color), m_RaycastTarget ? "" : "noraycast");
         }
 
         /// <summary>The subclass's own part of the state dump (text, sprite...).</summary>
@@ -102,7 +98,7 @@ namespace UnityEngine.UI
 
         internal override string GraphicState()
         {
-            return "text=" + UiStateText.Quote(m_Text) + " font=" + UiStateText.Name(m_Font) + " size=" + m_FontSize;
+            return UiStateText.Label(m_Text, m_Font, m_FontSize);
         }
     }
 }
