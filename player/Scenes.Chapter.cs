@@ -56,19 +56,17 @@ namespace Player
 			Set(drawerScript, "right", right);
 
 			GameObject stage = Obj("Stage");
-			stage.AddComponent<WK_ObjectPositionOnNonWideScreen>();
-			Set(stage.GetComponent<WK_ObjectPositionOnNonWideScreen>(), "nonWidescreenOffset", new Vector3(0, -0.5f, 0));
+			Set(stage.AddComponent<WK_ObjectPositionOnNonWideScreen>(), "nonWidescreenOffset", new Vector3(0, -0.5f, 0));
 
 			// ---- layout per aspect bucket ----
 			GameObject arrangerObject = Obj("SceneArranger");
 			SceneArranger arranger = arrangerObject.AddComponent<SceneArranger>();
 			GameObject spots = Obj("CameraSpots");
-			// bucket prefix, drawer left/right x, drawer y, camera distance, perspective FOV, ortho size, stage/drag element scale,
-			// back button x
-			ArrangeBucket(arranger, spots.transform, "ipX", "18_9", -7.5f, 7.5f, -0.5f, CamDistance, 30f, 4.2f, 1f, 1f, -780f);
-			ArrangeBucket(arranger, spots.transform, "hd", "16_9", -6.5f, 6.5f, -0.5f, CamDistance, 34f, 5f, 1f, 1f, -820f);
-			ArrangeBucket(arranger, spots.transform, "hdh", "16_10", -6f, 6f, -0.5f, CamDistance, 37f, 5.4f, 0.95f, 0.95f, -840f);
-			ArrangeBucket(arranger, spots.transform, "t", "4_3", -5f, 5f, -0.25f, CamDistance, 42f, 6.6f, 0.85f, 0.85f, -860f);
+			// bucket prefix, drawer left/right x, drawer y, camera distance, perspective FOV, ortho size, stage/drag element scale
+			ArrangeBucket(arranger, spots.transform, "ipX", "18_9", -7.5f, 7.5f, -0.5f, CamDistance, 30f, 4.2f, 1f, 1f);
+			ArrangeBucket(arranger, spots.transform, "hd", "16_9", -6.5f, 6.5f, -0.5f, CamDistance, 34f, 5f, 1f, 1f);
+			ArrangeBucket(arranger, spots.transform, "hdh", "16_10", -6f, 6f, -0.5f, CamDistance, 37f, 5.4f, 0.95f, 0.95f);
+			ArrangeBucket(arranger, spots.transform, "t", "4_3", -5f, 5f, -0.25f, CamDistance, 42f, 6.6f, 0.85f, 0.85f);
 
 			// ---- reward crates ----
 			AchievementCanvas crate = BuildAchievementCanvas(achievementLayer);
@@ -101,17 +99,17 @@ namespace Player
 
 			// ---- touch effects ----
 			// Perspective: burst on tap (with Wobble) and burst on swipe.
-			GameObject touch = TouchObject("TouchEffect", new Vector3(-3, -2, 0), raycastPerspective, CamSourceType.perspective);
+			GameObject touch = TouchObject("TouchEffect", new Vector3(-3, -2, 0), raycastPerspective);
 			touch.AddComponent<Wobble>();
 			TouchEffects(touch, CamSourceType.perspective,
 				Effect(touch.transform, "TouchEffect_TapBurst", ActivationType.burstOnTap, 10f),
 				Effect(touch.transform, "TouchEffect_SwipeBurst", ActivationType.burstOnSwipe, 6f));
 			// Perspective: toggled on and off by taps.
-			GameObject toggle = TouchObject("TouchEffectToggle", new Vector3(3, -2, 0), raycastPerspective, CamSourceType.perspective);
+			GameObject toggle = TouchObject("TouchEffectToggle", new Vector3(3, -2, 0), raycastPerspective);
 			TouchEffects(toggle, CamSourceType.perspective,
 				Effect(toggle.transform, "TouchEffectToggle_Particles", ActivationType.toggle, 12f));
 			// Orthographic: emits while held.
-			GameObject hold = TouchObject("TouchEffectHold", new Vector3(0, 2.5f, 0), raycastOrthographic, CamSourceType.orthographic);
+			GameObject hold = TouchObject("TouchEffectHold", new Vector3(0, 2.5f, 0), raycastOrthographic);
 			TouchEffects(hold, CamSourceType.orthographic,
 				Effect(hold.transform, "TouchEffectHold_Particles", ActivationType.hold, 15f));
 
@@ -124,7 +122,7 @@ namespace Player
 		/// <summary>Sets one aspect bucket of the SceneArranger, with its two camera spots under spots.</summary>
 		static void ArrangeBucket(SceneArranger arranger, Transform spots, string prefix, string aspectName,
 			float leftPos, float rightPos, float yPos, float camDistance, float fov, float orthoSize,
-			float stageAdjust, float dragAdjust, float backButtonX)
+			float stageAdjust, float dragAdjust)
 		{
 			GameObject perspSpot = Obj("PerspCamSpot_" + aspectName, spots);
 			perspSpot.transform.position = new Vector3(0, 0, -camDistance);
@@ -140,7 +138,6 @@ namespace Player
 			Set(arranger, prefix + "_orthoCamSize", orthoSize);
 			Set(arranger, prefix + "_stageElementsAdjust", stageAdjust);
 			Set(arranger, prefix + "_dragElementsAdjust", dragAdjust);
-			Set(arranger, prefix + "_UI_backButtonPosX", backButtonX);
 		}
 
 		/// <summary>
@@ -254,7 +251,7 @@ namespace Player
 		}
 
 		/// <summary>A touch-effect object: a 2x2x2 box collider on the ray layer of its camera.</summary>
-		static GameObject TouchObject(string name, Vector3 position, int layer, CamSourceType cam)
+		static GameObject TouchObject(string name, Vector3 position, int layer)
 		{
 			GameObject g = Obj(name);
 			g.transform.position = position;

@@ -38,7 +38,7 @@ namespace Player
 			orthoCam.orthographic = true;
 			orthoCam.orthographicSize = 5.4f;
 
-			// ---- stage, drawer and the scene arranger (PuzzleSceneManager first: it arranges before MenuManager.Start) ----
+			// ---- stage, drawer and the scene arranger (PuzzleSceneManager arranges them in its Awake, before MenuManager.Start) ----
 			GameObject stage = MenuStage();
 			GameObject drawer = MenuDrawer();
 			SceneArranger arranger = MenuSceneArranger();

@@ -33,7 +33,6 @@ public class PuzzleElementAttachmentHelper : MonoBehaviour
 	/// </summary>
 	static PuzzleElementAttachmentHelper launched;
 
-	bool registered;
 	bool frozen;
 	bool attached;
 
@@ -60,8 +59,7 @@ public class PuzzleElementAttachmentHelper : MonoBehaviour
 
 		// In the menu the drag objects register themselves, which gives them their type, sprite
 		// and colour; chapter scenes have no MenuManager.
-		if( !registered && MenuManager.Instance != null ) {
-			registered = true;
+		if( MenuManager.Instance != null ) {
 			if( menuType == ChapterButtonsType.none ) {
 				MenuManager.Instance.RegisterMe( gameObject );
 			} else {
@@ -91,7 +89,6 @@ public class PuzzleElementAttachmentHelper : MonoBehaviour
 		frozen = freeze;
 
 		if( freeze && dragging ) {
-			dragging = false;
 			ReturnHome();
 		}
 	}
@@ -162,7 +159,6 @@ public class PuzzleElementAttachmentHelper : MonoBehaviour
 
 		Camera cam = DragCamera();
 		if( cam == null ) {
-			dragging = false;
 			ReturnHome();
 			return;
 		}
@@ -181,7 +177,6 @@ public class PuzzleElementAttachmentHelper : MonoBehaviour
 				if( touch.phase == TouchPhase.Ended ) {
 					Drop( cam, touch.position );
 				} else if( touch.phase == TouchPhase.Canceled ) {
-					dragging = false;
 					ReturnHome();
 				} else {
 					MoveTo( cam, touch.position );
@@ -191,7 +186,6 @@ public class PuzzleElementAttachmentHelper : MonoBehaviour
 		}
 
 		// The finger is gone without an end phase: treat it as cancelled.
-		dragging = false;
 		ReturnHome();
 	}
 
@@ -213,7 +207,6 @@ public class PuzzleElementAttachmentHelper : MonoBehaviour
 
 	void BeginDrag( Camera cam, int id, Vector3 screenPos ) {
 
-		CacheStart();
 		transform.DOKill();
 
 		dragging  = true;
@@ -277,8 +270,11 @@ public class PuzzleElementAttachmentHelper : MonoBehaviour
 		transform.DOScale( Vector3.zero, attachTime ).SetEase( Ease.InBack );
 	}
 
+	/// <summary>
+	/// Ends a drag that was not taken: the element glides back to where it started.
+	/// </summary>
 	void ReturnHome() {
-		CacheStart();
+		dragging = false;
 		transform.DOKill();
 		transform.DOLocalMove( startLocalPos, returnTime ).SetEase( Ease.OutBack );
 	}

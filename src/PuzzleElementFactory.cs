@@ -47,7 +47,7 @@ public class PuzzleElementFactory : WonderSingletonLazy<PuzzleElementFactory>
 		}
 
 		if( resolved.color == PuzzleElementSetup.ElementColor.random ) {
-			resolved.color = RandomColorKey();
+			resolved.color = (PuzzleElementSetup.ElementColor)Random.Range( 1, (int)PuzzleElementSetup.ElementColor.black + 1 );
 		}
 
 		GameObject element = new GameObject( "PuzzleElement_" + resolved.shape );
@@ -95,16 +95,11 @@ public class PuzzleElementFactory : WonderSingletonLazy<PuzzleElementFactory>
 	}
 
 	/// <summary>
-	/// Puts the colour of the key on a material of a 3D element. A random key takes a random
-	/// colour.
+	/// Puts the colour of the key on a material of a 3D element.
 	/// </summary>
 	public void SetMaterialValsByColorKey3D( Material mat, PuzzleElementSetup.ElementColor colorKey ) {
 
 		if( mat == null ) return;
-
-		if( colorKey == PuzzleElementSetup.ElementColor.random ) {
-			colorKey = RandomColorKey();
-		}
 
 		mat.color = ColorOf( colorKey );
 	}
@@ -137,10 +132,6 @@ public class PuzzleElementFactory : WonderSingletonLazy<PuzzleElementFactory>
 			case ChapterButtonsType.rebuild: return rebuildSprite;
 		}
 		return null;
-	}
-
-	PuzzleElementSetup.ElementColor RandomColorKey() {
-		return (PuzzleElementSetup.ElementColor)Random.Range( 1, (int)PuzzleElementSetup.ElementColor.black + 1 );
 	}
 
 	/// <summary>

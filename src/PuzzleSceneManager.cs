@@ -32,7 +32,6 @@ public class PuzzleSceneManager : WonderSingleton<PuzzleSceneManager>
 	public Transform DragElementDrawer { get { return dragElementDrawer; } }
 	public Transform PuzzleTemplateParent { get { return puzzleTemplateParent; } }
 
-	bool arranged;
 	bool exiting;
 
 	// The old crate reports its end through AchievementDone; these wait for it.
@@ -44,13 +43,12 @@ public class PuzzleSceneManager : WonderSingleton<PuzzleSceneManager>
 	protected override void AwakeSingleton() {
 		// The layout runs before any Start, so objects that record their start transform in Start
 		// (MenuManager adds InitialObjectVals to the drawer and stage) record the arranged one.
-		// A scene built in code whose fields are set after Awake is arranged in Start instead.
-		ArrangeScene();
+		if( sceneArranger != null ) {
+			sceneArranger.Init();
+		}
 	}
 
 	void Start() {
-
-		ArrangeScene();
 
 		// InitialRectVals record in Awake, so the crate is reset only once every Awake has run.
 		if( achievementCanvas != null ) {
@@ -68,16 +66,6 @@ public class PuzzleSceneManager : WonderSingleton<PuzzleSceneManager>
 			LevelManager.Instance.ShowStageThemeAssets( true, false, true );
 		}
 	}
-
-	void ArrangeScene() {
-		if( arranged || sceneArranger == null ) return;
-		if( dragElementDrawer == null || perspectiveCam == null || orthoCam == null ) return;
-
-		arranged = true;
-		sceneArranger.Init();
-	}
-
-
 
 	/// <summary>
 	/// Leaves the chapter for the menu, which opens on its play screen. The theme button and UI

@@ -25,13 +25,11 @@ public class RebuildElementStartPlaying : MonoBehaviour
 
 
 	public void SetTitleButton() {
-		KillPendingSwap();
-		ApplyLook( titleSprite, titleColor );
+		SetSprites( titleSprite, titleColor );
 	}
 
 	public void SetPlayButton() {
-		KillPendingSwap();
-		ApplyLook( playSprite, playColor );
+		SetSprites( playSprite, playColor );
 	}
 
 	public void TransToTitleScreen() {
@@ -46,8 +44,18 @@ public class RebuildElementStartPlaying : MonoBehaviour
 	/// Shows the sprite on the button and colours it.
 	/// </summary>
 	public void SetSprites( Sprite sprite, PuzzleElementSetup.ElementColor color ) {
+
 		KillPendingSwap();
-		ApplyLook( sprite, color );
+
+		if( icon == null ) {
+			icon = GetComponentInChildren<SpriteRenderer>( true );
+		}
+
+		if( icon != null ) {
+			icon.sprite = sprite;
+		}
+
+		WonderSingletonLazy<PuzzleElementFactory>.Instance.SetSolidMaterial( gameObject, color );
 	}
 
 
@@ -65,9 +73,9 @@ public class RebuildElementStartPlaying : MonoBehaviour
 			pendingSwap = null;
 			if( this == null ) return;
 			if( toTitle ) {
-				ApplyLook( titleSprite, titleColor );
+				SetTitleButton();
 			} else {
-				ApplyLook( playSprite, playColor );
+				SetPlayButton();
 			}
 		}, true );
 	}
@@ -77,18 +85,5 @@ public class RebuildElementStartPlaying : MonoBehaviour
 			pendingSwap.Kill();
 			pendingSwap = null;
 		}
-	}
-
-	void ApplyLook( Sprite sprite, PuzzleElementSetup.ElementColor color ) {
-
-		if( icon == null ) {
-			icon = GetComponentInChildren<SpriteRenderer>( true );
-		}
-
-		if( icon != null ) {
-			icon.sprite = sprite;
-		}
-
-		WonderSingletonLazy<PuzzleElementFactory>.Instance.SetSolidMaterial( gameObject, color );
 	}
 }

@@ -7,11 +7,6 @@ using UnityEngine;
 /// </summary>
 public class TitleAppearance : MonoBehaviour
 {
-	/// <summary>
-	/// The letters in reading order; empty means the direct children.
-	/// </summary>
-	[SerializeField] GameObject[] letters;
-
 	[SerializeField] float letterAppearTime = 0.5f;
 	[SerializeField] float letterAppearInterval = 0.08f;
 	[SerializeField] float letterDisappearTime = 0.25f;
@@ -19,7 +14,10 @@ public class TitleAppearance : MonoBehaviour
 
 	const float TITLE_SMALL = 0.85f;
 
-	bool cached;
+	/// <summary>
+	/// The direct children, in reading order.
+	/// </summary>
+	GameObject[] letters;
 	Vector3 titleScale;
 	Vector3[] letterScales;
 
@@ -84,19 +82,13 @@ public class TitleAppearance : MonoBehaviour
 	/// </summary>
 	void CacheLetters() {
 
-		if( cached ) return;
-		cached = true;
-
-		if( letters == null || letters.Length == 0 ) {
-			letters = new GameObject[ transform.childCount ];
-			for( int i = 0; i < transform.childCount; i++ ) {
-				letters[ i ] = transform.GetChild( i ).gameObject;
-			}
-		}
+		if( letters != null ) return;
 
 		titleScale = transform.localScale;
+		letters = new GameObject[ transform.childCount ];
 		letterScales = new Vector3[ letters.Length ];
 		for( int i = 0; i < letters.Length; i++ ) {
+			letters[ i ] = transform.GetChild( i ).gameObject;
 			letterScales[ i ] = letters[ i ].transform.localScale;
 		}
 	}

@@ -27,7 +27,7 @@ public class TouchHint : MonoBehaviour
 
 		pos = _pos;
 
-		if( sequence != null ) sequence.Kill();
+		KillSequence();
 
 		Image[] images = GetComponentsInChildren<Image>( true );
 		foreach( Image img in images ) {
@@ -61,10 +61,7 @@ public class TouchHint : MonoBehaviour
 	/// Removes the hint at once. Its slot is left to the caller (MenuManager resets all slots).
 	/// </summary>
 	public void DestroyMe() {
-		if( sequence != null ) {
-			sequence.Kill();
-			sequence = null;
-		}
+		KillSequence();
 		Destroy( gameObject );
 	}
 
@@ -78,6 +75,10 @@ public class TouchHint : MonoBehaviour
 	}
 
 	void OnDestroy() {
+		KillSequence();
+	}
+
+	void KillSequence() {
 		if( sequence != null ) {
 			sequence.Kill();
 			sequence = null;

@@ -46,8 +46,7 @@ public class WK_MoreAppsPromotionApp
 		{
 			// Reflection on the field named by the language code; an unknown code (e.g. "en-US") or
 			// a missing text gives null, so the caller falls back to English.
-			System.Reflection.FieldInfo field = this.GetType().GetField( _fieldName );
-			return field == null ? null : (string)field.GetValue( this );
+			return this.GetType().GetField( _fieldName )?.GetValue( this ) as string;
 		}
 	}
 

@@ -10,14 +10,11 @@ public abstract class WK_Sounds<T, TSound> : WonderSingleton<T> where T : WK_Sou
 	/// One clip per sound value, indexed by the value.
 	/// </summary>
 	[SerializeField] AudioClip[] clips;
-	[SerializeField] AudioSource source;
+	AudioSource source;
 
 	protected override void AwakeSingleton()
 	{
-		if (source == null)
-		{
-			source = GetComponent<AudioSource>();
-		}
+		source = GetComponent<AudioSource>();
 		if (source == null)
 		{
 			source = gameObject.AddComponent<AudioSource>();
