@@ -72,14 +72,8 @@ namespace Player
 			AchievementCanvas crate = BuildAchievementCanvas(achievementLayer);
 			AchievementCanvas_old oldCrate = BuildAchievementCanvasOld(achievementLayer);
 
-			// ---- the scene hub (on its own object: a duplicate singleton destroys its whole object) ----
-			GameObject hub = Obj("PuzzleSceneManager");
-			PuzzleSceneManager manager = hub.AddComponent<PuzzleSceneManager>();
-			Set(manager, "perspectiveCam", perspectiveCam);
-			Set(manager, "orthoCam", orthoCam);
-			Set(manager, "dragElementDrawer", drawer.transform);
-			Set(manager, "puzzleTemplateParent", stage.transform);
-			Set(manager, "sceneArranger", arranger);
+			// ---- the scene hub ----
+			PuzzleSceneManager manager = SceneHub(perspectiveCam, orthoCam, drawer, stage, arranger);
 			if (!ChapterUsesOldCrate)
 				Set(manager, "achievementCanvas", crate);
 			Set(manager, "achievementCanvasOld", oldCrate);
@@ -119,6 +113,21 @@ namespace Player
 			sounds.AddComponent<WK_Sounds_Scene>();
 		}
 
+		/// <summary>
+		/// The scene hub PuzzleSceneManager (on its own object: a duplicate singleton destroys its whole object) with
+		/// its cameras, drag drawer, stage parent and scene arranger.
+		/// </summary>
+		static PuzzleSceneManager SceneHub(Camera perspectiveCam, Camera orthoCam, GameObject drawer, GameObject stage, SceneArranger arranger)
+		{
+			PuzzleSceneManager manager = Obj("PuzzleSceneManager").AddComponent<PuzzleSceneManager>();
+			Set(manager, "perspectiveCam", perspectiveCam);
+			Set(manager, "orthoCam", orthoCam);
+			Set(manager, "dragElementDrawer", drawer.transform);
+			Set(manager, "puzzleTemplateParent", stage.transform);
+			Set(manager, "sceneArranger", arranger);
+			return manager;
+		}
+
 		/// <summary>Sets one aspect bucket of the SceneArranger, with its two camera spots under spots.</summary>
 		static void ArrangeBucket(SceneArranger arranger, Transform spots, string prefix, string aspectName,
 			float leftPos, float rightPos, float yPos, float camDistance, float fov, float orthoSize,
@@ -146,39 +155,17 @@ namespace Player
 		/// </summary>
 		static AchievementCanvas BuildAchievementCanvas(int layer)
 		{
-			GameObject root = UI("AchievementCanvas", null, 1920, 1080);
-			root.AddComponent<Canvas>();
-			// A camera-space canvas: 1080 units span about the camera's 10 world units, so the scripts' world moves
-			// (DOMoveY 5 and 10 above, -2.25 below) go past the crate as meant.
-			root.transform.localScale = Vector3.one * CrateCanvasScale;
-			AchievementCanvas canvas = root.AddComponent<AchievementCanvas>();
+			AchievementCanvas canvas = CrateCanvas<AchievementCanvas>("AchievementCanvas", "", 200, ("_1", 45f), ("_2", 90f));
+			Transform root = canvas.transform;
 
-			GameObject background = UI("AchievementBackground", root.transform, 1920, 1080);
-			Image bg = background.AddComponent<Image>();
-			bg.color = Color.black;
-
-			GameObject topSpot = UI("AchievementTopSpot", root.transform, 600, 900);
-			((RectTransform)topSpot.transform).anchoredPosition = new Vector2(0, 200);
-			topSpot.AddComponent<Image>().sprite = BlankSprite("TopSpot");
-
-			var trails = new List<GameObject>();
-			for (int i = 1; i <= 2; i++)
-			{
-				GameObject trail = UI("AchievementLightTrail_" + i, root.transform, 1200, 1200);
-				trail.transform.localRotation = Quaternion.Euler(0, 0, i * 45f);
-				trail.AddComponent<Image>().sprite = BlankSprite("LightTrail");
-				trail.AddComponent<InitialRectVals>();
-				trails.Add(trail);
-			}
-
-			GameObject box = UI("Crate", root.transform, 400, 400);
+			GameObject box = UI("Crate", root, 400, 400);
 			// A 3D crate, tapped through its collider: ShowCrate zeroes the alpha of every Image and SpriteRenderer in
 			// the box and never fades them back, so only a model stays visible.
 			Obj("CrateModel", box.transform).AddComponent<MeshRenderer>();
 			box.AddComponent<BoxCollider>().size = new Vector3(400, 400, 400);
 			box.AddComponent<Button>().onClick.AddListener(canvas.OpenCrate);
 
-			GameObject confettiObject = Obj("Confetti", root.transform);
+			GameObject confettiObject = Obj("Confetti", root);
 			ParticleSystem confetti = confettiObject.AddComponent<ParticleSystem>();
 			ParticleSystem.MainModule main = confetti.main;
 			main.loop = false;
@@ -188,16 +175,13 @@ namespace Player
 			em.rateOverTime = 0f;
 			em.SetBursts(new[] { new ParticleSystem.Burst(0f, 60) });
 
-			GameObject content = Obj("AchievementContent", root.transform);
+			GameObject content = Obj("AchievementContent", root);
 			content.transform.localScale = Vector3.one / CrateCanvasScale; // the reward keeps its world size
 
 			Set(canvas, "achievementBox", box);
-			Set(canvas, "background", background);
-			Set(canvas, "topSpot", topSpot);
-			Set(canvas, "lightTrails", trails.ToArray());
 			Set(canvas, "confetti", confetti);
 			Set(canvas, "contentTransform", content.transform);
-			SetLayer(root.transform, layer);
+			SetLayer(root, layer);
 			return canvas;
 		}
 
@@ -207,21 +191,9 @@ namespace Player
 		/// </summary>
 		static AchievementCanvas_old BuildAchievementCanvasOld(int layer)
 		{
-			GameObject root = UI("AchievementCanvasOld", null, 1920, 1080);
-			root.AddComponent<Canvas>();
-			root.transform.localScale = Vector3.one * CrateCanvasScale;
-			AchievementCanvas_old canvas = root.AddComponent<AchievementCanvas_old>();
+			AchievementCanvas_old canvas = CrateCanvas<AchievementCanvas_old>("AchievementCanvasOld", "Old", 0, ("", 30f));
 
-			GameObject background = UI("OldAchievementBackground", root.transform, 1920, 1080);
-			background.AddComponent<Image>().color = Color.black;
-			GameObject topSpot = UI("OldAchievementTopSpot", root.transform, 600, 900);
-			topSpot.AddComponent<Image>().sprite = BlankSprite("TopSpot");
-			GameObject trail = UI("OldAchievementLightTrail", root.transform, 1200, 1200);
-			trail.transform.localRotation = Quaternion.Euler(0, 0, 30f);
-			trail.AddComponent<Image>().sprite = BlankSprite("LightTrail");
-			trail.AddComponent<InitialRectVals>();
-
-			GameObject box = UI("OldCrate", root.transform, 400, 400);
+			GameObject box = UI("OldCrate", canvas.transform, 400, 400);
 			box.AddComponent<Button>().onClick.AddListener(canvas.OpenCrate);
 			GameObject boxBG = UI("OldCrateBG", box.transform, 400, 400);
 			boxBG.AddComponent<Image>().sprite = BlankSprite("CrateBG");
@@ -236,10 +208,42 @@ namespace Player
 			Set(canvas, "boxBG", boxBG);
 			Set(canvas, "boxFG", boxFG);
 			Set(canvas, "boxCap", boxCap);
+			SetLayer(canvas.transform, layer);
+			return canvas;
+		}
+
+		/// <summary>
+		/// What both crates share: the camera-space root canvas with the crate script T, the black background
+		/// prefix + "AchievementBackground", prefix + "AchievementTopSpot" at topSpotY and one light trail
+		/// prefix + "AchievementLightTrail" + suffix per (suffix, angle); each crate adds its box under the script's object.
+		/// </summary>
+		static T CrateCanvas<T>(string name, string prefix, float topSpotY, params (string suffix, float angle)[] trails) where T : MonoBehaviour
+		{
+			GameObject root = UI(name, null, 1920, 1080);
+			root.AddComponent<Canvas>();
+			// A camera-space canvas: 1080 units span about the camera's 10 world units, so the scripts' world moves
+			// (DOMoveY 5 and 10 above, -2.25 below) go past the crate as meant.
+			root.transform.localScale = Vector3.one * CrateCanvasScale;
+			T canvas = root.AddComponent<T>();
+
+			GameObject background = UI(prefix + "AchievementBackground", root.transform, 1920, 1080);
+			background.AddComponent<Image>().color = Color.black;
+			GameObject topSpot = UI(prefix + "AchievementTopSpot", root.transform, 600, 900);
+			((RectTransform)topSpot.transform).anchoredPosition = new Vector2(0, topSpotY);
+			topSpot.AddComponent<Image>().sprite = BlankSprite("TopSpot");
+			var lightTrails = new List<GameObject>();
+			foreach (var (suffix, angle) in trails)
+			{
+				GameObject trail = UI(prefix + "AchievementLightTrail" + suffix, root.transform, 1200, 1200);
+				trail.transform.localRotation = Quaternion.Euler(0, 0, angle);
+				trail.AddComponent<Image>().sprite = BlankSprite("LightTrail");
+				trail.AddComponent<InitialRectVals>();
+				lightTrails.Add(trail);
+			}
+
 			Set(canvas, "background", background);
 			Set(canvas, "topSpot", topSpot);
-			Set(canvas, "lightTrails", new[] { trail });
-			SetLayer(root.transform, layer);
+			Set(canvas, "lightTrails", lightTrails.ToArray());
 			return canvas;
 		}
 

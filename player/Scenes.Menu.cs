@@ -3,7 +3,8 @@
 // more-apps and help buttons, and the SDK object. Clickable objects (GamePlayer "click <name>"):
 //   title screen   PlayButtonInvisible, ThemeButton, AlvitroEntrance
 //   play screen    BackToTitle, BuyFullVersion, ToParentGate   (drag objects Drag_Forms/_Colors/_Numbers/_Rebuild)
-//   parent screen  Tab_Forms, Tab_Colors, Tab_Numbers, Tab_Rebuild, ChapterButton_<chapter>, BackToPlay, AlvitroMarket
+//   parent screen  Tab_Forms, Tab_Colors, Tab_Numbers, Tab_Rebuild, ChapterButton_<chapter>, BackToPlay, AlvitroMarket,
+//                  MoreAppsWebViewButton
 //   always         HelpButton, MoreAppsButton, MoreAppsPromotion (both only once an app was loaded)
 using UnityEngine;
 using UnityEngine.Events;
@@ -43,13 +44,7 @@ namespace Player
 			GameObject drawer = MenuDrawer();
 			SceneArranger arranger = MenuSceneArranger();
 
-			GameObject psmObj = Obj("PuzzleSceneManager");
-			PuzzleSceneManager psm = psmObj.AddComponent<PuzzleSceneManager>();
-			Set(psm, "perspectiveCam", perspCam);
-			Set(psm, "orthoCam", orthoCam);
-			Set(psm, "dragElementDrawer", drawer.transform);
-			Set(psm, "puzzleTemplateParent", stage.transform);
-			Set(psm, "sceneArranger", arranger);
+			SceneHub(perspCam, orthoCam, drawer, stage, arranger);
 
 			GameObject shadowPlane = Obj("ShadowPlane");
 			shadowPlane.transform.position = new Vector3(0, -1.6f, 0.5f);
@@ -94,7 +89,7 @@ namespace Player
 			Obj("WK_Sounds_Scene").AddComponent<WK_Sounds_Scene>();
 
 			// ---- more apps, help ----
-			MenuMoreApps(canvas.transform);
+			MenuMoreApps(canvas.transform, menu.chapterButtons.transform);
 			MenuHelpButton(canvas.transform);
 
 			SdkObject();

@@ -65,7 +65,7 @@ namespace Player
 		{
 			// the title appears on StartAppear (which activates it); one child per letter
 			GameObject title = At(UI("Title", canvas, 1200, 200), 0, 300);
-			string letters = "KNOWLEDGEGUARD";
+			string letters = "PUZZLE";
 			for (int i = 0; i < letters.Length; i++)
 				Label("TitleLetter_" + (i + 1) + "_" + letters[i], title.transform, letters[i].ToString(), 80, 120)
 					.transform.localPosition = new Vector3((i - letters.Length / 2f + 0.5f) * 80, 0, 0);
@@ -113,25 +113,9 @@ namespace Player
 			GameObject playScreen = UI("PlayScreen", canvas, 1920, 1080);
 			menu.playScreenParent = playScreen;
 
-			// back to the title: a delay button
-			Button back = Button("BackToTitle", playScreen.transform, null);
-			At(back.gameObject, -860, 440);
-			back.gameObject.AddComponent<DisableInputForASec>().otherElementsToDisable = new GameObject[0];
-			UIButtonPressDelay backDelay = back.gameObject.AddComponent<DelayButtonToTitleScreen>();
-			back.onClick.AddListener(backDelay.OnClick);
-			back.gameObject.AddComponent<InitialRectVals>();
-			back.gameObject.SetActive(false);
-			menu.backToStartScreen = back.gameObject;
-
-			// to the parent screen: a delay button
-			Button parent = Button("ToParentGate", playScreen.transform, null);
-			At(parent.gameObject, 860, 440);
-			parent.gameObject.AddComponent<DisableInputForASec>().otherElementsToDisable = new GameObject[0];
-			UIButtonPressDelay parentDelay = parent.gameObject.AddComponent<DelayButtonToParentgate>();
-			parent.onClick.AddListener(parentDelay.OnClick);
-			parent.gameObject.AddComponent<InitialRectVals>();
-			parent.gameObject.SetActive(false);
-			menu.toParentGate = parent.gameObject;
+			// back to the title and to the parent screen: delay buttons
+			menu.backToStartScreen = DelayButton<DelayButtonToTitleScreen>("BackToTitle", playScreen.transform, -860);
+			menu.toParentGate = DelayButton<DelayButtonToParentgate>("ToParentGate", playScreen.transform, 860);
 
 			// buy button: MenuManager.Start writes its label (found among active children), so it starts active
 			Button buy = Button("BuyFullVersion", playScreen.transform, null);
@@ -147,6 +131,18 @@ namespace Player
 			buy.onClick.AddListener(menu.OpenPaywall);
 			buy.gameObject.AddComponent<InitialRectVals>();
 			menu.buyFullVersion = buy.gameObject;
+		}
+
+		/// <summary>A top-row button (y 440) whose click goes through the delay script T; starts inactive.</summary>
+		static GameObject DelayButton<T>(string name, Transform parent, float x) where T : UIButtonPressDelay
+		{
+			Button button = Button(name, parent, null);
+			At(button.gameObject, x, 440);
+			button.gameObject.AddComponent<DisableInputForASec>().otherElementsToDisable = new GameObject[0];
+			button.onClick.AddListener(button.gameObject.AddComponent<T>().OnClick);
+			button.gameObject.AddComponent<InitialRectVals>();
+			button.gameObject.SetActive(false);
+			return button.gameObject;
 		}
 
 		// ---------------------------------------------------------------- parent screen
@@ -323,7 +319,7 @@ namespace Player
 
 		// ---------------------------------------------------------------- more apps, help
 
-		static void MenuMoreApps(Transform canvas)
+		static void MenuMoreApps(Transform canvas, Transform parentScreen)
 		{
 			// remote-config promotion button (MoreAppsButtonController), bottom left, slides in from below
 			Button more = Button("MoreAppsButton", canvas, null);
@@ -363,7 +359,9 @@ namespace Player
 			block.color = new Color(0, 0, 0, 0.6f);
 			block.enabled = false;
 			page.AddComponent<UniWebView>();
-			page.AddComponent<WK_MoreAppsWebView>();
+			WK_MoreAppsWebView webView = page.AddComponent<WK_MoreAppsWebView>();
+			// its button stands on the parents' screen (chapter selection), shown and hidden with it
+			At(Button("MoreAppsWebViewButton", parentScreen, webView.ShowWebview).gameObject, 640, -380);
 		}
 
 		static void MenuHelpButton(Transform canvas)

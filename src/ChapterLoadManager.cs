@@ -55,15 +55,22 @@ public class ChapterLoadManager : WonderSingleton<ChapterLoadManager>
 		InvokeRepeating("UpdateLocks", 1.0f, 1.0f);
 	}
 
-	private void ReadChapterList()
+	/// <summary>
+	/// The chapter names of the chapter list, in play order.
+	/// </summary>
+	public static List<string> ChapterNames()
 	{
-		chapters.Clear();
+		return ParseChapterList().ConvertAll(info => info.name);
+	}
 
+	private static List<ChapterInfo> ParseChapterList()
+	{
+		List<ChapterInfo> chapters = new List<ChapterInfo>();
 		TextAsset list = Resources.Load<TextAsset>(CHAPTER_LIST_PATH);
 		if (list == null)
 		{
 			Debug.LogError("Chapter list not found in Resources: " + CHAPTER_LIST_PATH);
-			return;
+			return chapters;
 		}
 
 		foreach (string rawLine in list.text.Split('\n'))
@@ -85,7 +92,12 @@ public class ChapterLoadManager : WonderSingleton<ChapterLoadManager>
 			info.free = parts[3] == "free";
 			chapters.Add(info);
 		}
+		return chapters;
+	}
 
+	private void ReadChapterList()
+	{
+		chapters = ParseChapterList();
 		string[] names = new string[chapters.Count];
 		int[] stageCounts = new int[chapters.Count];
 		for (int i = 0; i < chapters.Count; i++)

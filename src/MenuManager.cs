@@ -1042,12 +1042,12 @@ public class MenuManager : WonderSingleton<MenuManager>
 
     void EnabledBlur() {
         WK_BlurController blur = FindObjectOfType<WK_BlurController>();
-        if( blur != null ) blur.EnabledBlur();
+        blur.EnabledBlur();
     }
 
     void DisableBlur() {
         WK_BlurController blur = FindObjectOfType<WK_BlurController>();
-        if( blur != null ) blur.DisableBlur();
+        blur.DisableBlur();
     }
 
     void OnApplicationQuit() {

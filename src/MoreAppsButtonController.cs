@@ -163,7 +163,7 @@ public class MoreAppsButtonController : MonoBehaviour {
 		// ToString keeps the JSON quotes around a string, so they are stripped before comparing.
 		linkDirectly = APP["configuration"]["link_directly"].ToString().ToLower().Replace("\"", string.Empty) == "yes" ? true : false; //set to PromoButton Link directly
 		directLink = APP["configuration"]["link"].ToString().ToLower().Replace("\"", string.Empty); 
-		if(directLink.Contains(string.Empty)){
+		if(directLink == string.Empty){
 			directLink = APP["configuration"]["link_alt"].ToString().ToLower().Replace("\"", string.Empty);
 		}
 		openWebview = APP["configuration"]["force_webapp"].ToString().ToLower() != "no" ? true : false;//set to PromoButton Webapp

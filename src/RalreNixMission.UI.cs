@@ -1,5 +1,4 @@
-// The project's own UI namespace. ChildProtectionSettings and WK_MoreAppsPromotionUI import it; no
-// type in this project lives in it any more.
+// The project's own UI namespace. ChildProtectionSettings and WK_MoreAppsPromotionUI import it; it holds no type.
 namespace RalreNixMission.UI
 {
 }

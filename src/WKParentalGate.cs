@@ -106,11 +106,11 @@ public class WKParentalGate : MonoBehaviour
 		int b = UnityEngine.Random.Range(3, 10);
 		correctAnswer = a * b;
 
-		// The sum is written out, not localized, so it reads the same in every language.
+		// The product is written out, not localized, so it reads the same in every language.
 		string question = TextLocalization.GetText("parentalgate.title") + "\n" + a + " x " + b + " = ?";
 		CreateText("GateQuestion", transform, question, new Vector2(0.0f, 150.0f), new Vector2(900.0f, 200.0f));
 
-		// The wrong answers lie close to the right one, so guessing rarely passes.
+		// The wrong answers lie within 10 of the right one.
 		List<int> answers = new List<int> { correctAnswer };
 		while (answers.Count < ANSWER_COUNT)
 		{

@@ -251,7 +251,7 @@ public class WK_MoreAppsPromotionUI : MonoBehaviour
 			this.currentlyPromotedApp.SetOnCooldown( this.promotionConfiguration.app_cooldown_days );
 
 			string link = this.promotionConfiguration.link;
-			if( link.Contains( string.Empty ) )
+			if( link.NullOrEmpty() )
 				link = this.promotionConfiguration.link_alt;
 
 			link = link.Replace( "appid", this.currentlyPromotedApp.appid );

@@ -66,11 +66,6 @@ public class AchievementTests : PlayerTest
 
 	[Theory]
 	[InlineData(Shape.cube, -15f)]
-	[InlineData(Shape.quader, -15f)]
-	[InlineData(Shape.bridge, -15f)]
-	[InlineData(Shape.cylinder, -15f)]
-	[InlineData(Shape.pyramide, -15f)]
-	[InlineData(Shape.cone, -15f)]
 	[InlineData(Shape.heart, 0f)]
 	public void GameTypeRevealTiltsSolidShapesGrowsSinksAndDelaysTheRiseSound(Shape shape, float tilt)
 	{

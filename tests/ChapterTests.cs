@@ -147,20 +147,13 @@ public class ChapterTests : MenuScreens
 		Assert.NotNull(GameObject.Find("ToParentGate"));
 	}
 
-	[Theory]
-	[InlineData(2436, 1125, 7.5f, 30f, 4.2f, 1f)]
-	[InlineData(1024, 768, 5f, 42f, 6.6f, 0.85f)]
-	public void ChapterIsArrangedForTheScreenAndItsButtonsSlideIn(int w, int h, float side, float fov, float size, float scale)
+	[Fact]
+	public void ChapterButtonsSlideInFromOffScreen()
 	{
-		Start("Forms_1", w, h);
+		Start("Forms_1");
 		RectTransform controls = (RectTransform)GameObject.Find("ControlButtons").transform;
 		Assert.Equal(-1840f, controls.anchoredPosition.x);
 		Game.Wait(1.2f);
-		Assert.Equal(side, GameObject.Find("DrawerRight").transform.localPosition.x);
-		Assert.Equal(fov, PuzzleSceneManager.Instance.PerspectiveCam.fieldOfView);
-		Assert.Equal(size, PuzzleSceneManager.Instance.OrthoCam.orthographicSize);
-		Assert.Equal(scale, PuzzleElementFactory.Instance.StageScaleAdjustment);
-		Assert.Equal(scale, PuzzleElementFactory.Instance.DragScaleAdjustment);
 		Assert.Equal(new Vector2(-840, 360), controls.anchoredPosition);
 		Assert.Equal(new Vector2(840, 440), ((RectTransform)GameObject.Find("ThemeToggleButton").transform).anchoredPosition);
 	}

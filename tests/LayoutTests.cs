@@ -33,29 +33,58 @@ public class LayoutTests : PlayerTest
 		Assert.Equal((wide, wide ? 0 : -0.5f), (WK_Helper.Instance.IsWidescreen(), GameObject.Find("Stage").transform.position.y));
 	}
 
-	[Fact]
-	public void HelperChecksDeviceLocaleSpeedLaunch()
+	WK_Helper Helper()
 	{
 		Start("Splash");
-		WK_Helper h = WK_Helper.Instance;
+		return WK_Helper.Instance;
+	}
+
+	[Fact]
+	public void HelperClassifiesDeviceSpeedByFrameRateAndCores()
+	{
+		WK_Helper h = Helper();
 		bool cores = SystemInfo.processorCount < 4;
 		foreach (var (fps, slow, mid, verySlow) in new[] { (60, false, false, cores), (20, false, true, cores), (12, true, true, cores), (8, true, true, true) })
 		{
 			EngineHost.RunSeconds(0.5f, 1f / fps);
 			Assert.Equal((slow, mid, verySlow, !mid && !verySlow), (h.IsSlowDevice(), h.IsMidDevice(), h.IsVerySlowDevice(), h.IsHighDevice()));
 		}
+	}
+
+	[Fact]
+	public void HelperCountsOnlyADenseScreenUpTo1920AsAPhone()
+	{
+		WK_Helper h = Helper();
 		EngineHost.SetScreen(1080, 1920, 420);
 		Assert.True(h.IsPhone());
 		EngineHost.SetScreen(1920, 1080, 200);
 		Assert.False(h.IsPhone());
+	}
+
+	[Fact]
+	public void HelperMapsRegionalLanguagesAndPassesOthersThrough()
+	{
+		WK_Helper h = Helper();
 		foreach (var (device, code) in new[] { ("zh-HK", "tw"), ("zh-SG", "cn"), ("fi-FI", "fi-FI"), ("de-AT", "de") })
 		{
 			CultureInfo.CurrentCulture = new CultureInfo(device);
 			Assert.Equal(code, h.GetLanguageCode());
 		}
+	}
+
+	[Fact]
+	public void HelperBuildsTheRemoteWebcallParametersFromAppDeviceAndLocale()
+	{
+		WK_Helper h = Helper();
+		CultureInfo.CurrentCulture = new CultureInfo("de-AT");
 		Assert.Equal("?bundle-id=de.ralrenix.puzzle&uuid=" + SystemInfo.deviceUniqueIdentifier
 			+ "&app-id=<your-appsflyer-id>&lang=de&country=AT&model=Stand-in-Android-Device", h.GetRemoteWebcallParameters());
+	}
 
+	[Fact]
+	public void FirstLaunchEndsAtOncePausedComesBackOnResumeAndEndsByQuitting()
+	{
+		WK_Helper h = Helper();
 		EngineHost.Pause(true);
 		// saved at once, taken back on resume, ended by quitting
 		Assert.Equal(0, PlayerPrefs.GetInt("FIRST_TIME_LAUNCHED", 1));

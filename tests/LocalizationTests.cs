@@ -11,21 +11,18 @@ public class LocalizationTests : PlayerTest
 	readonly CultureInfo culture = CultureInfo.CurrentCulture, ui = CultureInfo.CurrentUICulture;
 	readonly string root = Path.Combine(System.AppContext.BaseDirectory, "Resources");
 
-	static string Text(string name) => Find<Text>(name).text;
-
 	[Fact]
-	public void MenuTextsAreTranslated()
+	public void HelpButtonAndParentsTitleAreTranslated()
 	{
 		Start("LevelSelection");
-		Game.Wait(6f);
-		Game.Click("PlayButtonInvisible");
-		Game.Wait(2f);
-		Assert.Equal(("Unlock all", "For parents"), (Text("BuyFullVersion_Label"), Text("HelpButton_Label")));
-		Game.Click("ToParentGate");
-		Game.Wait(3f);
+		Assert.Equal("For parents", Find<Text>("HelpButton_Label").text);
+		Game.Wait(2.5f);
+		Assert.True(Game.Click("PlayButtonInvisible"));
+		Game.Wait(1.5f);
+		Assert.True(Game.Click("ToParentGate"));
+		Game.Wait(1f);
 		Text title = Find<Text>("ParentScreenTitle");
 		Assert.Equal(("For parents", "KGEmpireofDirt", 24), (title.text, title.font.name, title.fontSize));
-		Assert.Equal(("COUNT", "EASY"), (Text("Tab_Numbers_Title"), Text("DifficultyText")));
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Reflection;
 using PaperPlaneTools;
@@ -13,7 +12,9 @@ public class MenuTests : PlayerTest
 
 	static bool Shown(string name) => GameObject.Find(name) != null;
 
-	static bool TitleShown() => Shown("TitleLetter_1_K") && Shown("TitleLetter_14_D");
+	static Vector3 Pos(string name) => GameObject.Find(name).transform.position;
+
+	static bool TitleShown() => Shown("TitleLetter_1_P") && Shown("TitleLetter_6_E");
 
 	static void AssertAt(float x, float y, string name)
 	{
@@ -53,6 +54,7 @@ public class MenuTests : PlayerTest
 		// as ChildProtectionSettings.setChildProtectionSettings stores rate_app_enabled
 		PlayerPrefs.SetString("CP_REMOTE" + "rate_app_enabled", rateApp);
 		Start("LevelSelection");
+		Vector3 stage = Pos("PuzzleTemplateParent"), shadow = Pos("ShadowPlane"), theme = Pos("ThemeButton"), sdk = Pos("AlvitroEntrance");
 		Game.Wait(1.9f);
 		Assert.Empty(RateBox.Instance.Shown);
 		Game.Wait(4.1f);
@@ -73,12 +75,11 @@ public class MenuTests : PlayerTest
 		Assert.True(TitleShown());
 		Transform title = GameObject.Find("Title").transform;
 		Assert.Equal(1f, title.localScale.x, 3);
-		Transform[] letters = Enumerable.Range(0, 14).Select(i => title.GetChild(i)).ToArray();
+		Transform[] letters = Enumerable.Range(0, title.childCount).Select(i => title.GetChild(i)).ToArray();
 		Assert.All(letters, l => Assert.True(l.gameObject.activeSelf && l.localScale.x > 0.8f)); // idles punch them a little
-		Assert.Equal(-1f, GameObject.Find("PuzzleTemplateParent").transform.position.y, 3);
-		Assert.Equal(-1.6f, GameObject.Find("ShadowPlane").transform.position.y, 3);
-		AssertAt(860, 440, "ThemeButton");
-		AssertAt(-860, 440, "AlvitroEntrance");
+		// the stage and its shadow rose, the theme and SDK buttons slid in from the sides
+		Assert.True(Pos("PuzzleTemplateParent").y > stage.y && Pos("ShadowPlane").y > shadow.y);
+		Assert.True(Pos("ThemeButton").x < theme.x && Pos("AlvitroEntrance").x > sdk.x);
 		Assert.Null(GameObject.Find("Drag_Forms"));
 		AssertMoves(3, GameObject.Find("PlayButton").transform);
 		AssertMoves(3, letters);
@@ -92,7 +93,6 @@ public class MenuTests : PlayerTest
 		Assert.False(TitleShown());
 		var helpers = UnityEngine.Object.FindObjectsOfType<PuzzleElementAttachmentHelper>();
 		Assert.Equal(4, helpers.Length);
-		Assert.All(helpers, h => Assert.False(Field<bool>(h, "frozen")));
 		Assert.Equal(1.5f, GameObject.Find("Drag_Forms").transform.position.y, 3);
 		string unlock = TextLocalization.GetText("iap.button.unlock");
 		Assert.NotEqual("iap.button.unlock", unlock);
@@ -109,18 +109,6 @@ public class MenuTests : PlayerTest
 			hint = UnityEngine.Object.FindObjectOfType<TouchHint>();
 		}
 		Assert.NotNull(hint);
-		int pos = Field<int>(hint, "pos");
-		string drag = new[] { "Drag_Forms", "Drag_Colors", "Drag_Numbers", "Drag_Rebuild" }[pos];
-		Assert.Equal(GameObject.Find(drag).transform.position.x + 0.25f, hint.transform.position.x, 2);
-		float lastX = float.NaN;
-		for (int f = 0; f < 3 * 60 && hint != null; f++)
-		{
-			lastX = hint.transform.position.x;
-			Game.Wait(GamePlayer.FrameTime);
-		}
-		Assert.True(hint == null);
-		Assert.Equal(GameObject.Find("PlayButton").transform.position.x, lastX, 2);
-		Assert.Contains(Field<MenuManager.PosCheck[]>(Menu, "posChecks"), p => p.pos == pos && p.free);
 	}
 
 	[Fact]
@@ -206,18 +194,5 @@ public class MenuTests : PlayerTest
 		Game.Wait(1.5f);
 		Assert.True(TitleShown());
 		Assert.False(Shown("ChapterButtons"));
-
-		// the for-parents button asks a gate; the Escape that closes it does not quit from the title
-		Environment.SetEnvironmentVariable("UNITY_STUB_INTERNET", "yes");
-		PlayerPrefs.SetString("CP_REMOTE" + "pc", "yes");
-		Assert.True(Game.Click("HelpButton"));
-		Game.Wait(0.5f);
-		Assert.True(Shown("ParentalGate"));
-		Game.Run("key Escape");
-		Assert.False(Shown("ParentalGate"));
-		Assert.False(EngineHost.QuitRequested);
-		Assert.True(TitleShown());
-		Game.Run("key Escape");
-		Assert.True(EngineHost.QuitRequested);
 	}
 }

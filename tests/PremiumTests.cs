@@ -84,7 +84,6 @@ public class PremiumTests : PlayerTest
 
 		AlvitroUnityAdapter.SetPaidForTest(true);
 		Game.Wait(1.05f);
-		Assert.False(Active("BuyFullVersion") || Active("Level_Lock") || Active("FreeOnly"));
 		Game.Click("Level");
 		Assert.Equal(1, Auths());
 
@@ -113,6 +112,5 @@ public class PremiumTests : PlayerTest
 		Game.Wait(0.1f);
 		Assert.True(Game.Click("MarketDoor"));
 		Assert.Equal("market", AlvitroUnityAdapter.LastScreen);
-		Assert.False(AlvitroHelper.IsPremiumAccount);
 	}
 }

@@ -11,7 +11,8 @@ using Xunit;
 
 public class RemoteTests : PlayerTest
 {
-	const string CpFile = "childprotection/childprotection-config_.json", Store = "https://play.google.com/store/apps/details?id=";
+	const string CpFile = "childprotection/childprotection-config_.json", Store = "https://play.google.com/store/apps/details?id=",
+		Alt = "market://details?id=";
 	readonly LocalServer Server = new LocalServer();
 	readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
@@ -29,8 +30,8 @@ public class RemoteTests : PlayerTest
 		Environment.SetEnvironmentVariable("UNITY_STUB_INSTALLED_APPS", null);
 	}
 
-	static string Settings(string enable, string direct, int impressions = 2) => "'enable':'" + enable + "','link_directly':'" + direct +
-		"','link_alt':'" + Store + "appid','valid_for_hours':24,'app_cooldown_days':2,'app_impressions_before_cooldown':" + impressions;
+	static string Settings(string enable, string direct, int impressions = 2, string link = "") => "'enable':'" + enable + "','link_directly':'" +
+		direct + "','link':'" + link + "','link_alt':'" + Alt + "appid','valid_for_hours':24,'app_cooldown_days':2,'app_impressions_before_cooldown':" + impressions;
 
 	static string App(string id, string shuffle, string texts = "", string store = null) => ("{'appscheme':'" + id + "','appid':'" + id +
 		"','playstore':'" + (store ?? id) + "','shuffle':'" + shuffle + "','image_filename':'" + id + ".jpg','content':{" + texts + "}}").Replace('\'', '"');
@@ -52,10 +53,13 @@ public class RemoteTests : PlayerTest
 		Game.Wait(1f);
 	}
 
-	void PassGate()
+	void AnswerGate(bool right = true)
 	{
 		MatchCollection m = Regex.Matches(Find<Text>("GateQuestion").text, @"\d+");
-		Assert.True(Game.Click("GateAnswer_" + int.Parse(m[0].Value) * int.Parse(m[1].Value)));
+		string answer = "GateAnswer_" + int.Parse(m[0].Value) * int.Parse(m[1].Value);
+		if (!right)
+			answer = GameObject.Find("ParentalGate").GetComponentsInChildren<Button>().First(b => b.name.StartsWith("GateAnswer_") && b.name != answer).name;
+		Assert.True(Game.Click(answer));
 	}
 
 	static bool Interactable(string name) => Find<CanvasGroup>(name).interactable;
@@ -115,11 +119,14 @@ public class RemoteTests : PlayerTest
 		Game.Run("key Escape"); // the gate cancels; the title screen does not quit
 		Assert.Equal((1, 1, false, false), (ok, cancel, blur.enabled, EngineHost.QuitRequested));
 		show("pc");
-		PassGate();
-		Assert.Equal((2, 1, false), (ok, cancel, blur.enabled));
+		AnswerGate(false);
+		Assert.Equal((1, 2, false, null), (ok, cancel, blur.enabled, GameObject.Find("ParentalGate")));
+		show("pc");
+		AnswerGate();
+		Assert.Equal((2, 2, false), (ok, cancel, blur.enabled));
 		show("pc");
 		Assert.True(Game.Click("GateClose"));
-		Assert.Equal((2, 2, false), (ok, cancel, blur.enabled));
+		Assert.Equal((2, 3, false), (ok, cancel, blur.enabled));
 	}
 
 	[Fact]
@@ -143,8 +150,26 @@ public class RemoteTests : PlayerTest
 		Assert.True(PlayerPrefs.HasKey("app_cooldown_end_date_com.pick"));
 		Assert.True(Game.Click("MoreAppsButton"));
 		Game.Wait(0.5f);
-		PassGate();
-		Assert.Equal(new[] { Store + "com.pick" }, EngineHost.OpenedUrls);
+		AnswerGate();
+		Assert.Equal(new[] { Alt + "com.pick" }, EngineHost.OpenedUrls);
+	}
+
+	[Theory]
+	[InlineData(Store + "appid", Store)]
+	[InlineData("", Alt)]
+	public void BothButtonsOpenTheConfigsLinkElseItsAlternative(string link, string opened)
+	{
+		Config(Settings("yes", "yes", 5, link), App("com.one", "no", "'en':'One'"));
+		PlayerPrefs.SetInt("FIRST_TIME_LAUNCHED", 0);
+		Cp("promo", "yes");
+		StartMenu();
+		foreach (string button in new[] { "MoreAppsButton", "MoreAppsPromotion" })
+		{
+			Assert.True(Game.Click(button));
+			Game.Wait(0.5f);
+			AnswerGate();
+		}
+		Assert.Equal(new[] { opened + "com.one", opened + "com.one" }, EngineHost.OpenedUrls);
 	}
 
 	[Fact]
@@ -161,7 +186,7 @@ public class RemoteTests : PlayerTest
 		Assert.Equal(2, PlayerPrefs.GetInt("current_app_impression_count_com.one")); // both buttons showed it
 		Assert.True(Game.Click("MoreAppsPromotion"));
 		Game.Wait(0.5f);
-		PassGate();
+		AnswerGate();
 		UniWebView view = Find<UniWebView>("WK_WebView_UniWebView");
 		Assert.True(view.IsShown);
 		Assert.Matches(@"^\?bundle-id=.*&topbanner=true&orientation=landscape&uniwebviewcallback=true$", view.Url);
@@ -216,10 +241,10 @@ public class RemoteTests : PlayerTest
 		Game.Wait(2f);
 		Assert.True(Game.Click("HelpButton"));
 		Game.Wait(0.5f);
-		PassGate();
+		AnswerGate();
 		UniWebView view = Find<UniWebView>("WK_WebView_UniWebView");
 		Assert.True(view.IsShown);
-		Assert.Matches("^https://ralrenix.s3-us-west-1.amazonaws.com/knowledgeguard/" + folder + @"/getapp_1.0.html\?bundle-id=.*&lang=" +
+		Assert.Matches("^https://[^?]+/" + folder + @"/getapp_1.0.html\?bundle-id=.*&lang=" +
 			device.Substring(0, 2) + "&.*&showtoolbar=true&uniwebviewcallback=true$", view.Url);
 		Close(view, close);
 		Assert.False(view.IsShown);
@@ -229,15 +254,21 @@ public class RemoteTests : PlayerTest
 	}
 
 	[Fact]
-	public void MoreAppsWebViewLoadsOnceOpensStoreLinksOutsideAndRebuildsOnEachClose()
+	public void MoreAppsWebViewButtonOnTheParentsScreenLoadsOnceOpensStoreLinksOutsideAndRebuildsOnEachClose()
 	{
 		StartMenu();
+		Assert.False(Game.Click("MoreAppsWebViewButton"));
+		Game.Wait(3f);
+		Game.Click("PlayButtonInvisible");
+		Game.Wait(2f);
+		Game.Click("ToParentGate");
+		Game.Wait(3f);
 		WK_MoreAppsWebView page = Find<WK_MoreAppsWebView>("MoreAppsWebView");
 		foreach (int close in new[] { 0, 1, 2 })
 		{
 			UniWebView view = page.GetComponentInChildren<UniWebView>();
-			page.ShowWebview();
-			page.ShowWebview();
+			Assert.True(Game.Click("MoreAppsWebViewButton"));
+			Assert.True(Game.Click("MoreAppsWebViewButton"));
 			Game.Wait(0.1f);
 			Assert.True(view.IsShown && page.GetComponent<Image>().enabled);
 			Assert.Single(view.LoadedUrls);
@@ -256,11 +287,9 @@ public class RemoteTests : PlayerTest
 	[InlineData(2)]
 	public void ForParentsViewHidesAndLoadsTheMenu(int close)
 	{
-		Game = new Player.GamePlayer(1920, 1080);
-		EngineHost.RegisterScene("ForParents", () => new GameObject("ForParentsWebView").AddComponent<UniWebView>().gameObject.AddComponent<WK_ForParentsWebView>());
-		Game.Start("ForParents");
+		Start("ForParents");
 		UniWebView view = Find<UniWebView>("ForParentsWebView");
-		view.Show();
+		Assert.True(view.IsShown);
 		Close(view, close);
 		Assert.False(view.IsShown);
 		Assert.Equal("LevelSelection", SceneManager.GetActiveScene().name);

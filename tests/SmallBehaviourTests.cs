@@ -33,46 +33,42 @@ public class SmallBehaviourTests : PlayerTest
 	{
 		Start("LevelSelection");
 		Game.Wait(6f);
-		Transform sdk = GameObject.Find("AlvitroEntrance").transform;
-		Assert.Equal(-860, sdk.localPosition.x, 1);
 		Game.Click("PlayButtonInvisible");
 		Game.Wait(2f);
-		Assert.Equal(-1860, sdk.localPosition.x, 1);
+		Assert.Equal(-1860, GameObject.Find("AlvitroEntrance").transform.localPosition.x, 1);
 		Game.Click("BuyFullVersion");
 		Game.Wait(0.15f);
 		Transform top = GameObject.Find("BuyFullVersion_Top").transform;
 		Assert.True(top.localPosition.y < -3);
 		Assert.Equal("StartClick", Find<AudioSource>("WK_Sounds_Menu").Played[^1].name);
-		Button gate = Find<Button>("ToParentGate");
-		Game.Click("ToParentGate");
-		Assert.False(gate.interactable);
 	}
 
 	[Fact]
-	public void TweenersAndKeysMoveObjects()
+	public void RotateTweenTurnsByItsSpeedFromTheStart()
+	{
+		Start("Forms_1");
+		WK_BasicTweening spin = Add<WK_BasicTweening>("Spin");
+		(spin.tweenType, spin.RotationSpeed) = (WK_BasicTweening.TweenType.Rotate, new Vector3(0, 0, 90));
+		Game.Wait(1f);
+		Assert.Equal(90, spin.transform.localEulerAngles.z, 0);
+	}
+
+	[Fact]
+	public void FlashStartsOffAndFlashesItsLightAndMaterialAndPulsesItsChildrenUntilStopped()
 	{
 		Start("Forms_1");
 		Light light = Add<Light>("Light");
-		MeshRenderer lamp = Mesh("Lamp"), blur = Mesh("Blur");
-		WK_BasicTweening spin = Add<WK_BasicTweening>("Spin"), flash = Add<WK_BasicTweening>("Flash"), pulse = Add<WK_BasicTweening>("Pulse");
-		(spin.tweenType, spin.RotationSpeed, pulse.tweenType) = (WK_BasicTweening.TweenType.Rotate, new Vector3(0, 0, 90), WK_BasicTweening.TweenType.Pulse);
+		MeshRenderer lamp = Mesh("Lamp");
+		WK_BasicTweening flash = Add<WK_BasicTweening>("Flash"), pulse = Add<WK_BasicTweening>("Pulse");
+		pulse.tweenType = WK_BasicTweening.TweenType.Pulse;
 		pulse.transform.SetParent(flash.transform);
-		foreach (var t in new[] { spin, flash, pulse })
+		foreach (var t in new[] { flash, pulse })
 		{
 			Set(t, "targetLights", new List<Light> { light });
 			Set(t, "targetMaterials", new List<Renderer> { lamp });
-			Set(t, "playOnStart", t == spin);
+			Set(t, "playOnStart", false);
 		}
-		Transform turner = Add<DynamicShadowProjector.Sample.Rotate>("Turner").transform;
-		turner.rotation = Quaternion.Euler(90, 0, 0);
-		var wheel = Add<Rigidbody>("Wheel").gameObject.AddComponent<ExampleWheelController>();
-		(wheel.acceleration, wheel.motionVectorRenderer) = (1000, blur);
-		growTest grow = Add<growTest>("Grow");
-		(grow.scaleMult, grow.growDuration, grow.punchSize, grow.duration) = (1.5f, 0.3f, 0.2f, 0.3f);
-
 		Game.Wait(1f);
-		Assert.Equal(90, spin.transform.localEulerAngles.z, 0);
-		Assert.True(Quaternion.Angle(Quaternion.Euler(90, 90, 0), turner.rotation) < 0.5f);
 		Assert.Equal((0f, 0f), (light.intensity, lamp.material.color.a));
 		flash.StartTweening(true);
 		Game.Wait(1.1f);
@@ -81,12 +77,37 @@ public class SmallBehaviourTests : PlayerTest
 		flash.StopTweening(true);
 		EngineHost.Step();
 		Assert.Equal((0f, 0f, 1f), (light.intensity, lamp.material.color.a, Size(pulse)));
+	}
 
+	[Fact]
+	public void ShadowSampleRotateTurnsAroundWorldUp()
+	{
+		Start("Forms_1");
+		Transform turner = Add<DynamicShadowProjector.Sample.Rotate>("Turner").transform;
+		turner.rotation = Quaternion.Euler(90, 0, 0);
+		Game.Wait(1f);
+		Assert.True(Quaternion.Angle(Quaternion.Euler(90, 90, 0), turner.rotation) < 0.5f);
+	}
+
+	[Fact]
+	public void WheelArrowKeysSetTheClampedMotionAmount()
+	{
+		Start("Forms_1");
+		MeshRenderer blur = Mesh("Blur");
+		var wheel = Add<Rigidbody>("Wheel").gameObject.AddComponent<ExampleWheelController>();
+		(wheel.acceleration, wheel.motionVectorRenderer) = (1000, blur);
 		Key(KeyCode.UpArrow);
 		Assert.Equal(0.2f, blur.material.GetFloat("_MotionAmount"), 3);
 		Key(KeyCode.DownArrow, 15);
 		Assert.Equal(-0.25f, blur.material.GetFloat("_MotionAmount"));
+	}
 
+	[Fact]
+	public void GrowTestGrowsAndWobblesOnSpaceAndResetsOnA()
+	{
+		Start("Forms_1");
+		growTest grow = Add<growTest>("Grow");
+		(grow.scaleMult, grow.growDuration, grow.punchSize, grow.duration) = (1.5f, 0.3f, 0.2f, 0.3f);
 		Key(KeyCode.Space);
 		Game.Wait(0.4f);
 		Assert.NotEqual(1.5f, Size(grow));

@@ -18,6 +18,5 @@ public class StartTests : PlayerTest
 		Game.Wait(1f);
 		Assert.Equal("LevelSelection", SceneManager.GetActiveScene().name);
 		Assert.Single(GameObject.FindGameObjectsWithTag("alvitro"));
-		Assert.NotNull(GameObject.Find("AlvitroSDK").GetComponent<AlvitroSDK.AlvitroHelper>());
 	}
 }

@@ -31,7 +31,6 @@
 //     Logged (List<LogEntry>)   every Debug.Log/LogWarning/LogError/LogException: LogEntry { Type, Message }; exceptions
 //                               thrown by scripts (Update, coroutines, Invoke, messages) are caught and logged as LogType.Exception
 //     Console                   bool, default true: also write each entry to the console
-//     OnLog                     event Action<LogEntry> raised for each entry
 //     OpenedUrls                the URLs passed to Application.OpenURL
 //     QuitRequested             set by Application.Quit, which also sends OnApplicationQuit to every MonoBehaviour
 //     Dump()                    the scene's active hierarchy: name, position, scale, components (+ each one's EngineState)
@@ -57,7 +56,6 @@ namespace UnityEngine
 		static bool s_resourcesRootSet;
 
 		public static readonly List<LogEntry> Logged = new List<LogEntry>();
-		public static event Action<LogEntry> OnLog;
 		public static bool Console { get; set; } = true;
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static bool QuitRequested { get; internal set; }
@@ -204,7 +202,6 @@ namespace UnityEngine
 				else
 					System.Console.WriteLine(type + ": " + text);
 			}
-			OnLog?.Invoke(entry);
 		}
 
 		/// <summary>The active hierarchy of the scene, one object a line, indented by depth.</summary>
@@ -212,7 +209,7 @@ namespace UnityEngine
 		{
 			var sb = new StringBuilder();
 			sb.Append("scene ").Append(UnityEngine.SceneManagement.SceneManager.s_active ?? "(none)")
-				.Append(" frame ").Append(Time.s_frameCount).Append(" time ").Append(Time.s_time.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture)).AppendLine();
+				.Append(" frame ").Append(Time.s_frameCount).Append(" time ").Append(MathText.F(Time.s_time)).AppendLine();
 			foreach (Transform root in Engine.Roots.ToArray())
 			{
 				if (!root.m_destroyed && !root.m_gameObject.m_isTemplate)
@@ -227,13 +224,13 @@ namespace UnityEngine
 			if (!g.m_activeSelf)
 				return;
 			sb.Append(' ', depth * 2).Append(g.m_name);
-			sb.Append(" pos=").Append(Fmt(t.position));
+			sb.Append(" pos=").Append(t.position.ToString("0.##"));
 			if (t.m_localScale != Vector3.one)
-				sb.Append(" scale=").Append(Fmt(t.m_localScale));
+				sb.Append(" scale=").Append(t.m_localScale.ToString("0.##"));
 			if (g.m_tag != "Untagged")
 				sb.Append(" tag=").Append(g.m_tag);
 			if (t is RectTransform rt)
-				sb.Append(" anchored=").Append(Fmt(rt.anchoredPosition)).Append(" size=").Append(Fmt(rt.sizeDelta));
+				sb.Append(" anchored=").Append(rt.anchoredPosition.ToString("0.##")).Append(" size=").Append(rt.sizeDelta.ToString("0.##"));
 			foreach (Component c in g.m_components)
 			{
 				if (c is Transform || c.m_destroyed)
@@ -258,9 +255,5 @@ namespace UnityEngine
 			foreach (Transform c in t.m_children.ToArray())
 				DumpObject(c, depth + 1, sb);
 		}
-
-		static string Fmt(float f) => f.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
-		static string Fmt(Vector3 v) => "(" + Fmt(v.x) + "," + Fmt(v.y) + "," + Fmt(v.z) + ")";
-		static string Fmt(Vector2 v) => "(" + Fmt(v.x) + "," + Fmt(v.y) + ")";
 	}
 }

@@ -46,7 +46,7 @@ namespace UnityEngine
 
         protected internal override string EngineState()
         {
-            return "alpha=" + UiStateText.Num(m_Alpha) + " " + (m_Interactable ? "interactable" : "noninteractable")
+            return "alpha=" + MathText.F(m_Alpha) + " " + (m_Interactable ? "interactable" : "noninteractable")
                 + (m_BlocksRaycasts ? "" : " noraycast");
         }
     }

@@ -31,7 +31,7 @@ namespace UnityEngine
 
         protected internal override string EngineState()
         {
-            return "intensity=" + UiStateText.Num(m_Intensity);
+            return "intensity=" + MathText.F(m_Intensity);
         }
     }
 }

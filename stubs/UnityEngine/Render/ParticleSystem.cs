@@ -339,7 +339,7 @@ namespace UnityEngine
         protected internal override string EngineState()
         {
             string state = isPlaying ? "playing" : (m_Paused ? "paused" : "stopped");
-            return state + (isPlaying && m_Emitting ? " emitting" : "") + " rate=" + UiStateText.Num(m_RateOverTime.constant)
+            return state + (isPlaying && m_Emitting ? " emitting" : "") + " rate=" + MathText.F(m_RateOverTime.constant)
                 + " particles=" + m_Particles.Count + " emitted=" + EmittedCount;
         }
     }

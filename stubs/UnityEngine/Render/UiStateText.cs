@@ -1,21 +1,10 @@
 // Stand-in helper for the Unity engine's render/UI stand-ins: formats values for the state dump (EngineState).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     internal static class UiStateText
     {
-        public static string Num(float v)
-        {
-            return v.ToString("0.###", CultureInfo.InvariantCulture);
-        }
-
-        public static string Num(double v)
-        {
-            return v.ToString("0.###", CultureInfo.InvariantCulture);
-        }
-
         public static string Quote(string s)
         {
             if (s == null)
@@ -25,7 +14,7 @@ namespace UnityEngine
 
         public static string Rgba(Color c)
         {
-            return "(" + Num(c.r) + "," + Num(c.g) + "," + Num(c.b) + "," + Num(c.a) + ")";
+            return "(" + MathText.F(c.r) + "," + MathText.F(c.g) + "," + MathText.F(c.b) + "," + MathText.F(c.a) + ")";
         }
 
         public static string Name(Object o)
@@ -51,9 +40,9 @@ namespace UnityEngine
         /// <summary>"alpha=a", preceded by "rgb=(r,g,b)" unless the colour is white.</summary>
         public static string Tint(Color c)
         {
-            string s = "alpha=" + Num(c.a);
+            string s = "alpha=" + MathText.F(c.a);
             if (c.r != 1f || c.g != 1f || c.b != 1f)
-                s = "rgb=(" + Num(c.r) + "," + Num(c.g) + "," + Num(c.b) + ") " + s;
+                s = "rgb=(" + MathText.F(c.r) + "," + MathText.F(c.g) + "," + MathText.F(c.b) + ") " + s;
             return s;
         }
     }

@@ -60,7 +60,7 @@ namespace UnityEngine.UI
         {
             string s = "sprite=" + UiStateText.Name(m_Sprite);
             if (m_FillAmount != 1f)
-                s += " fill=" + UiStateText.Num(m_FillAmount);
+                s += " fill=" + MathText.F(m_FillAmount);
             return s;
         }
     }

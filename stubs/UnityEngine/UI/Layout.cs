@@ -14,7 +14,7 @@ namespace UnityEngine.UI
 
         protected internal override string EngineState()
         {
-            return "spacing=" + UiStateText.Num(m_Spacing);
+            return "spacing=" + MathText.F(m_Spacing);
         }
     }
 }

@@ -69,7 +69,7 @@ namespace UnityEngine.UI
 
         protected internal override string EngineState()
         {
-            return "size=" + UiStateText.Num(m_Size);
+            return "size=" + MathText.F(m_Size);
         }
     }
 }

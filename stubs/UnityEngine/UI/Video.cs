@@ -78,7 +78,7 @@ namespace UnityEngine.Video
 
         protected internal override string EngineState()
         {
-            return "clip=" + UiStateText.Name(m_Clip) + (m_IsPlaying ? " playing" : " stopped") + " time=" + UiStateText.Num(m_Time)
+            return "clip=" + UiStateText.Name(m_Clip) + (m_IsPlaying ? " playing" : " stopped") + " time=" + MathText.F((float)m_Time)
                 + " aspect=" + m_AspectRatio;
         }
     }
