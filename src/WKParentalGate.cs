@@ -136,28 +136,27 @@ public class WKParentalGate : MonoBehaviour
 
 	private RectTransform CreateButton(string _name, string _label, Vector2 _position, Vector2 _size, Action _onClick)
 	{
-		GameObject buttonObject = new GameObject(_name);
-		RectTransform rect = buttonObject.AddComponent<RectTransform>();
-		rect.SetParent(transform, false);
-		rect.anchoredPosition = _position;
-		rect.sizeDelta = _size;
-		buttonObject.AddComponent<Image>().color = Color.white;
-		buttonObject.AddComponent<Button>().onClick.AddListener(() => _onClick());
+		RectTransform rect = CreateRect(_name, transform, _position, _size);
+		rect.gameObject.AddComponent<Image>().color = Color.white;
+		rect.gameObject.AddComponent<Button>().onClick.AddListener(() => _onClick());
 
 		Text label = CreateText(_name + "_Label", rect, _label, Vector2.zero, _size);
 		label.color = Color.black;
 		return rect;
 	}
 
-	private Text CreateText(string _name, Transform _parent, string _text, Vector2 _position, Vector2 _size)
+	private RectTransform CreateRect(string _name, Transform _parent, Vector2 _position, Vector2 _size)
 	{
-		GameObject textObject = new GameObject(_name);
-		RectTransform rect = textObject.AddComponent<RectTransform>();
+		RectTransform rect = new GameObject(_name).AddComponent<RectTransform>();
 		rect.SetParent(_parent, false);
 		rect.anchoredPosition = _position;
 		rect.sizeDelta = _size;
+		return rect;
+	}
 
-		Text text = textObject.AddComponent<Text>();
+	private Text CreateText(string _name, Transform _parent, string _text, Vector2 _position, Vector2 _size)
+	{
+		Text text = CreateRect(_name, _parent, _position, _size).gameObject.AddComponent<Text>();
 		text.font = Resources.Load<Font>(FONT_PATH);
 		text.fontSize = 60;
 		text.color = Color.white;

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The menu's screens as the player reaches them (shared by ChapterTests and ProgressTests).</summary>
+/// <summary>The menu's screens as the player reaches them (shared by ChapterTests, ProgressTests and RemoteTests).</summary>
 public abstract class MenuScreens : PlayerTest
 {
 	protected static string Scene => SceneManager.GetActiveScene().name;

@@ -5,11 +5,10 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class RemoteTests : PlayerTest
+public class RemoteTests : MenuScreens
 {
 	const string CpFile = "childprotection/childprotection-config_.json", Store = "https://play.google.com/store/apps/details?id=",
 		Alt = "market://details?id=";
@@ -256,12 +255,9 @@ public class RemoteTests : PlayerTest
 	[Fact]
 	public void MoreAppsWebViewButtonOnTheParentsScreenLoadsOnceOpensStoreLinksOutsideAndRebuildsOnEachClose()
 	{
-		StartMenu();
+		PlayScreen();
 		Assert.False(Game.Click("MoreAppsWebViewButton"));
-		Game.Wait(3f);
-		Game.Click("PlayButtonInvisible");
-		Game.Wait(2f);
-		Game.Click("ToParentGate");
+		Assert.True(Game.Click("ToParentGate"));
 		Game.Wait(3f);
 		WK_MoreAppsWebView page = Find<WK_MoreAppsWebView>("MoreAppsWebView");
 		foreach (int close in new[] { 0, 1, 2 })
@@ -292,6 +288,6 @@ public class RemoteTests : PlayerTest
 		Assert.True(view.IsShown);
 		Close(view, close);
 		Assert.False(view.IsShown);
-		Assert.Equal("LevelSelection", SceneManager.GetActiveScene().name);
+		Assert.Equal("LevelSelection", Scene);
 	}
 }
