@@ -201,11 +201,14 @@ public class AchievementCanvas : MonoBehaviour
         Sequence sequence = DOTween.Sequence();
         sequence
         .Append(content.transform.DOScale(new Vector3(1f, 1f, 1f), 0.5f).SetEase(Ease.OutBack))
-        .Append(content.transform.DOBlendableRotateBy(Vector3.up * 360f, 1.25f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutBack))
-        .Insert(sequence.fullPosition, content.transform.DOScale(Vector3.one * 1.25f, 0.75f).SetEase(Ease.OutBack))
-        .Insert(sequence.fullPosition, 
+        .Append(content.transform.DOBlendableRotateBy(Vector3.up * 360f, 1.25f, RotateMode.LocalAxisAdd).SetEase(Ease.InOutBack));
+        // The scale-up, move and sound follow the spin; the play position is still zero while building.
+        float spinEnd = sequence.Duration();
+        sequence
+        .Insert(spinEnd, content.transform.DOScale(Vector3.one * 1.25f, 0.75f).SetEase(Ease.OutBack))
+        .Insert(spinEnd, 
         content.transform.DOMoveY(-2.25f, 0.75f))
-        .InsertCallback(sequence.fullPosition + 0.5f, () =>
+        .InsertCallback(spinEnd + 0.5f, () =>
         {
             if (WK_Sounds_Scene.Instance != null)
             {
@@ -262,8 +265,8 @@ public class AchievementCanvas : MonoBehaviour
 
         topSpot.GetComponentInChildren<Image>().DOFade(0f, BOX_FADE_TIME * TIME_MULT);
 
-        // Waits for the fades to finish before deactivating; the done action is cleared after its
-        // call so it runs only once.
+        // Waits for the fades to finish before deactivating; the done action is cleared before its
+        // call so it runs only once, and a crate that it shows keeps its own done action.
         DOVirtual.DelayedCall(BOX_FADE_TIME * TIME_MULT, delegate
          {
              HideAndResetAllObjects();
@@ -271,8 +274,9 @@ public class AchievementCanvas : MonoBehaviour
 
              if(onDoneAction!=null)
              {
-                 onDoneAction();
+                 Action done = onDoneAction;
                  onDoneAction = null;
+                 done();
              }
          });  
     }

@@ -48,13 +48,15 @@ public static class ChildProtectionSettings
         }
         else
         {
-			// Second try: the default file's full text is used as the value for each protection
-			// key.
+			// Second try: the default file, whose keys are read the same way.
 			response = new WWW(CHILP_PROTECTION_REMOTE_CONTROLLER_LINK_DEFAULT);
 			yield return response;
 			if (!WonderSingletonLazy<WK_Helper>.Instance.ReceivedResponseError(response))
 			{
-				SetDefaultValues(response.text);
+				JSONNode node = JSON.Parse(response.text);
+				foreach (string key in new[] { CP_REMOTE_OTHERS, CP_REMOTE_MORE_APPS_LAYERS_ITEMS, CP_REMOTE_TWITTER, CP_REMOTE_FACEBOOK, CP_REMOTE_EMAIL,
+					CP_REMOTE_PROMO_BUTTON, CP_REMOTE_REVIEW, CP_REMOTE_IAP, CP_REMOTE_FOR_PARENTS, CP_REMOTE_VERSION, RATE_APP_REMOTE_ENABLED })
+					setChildProtectionSettings(key, node[key].Value);
 			}
 			else
 			{

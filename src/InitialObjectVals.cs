@@ -16,9 +16,9 @@ public class InitialObjectVals : MonoBehaviour
     {
         pos = this.transform.position;
         rot = this.transform.rotation;
-        // lossyScale is world scale, yet ResetTransforms and ResetScale write it to localScale;
-        // under a scaled parent the result differs from the start size.
-        scale = this.transform.lossyScale;
+        // ResetTransforms and ResetScale write this to localScale, so it is kept as a local scale;
+        // under a scaled parent the world scale would give another size.
+        scale = this.transform.localScale;
 
         localPos = this.transform.localPosition;
         localRot = this.transform.localRotation;
@@ -33,7 +33,7 @@ public class InitialObjectVals : MonoBehaviour
     {
         pos = this.transform.position;
         rot = this.transform.rotation;
-        scale = this.transform.lossyScale;
+        scale = this.transform.localScale;
 
         localPos = this.transform.localPosition;
         localRot = this.transform.localRotation;

@@ -14,8 +14,8 @@ public class PaywallButtonAnim : MonoBehaviour
     public void PressAnim()
     {
         // Completing earlier tweens first keeps rapid taps from drifting the rest position lower
-        // each time.
-        topLayer.DOComplete();
+        // each time; the tweens run on the rect transform.
+        topLayer.rectTransform.DOComplete();
 
         if (topLayer.GetComponent<InitialRectVals>())
         {

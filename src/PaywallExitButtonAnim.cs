@@ -56,15 +56,14 @@ public class PaywallExitButtonAnim : MonoBehaviour
         // tween's midpoint.
         ResetVals();
 
-        // All four targets use the background layer's start scale, so the X parts end at that size
-        // times scaleValShrink, not their own.
+        // Both background layers use the background layer's start scale; each X part shrinks from
+        // its own.
         backgroundLayer.rectTransform.DOScale(intitScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack);
         backgroundLayerRed.rectTransform.DOScale(intitScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack);
 
-        // Example: background scale 1 and scaleValShrink 0.8 gives the X parts 0.8 whatever their
-        // own start scale is.
-        xPartLayerOne.rectTransform.DOScale(intitScale_bgLayer * scaleValShrink, duration).SetEase(Ease.OutBack);
-        xPartLayerTwo.rectTransform.DOScale(intitScale_bgLayer * scaleValShrink, duration).SetEase(Ease.OutBack);
+        // Example: an X part of scale 0.5 and scaleValShrink 0.8 ends at 0.4.
+        xPartLayerOne.rectTransform.DOScale(intitScale_xOne * scaleValShrink, duration).SetEase(Ease.OutBack);
+        xPartLayerTwo.rectTransform.DOScale(intitScale_xTwo * scaleValShrink, duration).SetEase(Ease.OutBack);
     }
 
     public void ReleaseAnim()
@@ -84,8 +83,8 @@ public class PaywallExitButtonAnim : MonoBehaviour
         backgroundLayer.rectTransform.DOScale(intitScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack).From();
         backgroundLayerRed.rectTransform.DOScale(intitScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack).From();
 
-        xPartLayerOne.rectTransform.DOScale(intitScale_bgLayer * scaleValShrink, duration).SetEase(Ease.OutBack).From();
-        xPartLayerTwo.rectTransform.DOScale(intitScale_bgLayer * scaleValShrink, duration).SetEase(Ease.OutBack).From();
+        xPartLayerOne.rectTransform.DOScale(intitScale_xOne * scaleValShrink, duration).SetEase(Ease.OutBack).From();
+        xPartLayerTwo.rectTransform.DOScale(intitScale_xTwo * scaleValShrink, duration).SetEase(Ease.OutBack).From();
     }
 
     /// <summary>
@@ -94,19 +93,19 @@ public class PaywallExitButtonAnim : MonoBehaviour
     /// </summary>
     private void ResetVals()
     {
-        backgroundLayer.DOComplete(); 
+        backgroundLayer.rectTransform.DOComplete(); 
         if (backgroundLayer.GetComponent<InitialRectVals>())
             backgroundLayer.GetComponent<InitialRectVals>().ResetElement ();
 
-        backgroundLayerRed.DOComplete();
+        backgroundLayerRed.rectTransform.DOComplete();
         if (backgroundLayerRed.GetComponent<InitialRectVals>())
             backgroundLayerRed.GetComponent<InitialRectVals>().ResetElement ();
         
-        xPartLayerOne.DOComplete();
+        xPartLayerOne.rectTransform.DOComplete();
         if (xPartLayerOne.GetComponent<InitialRectVals>())
             xPartLayerOne.GetComponent<InitialRectVals>().ResetElement ();
 
-        xPartLayerTwo.DOComplete();
+        xPartLayerTwo.rectTransform.DOComplete();
         if (xPartLayerTwo.GetComponent<InitialRectVals>())
             xPartLayerTwo.GetComponent<InitialRectVals>().ResetElement ();
     }

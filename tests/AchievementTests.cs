@@ -62,6 +62,18 @@ public class AchievementTests : PlayerTest
 		Assert.Null(GameObject.Find("AchievementCanvas"));
 		Assert.Equal(new[] { "AchAppear", "Bing05", "StarPlopp", "SoftDoneTwo", "SoftDone", "AchRiseUp" }, Sounds());
 		Assert.DoesNotContain(Shape.moon, LevelManager.Instance.LockedShapes);
+
+		// a done action that shows the next crate: that crate reports its own end
+		GameObject next = PuzzleElementFactory.Instance.GetElement(new PuzzleElementSetup { shape = Shape.heart }, false);
+		PuzzleSceneManager.Instance.InitiateAchievement(true, PuzzleElementFactory.Instance.GetElement(stage.ElementToGift, false),
+			() => PuzzleSceneManager.Instance.InitiateAchievement(true, next, () => done++));
+		for (int i = 0; i < 2; i++)
+		{
+			Game.Wait(0.6f);
+			Assert.True(Game.Click("Crate"));
+			Game.Wait(4f);
+		}
+		Assert.Equal(2, done);
 	}
 
 	[Theory]
@@ -79,9 +91,12 @@ public class AchievementTests : PlayerTest
 		Game.Wait(0.35f);
 		Assert.Equal(tilt, Mathf.DeltaAngle(0, element.transform.localEulerAngles.x), 1);
 		Game.Wait(0.8f);
+		// it spins at full size first; then it grows and sinks
+		Assert.Equal((1f, 0), (element.transform.localScale.x, Sounds().Count(s => s == "SoftDone")));
+		Game.Wait(1.75f);
 		Assert.Equal(1.25f, element.transform.localScale.x, 2);
 		Assert.Equal(-2.25f, element.transform.position.y, 2);
-		Game.Wait(1.52f); // the sequence reaches the rise at 2.6 s, the sound follows 0.15 s later
+		Game.Wait(0.52f); // the sequence reaches the rise at 3.35 s, the sound follows 0.15 s later
 		Assert.DoesNotContain("AchRiseUp", Sounds());
 		Game.Wait(0.2f);
 		Assert.Single(Sounds(), "AchRiseUp");

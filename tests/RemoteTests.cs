@@ -83,19 +83,18 @@ public class RemoteTests : MenuScreens
 	}
 
 	[Theory]
-	[InlineData(true, null, "", "v2")]
-	[InlineData(false, "default text", "default text", "birth")]
-	[InlineData(false, null, "yes", "birth")]
-	public void ChildProtectionComesFromServerElseDefaultFileElseDefaults(bool remote, string file, string tw, string version)
+	[InlineData(true, null, "yes,,v2,yes")]
+	[InlineData(false, "{'pc':'no','tw':'yes','rate_app_enabled':'yes'}", "no,yes,,yes")]
+	[InlineData(false, null, "yes,yes,birth,no")]
+	public void ChildProtectionComesFromServerElseDefaultFileElseDefaults(bool remote, string file, string expected)
 	{
 		if (remote)
 			Server.Write(CpFile, "{'pc':'yes','parental_gate_version':'v2','rate_app_enabled':'yes'}".Replace('\'', '"'));
 		if (file != null)
-			Server.Write("childprotection/childprotection-config.json", file);
+			Server.Write("childprotection/childprotection-config.json", file.Replace('\'', '"'));
 		Start("Splash");
 		Game.Wait(0.1f);
-		Assert.Equal(new[] { file ?? "yes", tw, version, remote ? "yes" : "no" },
-			new[] { "pc", "tw", "parental_gate_version", "rate_app_enabled" }.Select(k => Cp(k)));
+		Assert.Equal(expected, string.Join(",", new[] { "pc", "tw", "parental_gate_version", "rate_app_enabled" }.Select(k => Cp(k))));
 		Assert.Equal(1, Server.Count("/" + CpFile));
 	}
 

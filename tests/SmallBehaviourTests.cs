@@ -41,6 +41,12 @@ public class SmallBehaviourTests : PlayerTest
 		Transform top = GameObject.Find("BuyFullVersion_Top").transform;
 		Assert.True(top.localPosition.y < -3);
 		Assert.Equal("StartClick", Find<AudioSource>("WK_Sounds_Menu").Played[^1].name);
+		// a tap while it moves pushes again and comes back to the same rest
+		Game.Click("BuyFullVersion");
+		Game.Wait(0.15f);
+		Assert.True(top.localPosition.y < -3);
+		Game.Wait(0.5f);
+		Assert.Equal(0, top.localPosition.y, 3);
 	}
 
 	[Fact]
@@ -153,8 +159,8 @@ public class SmallBehaviourTests : PlayerTest
 		exit.PressAnim();
 		block.DisableForASecond();
 		Game.Wait(0.6f);
-		// X parts: the background's size times the shrink value
-		Assert.Equal((1.2f, 0.8f), (Size(exit.backgroundLayerRed), Size(exit.xPartLayerTwo)));
+		// X parts: their own size times the shrink value
+		Assert.Equal((1.2f, 0.4f), (Size(exit.backgroundLayerRed), Size(exit.xPartLayerTwo)));
 		exit.ReleaseAnim();
 		block.DisableForASecond();
 		EngineHost.Step();
@@ -164,6 +170,14 @@ public class SmallBehaviourTests : PlayerTest
 		Assert.False(other.interactable || own.interactable);
 		Game.Wait(0.5f);
 		Assert.True(other.interactable && own.interactable);
+
+		// an object under a scaled parent resets to its own start size
+		Transform scaled = Obj("Scaled").transform;
+		scaled.localScale = Vector3.one * 2;
+		InitialObjectVals vals = Obj("Child", scaled).AddComponent<InitialObjectVals>();
+		vals.transform.localScale = Vector3.one * 3;
+		vals.ResetTransforms();
+		Assert.Equal(1, Size(vals));
 
 		blur.EnabledBlur();
 		blur.DisableBlur();

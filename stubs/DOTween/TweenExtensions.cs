@@ -120,5 +120,11 @@ namespace DG.Tweening
             if (t != null && t.active && t.parent == null && !t.isComplete) t.isPlaying = true;
             return t;
         }
+
+        /// <summary>Length with all loops and without the delay; infinite when it loops forever.</summary>
+        public static float Duration(this Tween t)
+        {
+            return t.loops < 0 ? float.PositiveInfinity : t.LoopDuration * t.loops;
+        }
     }
 }
