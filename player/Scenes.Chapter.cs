@@ -96,8 +96,8 @@ namespace Player
 			GameObject touch = TouchObject("TouchEffect", new Vector3(-3, -2, 0), raycastPerspective);
 			touch.AddComponent<Wobble>();
 			TouchEffects(touch, CamSourceType.perspective,
-				Effect(touch.transform, "TouchEffect_TapBurst", ActivationType.burstOnTap, 10f),
-				Effect(touch.transform, "TouchEffect_SwipeBurst", ActivationType.burstOnSwipe, 6f));
+				Effect(touch.transform, "TouchEffect_TapBurst", ActivationType.burstOnTap, 10f, 30f),
+				Effect(touch.transform, "TouchEffect_SwipeBurst", ActivationType.burstOnSwipe, 0f, 18f));
 			// Perspective: toggled on and off by taps.
 			GameObject toggle = TouchObject("TouchEffectToggle", new Vector3(3, -2, 0), raycastPerspective);
 			TouchEffects(toggle, CamSourceType.perspective,
@@ -271,8 +271,8 @@ namespace Player
 			script.particles = effects;
 		}
 
-		/// <summary>A child particle system (its rate is the effect's "on" rate; bursts emit three times it) with its sound.</summary>
-		static OnTap_ParticleEffects.Effect Effect(Transform parent, string name, ActivationType type, float rate)
+		/// <summary>A child particle system (its rate is the effect's "on" rate; a burst emits burst particles) with its sound.</summary>
+		static OnTap_ParticleEffects.Effect Effect(Transform parent, string name, ActivationType type, float rate, float burst = 0f)
 		{
 			GameObject g = Obj(name, parent);
 			ParticleSystem ps = g.AddComponent<ParticleSystem>();
@@ -286,6 +286,7 @@ namespace Player
 				particlePrefab = ps,
 				audioClip = audio,
 				collide = false,
+				burstAmount = burst,
 			};
 		}
 	}

@@ -169,9 +169,8 @@ public class OnTap_ParticleEffects : TouchBehaviour
     {
         if (e.particlePrefab != null)
         {
-            // The cast applies before the multiply, so a saved rate of 10.7 emits 10 * 3 = 30
-            // particles.
-            e.particlePrefab.Emit((int)e.initialRateOverTime * 3);
+            // Emits the burst size from Awake or the inspector; a size of 20.7 emits 20 particles.
+            e.particlePrefab.Emit((int)e.burstAmount);
         }
 
 		if(GetComponent<Wobble>()){

@@ -36,8 +36,7 @@ public class StageThemeControl : MonoBehaviour
         //Singleton Pattern
         if(!instantiated)
         {
-            // The static flag is never reset, so any later copy that wakes skips all setup and
-            // keeps no cached materials.
+            // The static flag is never reset, so any later copy that wakes destroys itself.
             DontDestroyOnLoad(this.gameObject);
             instantiated = true;
 
@@ -61,6 +60,10 @@ public class StageThemeControl : MonoBehaviour
             // visible fade.
             SetParticlesAlpha(theme == Theme.Christmas);
             SetCanvasAlpha(theme == Theme.Christmas);
+        }
+        else
+        {
+            Destroy(this.gameObject);
         }
     }
 

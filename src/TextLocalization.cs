@@ -79,8 +79,8 @@ public class TextLocalization : MonoBehaviour
 
 	static private bool isDefaultLanguage(string _language)
 	{
-		// Throws on a null name, so LoadLanguage must get a language name.
-		return _language.Equals(DEFAULT_LANGUAGE);
+		// A null name is no language, so the default table is loaded for it.
+		return DEFAULT_LANGUAGE.Equals(_language);
 	}
 
 	/// <summary>

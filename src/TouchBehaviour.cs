@@ -140,9 +140,9 @@ public class TouchBehaviour : MonoBehaviour
 
                 if (custCon >= 0)
                 {
-                    if (touch.phase == TouchPhase.Ended)
+                    if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                     {
-                        // Fingers are only removed when they reach Ended, not Canceled.
+                        // Fingers are removed when they end or the system cancels them.
                         touchInfos.RemoveAt(custCon);
                     }
                     else if (touch.phase == TouchPhase.Moved && !RayCheck(touch) && touchInfos[custCon]._swipeTouching)
@@ -322,8 +322,8 @@ public class TouchBehaviour : MonoBehaviour
             }
         }else
         {
-            // With no touches, GetTouch(0) is called with an empty touch list.
-            return Input.GetTouch(0);
+            // With no touches, the requested finger is not found either.
+            return new Touch() { fingerId = -1 };
         }
 
         // A fingerId of -1 marks that the requested finger was not found.
@@ -350,7 +350,8 @@ public class TouchBehaviour : MonoBehaviour
                 }
             }
         }
-        return Input.GetTouch(0);
+        // With no touches, no finger is found (fingerId -1).
+        return Input.touchCount > 0 ? Input.GetTouch(0) : new Touch() { fingerId = -1 };
 
     }
 

@@ -8,7 +8,8 @@ public abstract class WonderSingletonLazy<T> : MonoBehaviour where T : WonderSin
 	private SingletonType singletonType = SingletonType.GameSingleton;
 	static private T _i;
 
-	protected bool applicationQuitting = false;
+	// Static, so it outlives the instance that OnDestroy clears during shutdown.
+	protected static bool applicationQuitting = false;
 
 	public static T I { get { return Instance; } }
 
@@ -23,7 +24,7 @@ public abstract class WonderSingletonLazy<T> : MonoBehaviour where T : WonderSin
 
 			// After OnApplicationQuit this returns null so nothing is recreated during shutdown;
 			// callers must allow for null then.
-			if(_i != null && _i.applicationQuitting)
+			if(applicationQuitting)
 			{
 				Debug.LogError(typeof(T) + " was accessed during application quit");
 				return null;

@@ -121,5 +121,8 @@ public class LibraryTests : PlayerTest
 		Assert.Same(view, WK_WebView.Instance);
 		Application.Quit();
 		Assert.Null(WK_WebView.Instance);
+		// the slot cleared at destroy: still nothing is made during shutdown
+		UnityEngine.Object.DestroyImmediate(view.gameObject);
+		Assert.Null(WK_WebView.Instance);
 	}
 }

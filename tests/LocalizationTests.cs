@@ -36,6 +36,9 @@ public class LocalizationTests : PlayerTest
 		TextLocalization.LoadLanguage("German");
 		Assert.Equal(new[] { "A\nB", "Shapes", "puzzle.gametype.colors", "no.such.key" },
 			new[] { "app.title", "puzzle.gametype.shapes", "puzzle.gametype.colors", "no.such.key" }.Select(TextLocalization.GetText));
+		// no language: the table is cleared and English answers
+		Assert.True(TextLocalization.LoadLanguage(null));
+		Assert.Equal("Puzzle", TextLocalization.GetText("app.title"));
 	}
 
 	[Theory]

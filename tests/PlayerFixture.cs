@@ -23,6 +23,9 @@ public abstract class PlayerTest : IDisposable
 		Static(typeof(StageThemeControl), "instantiated", false);
 		Static(typeof(AlvitroSDK.AlvitroHelper), "_isLoggedIn", false);
 		Static(typeof(AlvitroSDK.AlvitroHelper), "_isPremiumAccount", false);
+		foreach (Type type in typeof(LevelManager).Assembly.GetTypes())
+			if (type.BaseType is { IsGenericType: true } lazy && lazy.GetGenericTypeDefinition() == typeof(WonderSingletonLazy<>))
+				Static(lazy, "applicationQuitting", false);
 		PaperPlaneTools.RateBox.Instance.Shown.Clear();
 	}
 

@@ -107,6 +107,9 @@ public class ThemeTests : PlayerTest
 		Assert.True(Game.Click("BackToMenuButton"));
 		Game.Wait(2f);
 		Assert.Equal("LevelSelection", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		// a second copy, as from a scene that holds one, goes at once
+		Object.Instantiate(Resources.Load("ThemeAssets/Theme_Assets_Stage"));
+		EngineHost.Step();
 		Assert.Single(Object.FindObjectsOfType<StageThemeControl>());
 	}
 

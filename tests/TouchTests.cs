@@ -17,6 +17,9 @@ public class TouchTests : PlayerTest
 	public void TouchesDriveEffectsWhenTheyHit()
 	{
 		Start("Forms_1");
+		// no finger on the screen: no touch is found
+		OnTap_ParticleEffects effects = Find<OnTap_ParticleEffects>("TouchEffect");
+		Assert.Equal((-1, -1), (effects.GetTouchByFingerID(0).fingerId, effects.GetMyTouch().fingerId));
 		AudioSource sound = Find<AudioSource>("TouchEffectToggle_Particles");
 		sound.loop = true;
 		Tap("TouchEffectToggle");
