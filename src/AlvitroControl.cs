@@ -59,6 +59,7 @@ public class AlvitroControl : MonoBehaviour {
 	
 	private void PlayClose() {
 		StartCoroutine(PlayCloseAnimation());
+		_image.color = new Color(_image.color.r, _image.color.g, _image.color.b, 0.7f);
 		_isOpen = false;
 	}
 	

@@ -24,9 +24,9 @@ public class DisableInputForASec : MonoBehaviour
 
 	public void DisableForASecond()
 	{
-		// StartCoroutine fails on an inactive object, so an inactive one leaves everything
-		// untouched.
-		if (!this.gameObject.activeSelf)
+		// StartCoroutine fails on an object that is inactive in the hierarchy, so such an object
+		// leaves everything untouched.
+		if (!this.gameObject.activeInHierarchy)
 			return;
 
 		if (GetComponent<Image>())

@@ -166,7 +166,7 @@ public class MoreAppsButtonController : MonoBehaviour {
 		if(directLink == string.Empty){
 			directLink = APP["configuration"]["link_alt"].ToString().ToLower().Replace("\"", string.Empty);
 		}
-		openWebview = APP["configuration"]["force_webapp"].ToString().ToLower() != "no" ? true : false;//set to PromoButton Webapp
+		openWebview = APP["configuration"]["force_webapp"].ToString().ToLower().Replace("\"", string.Empty) != "no" ? true : false;//set to PromoButton Webapp
 
 		//if link_Directly and force_Webapp are set "no --> force_Webapp overwritten to "yes"
 		if(openWebview==false && linkDirectly==false){
@@ -422,6 +422,11 @@ public class MoreAppsButtonController : MonoBehaviour {
 				yield return wwwImage;
 		}
 
+		// Without an image nothing is saved and the button stays unavailable; the next load tries again.
+		if (WonderSingletonLazy<WK_Helper>.Instance.ReceivedResponseError(wwwImage)) {
+			yield break;
+		}
+
 		Sprite thumbImage = Sprite.Create(wwwImage.texture, new Rect(0.0f, 0.0f, wwwImage.texture.width, wwwImage.texture.height), new Vector2(0.5f, 0.5f));
 
 		// The image is saved under the requested name, so the next load finds it locally even when
@@ -598,7 +603,7 @@ public class MoreAppsButtonController : MonoBehaviour {
 			//force_webapp
 			if(openWebview == true)
 			{
-			// Offline, the gate is not shown and onHide is not raised.
+			// Offline, the gate is not shown and onHide is raised at once.
 			if(WonderSingletonLazy<WK_Helper>.Instance.IsInternetConnectionAvailable())
 			{
 
@@ -622,6 +627,10 @@ public class MoreAppsButtonController : MonoBehaviour {
 					},
 					InvokeOnHide
 				);
+			}
+			else
+			{
+				InvokeOnHide();
 			}
 				yield return null;
 			}

@@ -132,6 +132,8 @@ public class WK_HelpButton : MonoBehaviour
         // tweens fighting.
         if (DOTween.IsTweening(activeVisuals))
             activeVisuals.DOKill();
+        // A killed press punch never completes, so its block is lifted here.
+        isBlocked = false;
 
         activeVisuals.DOLocalMove(initialLocalPosition, 0.5f).SetEase(Ease.OutQuart,0.5f);
     }
@@ -140,6 +142,7 @@ public class WK_HelpButton : MonoBehaviour
     {
         if (DOTween.IsTweening(activeVisuals))
             activeVisuals.DOKill();
+        isBlocked = false;
 
         activeVisuals.DOLocalMove(initialLocalPosition + (moveInDirection * -1000), 0.5f).SetEase(Ease.InQuint,0.5f);
     }

@@ -303,7 +303,7 @@ public class WK_Helper : WonderSingletonLazy<WK_Helper>
 		// shared symbol such as "$" resolves to whichever culture is enumerated first.
 		foreach(CultureInfo _culture in CultureInfo.GetCultures(CultureTypes.SpecificCultures))
 		{
-			RegionInfo _region = new RegionInfo(_culture.LCID);
+			RegionInfo _region = new RegionInfo(_culture.Name);
 			if(_region.ISOCurrencySymbol == currencyCode || _region.CurrencySymbol == currencyCode)
 			{
 				_foundCulture = _culture;

@@ -138,8 +138,8 @@ public class WK_MoreAppPromotionLoader :MonoBehaviour {
 
 
 
-		// The callback may run right away when the image is cached, or later after a download.
-		// Callers must handle both.
+		// The callback may run right away when the image is cached, or later after a download;
+		// it does not run when the download fails. Callers must handle both.
 		StartCoroutine (LoadPromoSpriteFromRemote (_app.image_filename, _result));
 	}
 
@@ -156,6 +156,12 @@ public class WK_MoreAppPromotionLoader :MonoBehaviour {
 			// On Android a failed download is retried once with the plain ".jpg" name.
 			wwwImage= new WWW(appIconURL.Replace("_playstore.jpg",".jpg"));
 			yield return wwwImage;
+		}
+
+		// Without an image nothing is saved or shown, so a later load tries the download again.
+		if (WonderSingletonLazy<WK_Helper>.I.ReceivedResponseError(wwwImage))
+		{
+			yield break;
 		}
 
 		Sprite thumbImage = Sprite.Create(wwwImage.texture, new Rect(0.0f, 0.0f, wwwImage.texture.width, wwwImage.texture.height), new Vector2(0.5f, 0.5f));

@@ -283,6 +283,8 @@ public class WK_MoreAppsPromotionUI : MonoBehaviour
 			    WonderSingletonLazy<WK_WebView>.I.ShowWebview( url, null );
 			}, this.InvokeOnHide );
 		}
+		else
+			this.InvokeOnHide();
 	}
 
 	private void OpenAmazonAppstore()

@@ -182,6 +182,17 @@ public class RemoteTests : MenuScreens
 		Assert.True(Interactable("MoreAppsPromotion"));
 		Assert.Equal(4, Find<Image>("MoreAppsPromotion_Image").sprite.texture.width);
 		Assert.Equal(2, PlayerPrefs.GetInt("current_app_impression_count_com.one")); // both buttons showed it
+		// offline, a tap on either button shows no gate and hides again
+		int shown = 0, hidden = 0;
+		foreach (UnityEngine.Events.UnityEvent e in new[] { Find<MoreAppsButtonController>("MoreAppsButton").onShow, Find<WK_MoreAppsPromotionUI>("MoreAppsPromotion").onShow })
+			e.AddListener(() => shown++);
+		foreach (UnityEngine.Events.UnityEvent e in new[] { Find<MoreAppsButtonController>("MoreAppsButton").onHide, Find<WK_MoreAppsPromotionUI>("MoreAppsPromotion").onHide })
+			e.AddListener(() => hidden++);
+		Environment.SetEnvironmentVariable("UNITY_STUB_INTERNET", "no");
+		Assert.True(Game.Click("MoreAppsButton") && Game.Click("MoreAppsPromotion"));
+		Game.Wait(0.5f);
+		Assert.Equal((2, 2, null), (shown, hidden, GameObject.Find("ParentalGate")));
+		Environment.SetEnvironmentVariable("UNITY_STUB_INTERNET", "yes");
 		Assert.True(Game.Click("MoreAppsPromotion"));
 		Game.Wait(0.5f);
 		AnswerGate();
@@ -212,9 +223,12 @@ public class RemoteTests : MenuScreens
 	[InlineData("offline")]
 	[InlineData("disabled")]
 	[InlineData("first")]
+	[InlineData("noimage")]
 	public void PromotionStaysOutWhenOffOfflineDisabledOrOnFirstLaunch(string why)
 	{
 		Config(Settings(why == "disabled" ? "no" : "yes", "yes"), App("com.one", "no", "'en':'One'"));
+		if (why == "noimage")
+			File.Delete(Path.Combine(Server.Root, "com.one_playstore.jpg"));
 		if (why != "first")
 			PlayerPrefs.SetInt("FIRST_TIME_LAUNCHED", 0);
 		if (why == "off")
@@ -225,6 +239,8 @@ public class RemoteTests : MenuScreens
 		Assert.False(Interactable("MoreAppsPromotion"));
 		Assert.Equal(why == "first", Interactable("MoreAppsButton"));
 		Assert.Equal(why != "offline", GameObject.Find("HelpButton").transform.localPosition.x == 860);
+		string sprites = Path.Combine(Application.persistentDataPath, "moreAppsButtonSprites");
+		Assert.Equal(why == "first", Directory.Exists(sprites) && Directory.GetFiles(sprites).Length > 0);
 	}
 
 	[Theory]
