@@ -184,10 +184,12 @@ public class RemoteTests : MenuScreens
 		Assert.Equal(2, PlayerPrefs.GetInt("current_app_impression_count_com.one")); // both buttons showed it
 		// offline, a tap on either button shows no gate and hides again
 		int shown = 0, hidden = 0;
-		foreach (UnityEngine.Events.UnityEvent e in new[] { Find<MoreAppsButtonController>("MoreAppsButton").onShow, Find<WK_MoreAppsPromotionUI>("MoreAppsPromotion").onShow })
-			e.AddListener(() => shown++);
-		foreach (UnityEngine.Events.UnityEvent e in new[] { Find<MoreAppsButtonController>("MoreAppsButton").onHide, Find<WK_MoreAppsPromotionUI>("MoreAppsPromotion").onHide })
-			e.AddListener(() => hidden++);
+		var (button, promo) = (Find<MoreAppsButtonController>("MoreAppsButton"), Find<WK_MoreAppsPromotionUI>("MoreAppsPromotion"));
+		foreach (var (show, hide) in new[] { (button.onShow, button.onHide), (promo.onShow, promo.onHide) })
+		{
+			show.AddListener(() => shown++);
+			hide.AddListener(() => hidden++);
+		}
 		Environment.SetEnvironmentVariable("UNITY_STUB_INTERNET", "no");
 		Assert.True(Game.Click("MoreAppsButton") && Game.Click("MoreAppsPromotion"));
 		Game.Wait(0.5f);
