@@ -1,4 +1,4 @@
-// Job 12: shape achievements (LevelManager's lists and saves) and the reward crates of a chapter scene.
+// Shape achievements (LevelManager's lists and saves) and the reward crates of a chapter scene.
 using System.Collections.Generic;
 using System.Linq;
 using com.netease.alvitro.sdk.open;

@@ -1,4 +1,4 @@
-// Jobs 5-8: chapter selection, opening a chapter from a tile, starting a game type, the chapter scene and its exits.
+// Chapter selection, opening a chapter from a tile, starting a game type, the chapter scene and its exits.
 using System.Linq;
 using com.netease.alvitro.sdk.open;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 18: layout by screen; WK_Helper's checks.
+// Layout by screen; WK_Helper's checks.
 using System.Globalization;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Job 20: the library parts, through the project's own code on the engine stand-in.
+// The library parts, through the project's own code on the engine stand-in.
 using System;
 using System.Collections.Generic;
 using Ralrenix;

@@ -1,4 +1,4 @@
-// Job 16: text tables, labels per language, the menu's texts.
+// Text tables, labels per language, the menu's texts.
 using System.Globalization;
 using System.IO;
 using System.Linq;

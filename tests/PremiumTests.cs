@@ -1,4 +1,4 @@
-// Job 10: premium through the SDK stand-in (login, paywall auth, the IAP event, the SDK's screens, level locks).
+// Premium through the SDK stand-in (login, paywall auth, the IAP event, the SDK's screens, level locks).
 using System.Linq;
 using System.Reflection;
 using AlvitroSDK;

@@ -1,4 +1,4 @@
-// Job 9: LevelManager's progress rules, called as the puzzle stages call them.
+// LevelManager's progress rules, called as the puzzle stages call them.
 using com.netease.alvitro.sdk.open;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Jobs 13-15: child protection and gates, more-apps promotion, web views; against a loopback server.
+// Child protection and gates, more-apps promotion, web views; against a loopback server.
 using System;
 using System.Globalization;
 using System.IO;

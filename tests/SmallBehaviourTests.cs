@@ -1,4 +1,4 @@
-// Job 19: small behaviours (in the menu, or set up in a chapter).
+// Small behaviours (in the menu, or set up in a chapter).
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Job 11: the theme toggle (menu and chapter), its decorations per aspect, the snow stage and WK_WinterEdition.
+// The theme toggle (menu and chapter), its decorations per aspect, the snow stage and WK_WinterEdition.
 using System.Linq;
 using Player;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job 17: a chapter's touch effects, through the puzzle cameras.
+// A chapter's touch effects, through the puzzle cameras.
 using UnityEngine;
 using Xunit;
 
