@@ -81,7 +81,7 @@ public class ChapterContent : MonoBehaviour {
             }
 			else{
                 // The punch is relative to the current scale: at scale 1 the tile punches by -0.2.
-                base.transform.DOPunchScale(transform.localScale * -0.2f, 0.2f, 3, 0.02f);
+                transform.DOPunchScale(transform.localScale * -0.2f, 0.2f, 3, 0.02f);
                 // A finished chapter (progress 1 or more) drains the bar, wipes the saved progress
                 // and restarts at stage 0. Any other value resumes at currentStage.
                 if (progress >= 1) {

@@ -1,11 +1,8 @@
 using UnityEngine;
 using AlvitroSDK;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 public class EnterAlvitroMarket : MonoBehaviour {
-	static UnityAction db;
-
 	// Use this for initialization
 	void Start () {
 		Button button = GetComponent<Button> ();

@@ -1,10 +1,8 @@
 using UnityEngine;
 using AlvitroSDK;
 using UnityEngine.UI;
-using UnityEngine.Events;
 
 public class EnterAlvitroSDK : MonoBehaviour {
-	static UnityAction dd;
 	// Use this for initialization
 	void Start () {
 		Button button = GetComponent<Button> ();

@@ -669,7 +669,7 @@ public class MenuManager : WonderSingleton<MenuManager>
 
 
 
-            ( gametypeButtons.GetComponent<HorizontalLayoutGroup>() ).spacing = spacingMin;
+            gametypeButtons.GetComponent<HorizontalLayoutGroup>().spacing = spacingMin;
 
             
             
@@ -1358,16 +1358,16 @@ public class MenuManager : WonderSingleton<MenuManager>
         
         // Lerp by deltaTime * speed eases out exponentially, and the loop stops once it is within
         // 0.05. The exact goal is then written so the spacing ends precisely on -170 or 46.
-        while( Mathf.Abs( goal - ( gametypeButtons.GetComponent<HorizontalLayoutGroup>() ).spacing ) > 0.05f ) {
+        while( Mathf.Abs( goal - gametypeButtons.GetComponent<HorizontalLayoutGroup>().spacing ) > 0.05f ) {
 
-            ( gametypeButtons.GetComponent<HorizontalLayoutGroup>() ).spacing = Mathf.Lerp(
-                ( gametypeButtons.GetComponent<HorizontalLayoutGroup>() ).spacing,
+            gametypeButtons.GetComponent<HorizontalLayoutGroup>().spacing = Mathf.Lerp(
+                gametypeButtons.GetComponent<HorizontalLayoutGroup>().spacing,
                 goal,
                 Time.deltaTime * speed );
             yield return null;
         }
 
-        ( gametypeButtons.GetComponent<HorizontalLayoutGroup>() ).spacing = goal;
+        gametypeButtons.GetComponent<HorizontalLayoutGroup>().spacing = goal;
         // The loop has already ended here. This call stops the coroutine stored in
         // spacingValsParent, which by now is this same routine.
         StopFolding();

@@ -148,8 +148,7 @@ public class MoreAppsButtonController : MonoBehaviour {
 			promoButtonAvailable = false;
 			yield break;
 		}
-		JSONNode APP;
-		APP = JSON.Parse(cachedConfigJson);
+		JSONNode APP = JSON.Parse(cachedConfigJson);
 
 		// Only the exact value "yes" enables the button. Anything else, including a missing key,
 		// disables it.
@@ -161,12 +160,12 @@ public class MoreAppsButtonController : MonoBehaviour {
 		}
 
 		// ToString keeps the JSON quotes around a string, so they are stripped before comparing.
-		linkDirectly = APP["configuration"]["link_directly"].ToString().ToLower().Replace("\"", string.Empty) == "yes" ? true : false; //set to PromoButton Link directly
+		linkDirectly = APP["configuration"]["link_directly"].ToString().ToLower().Replace("\"", string.Empty) == "yes"; //set to PromoButton Link directly
 		directLink = APP["configuration"]["link"].ToString().ToLower().Replace("\"", string.Empty); 
 		if(directLink == string.Empty){
 			directLink = APP["configuration"]["link_alt"].ToString().ToLower().Replace("\"", string.Empty);
 		}
-		openWebview = APP["configuration"]["force_webapp"].ToString().ToLower().Replace("\"", string.Empty) != "no" ? true : false;//set to PromoButton Webapp
+		openWebview = APP["configuration"]["force_webapp"].ToString().ToLower().Replace("\"", string.Empty) != "no";//set to PromoButton Webapp
 
 		//if link_Directly and force_Webapp are set "no --> force_Webapp overwritten to "yes"
 		if(openWebview==false && linkDirectly==false){
@@ -183,7 +182,7 @@ public class MoreAppsButtonController : MonoBehaviour {
 		}
 		// appToShow is a config key such as "app" or "alternative2".
 		_currentlyPromotedApp = APP[appToShow];
-		string appName = (string)_currentlyPromotedApp["appscheme"];
+		string appName = _currentlyPromotedApp["appscheme"];
 
 		// Each load counts as one impression. With app_impressions_before_cooldown 3, the third
 		// load resets the count to 0 and starts a cooldown app_cooldown_days long. If the limit is
@@ -231,8 +230,7 @@ public class MoreAppsButtonController : MonoBehaviour {
 		StartCoroutine(LoadPromoSprite(fileName,
 			(Sprite resultSprite) =>
 			{
-				Sprite sprite = resultSprite;
-				ai.sprite = sprite;
+				ai.sprite = resultSprite;
 				promoButtonAvailable = true;
 				onMoreAppsIsAvailable();
 			}));
@@ -575,8 +573,8 @@ public class MoreAppsButtonController : MonoBehaviour {
 	/// </summary>
 	IEnumerator ButtonClicked_CO()
 	{
-		string appName = (string)_currentlyPromotedApp["appscheme"];
-		string appID = (string)_currentlyPromotedApp["appid"]; // ex. appid=123456789
+		string appName = _currentlyPromotedApp["appscheme"];
+		string appID = _currentlyPromotedApp["appid"]; // ex. appid=123456789
 		Debug.Log("MPROMO BUTTON TOUCHED NATivE: " + appName);
 
 		//link_directly

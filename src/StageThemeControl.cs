@@ -43,10 +43,9 @@ public class StageThemeControl : MonoBehaviour
             //Cache Mats
             foreach(ParticleSystem system in particleSystems)
             {
-                Material tempMat = null;
                 // Reading .material gives this renderer its own material instance, so alpha
                 // changes here do not touch the shared asset.
-                tempMat = system.GetComponent<ParticleSystemRenderer>().material;
+                Material tempMat = system.GetComponent<ParticleSystemRenderer>().material;
 
                 if (tempMat != null)
                 {
@@ -136,12 +135,6 @@ public class StageThemeControl : MonoBehaviour
             {
                 particle.Pause();
             }
-        }
-
-
-        if (MenuManager.Instance != null)
-        {
-
         }
     }
 

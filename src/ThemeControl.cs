@@ -211,7 +211,7 @@ public class ThemeControl : MonoBehaviour
                 if (currentObject == null || currentObject.tag == "IgnoreTweening")
                     continue;
 
-                currentObject.transform.DOKill();
+                currentObject.DOKill();
                 float xPosDir = Mathf.Sign(currentObject.localPosition.x);
                 Vector3 newPos = currentObject.localPosition + xPosDir * new Vector3(X_OFFSCREEN, 0, 0);
                 currentObject.localPosition = newPos;

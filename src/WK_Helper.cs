@@ -261,7 +261,7 @@ public class WK_Helper : WonderSingletonLazy<WK_Helper>
 
 		// Chinese is split by script because systemLanguage alone does not distinguish Traditional
 		// from Simplified.
-		if(this.GetLanguageCode().StartsWith("tw")) {language = "Chinese-Traditional";}
+		if(GetLanguageCode().StartsWith("tw")) {language = "Chinese-Traditional";}
 		else if(GetLanguageCode().StartsWith("cn")) {language = "Chinese-Simplified";}
 		else {language = Application.systemLanguage.ToString();}
 		

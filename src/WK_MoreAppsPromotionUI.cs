@@ -145,8 +145,7 @@ public class WK_MoreAppsPromotionUI : MonoBehaviour
 		this.currentlyPromotedApp.image_filename = imageFileName;
 		this.promotionLoader.LoadPromoSpriteFromCacheOrDownload( this.currentlyPromotedApp, (Sprite resultSprite) =>
         {
-			Sprite spriteToRender 	= resultSprite;
-            this.promotionImage.sprite 	= spriteToRender;
+            this.promotionImage.sprite 	= resultSprite;
             this.isAvailable 			= true;
             // Runs a pending MoveButtonIn that was requested before the sprite arrived.
             this.onMoreAppsIsAvailable();

@@ -107,7 +107,7 @@ public class WK_MoreAppsWebView : MonoBehaviour
 
 	private void InstantiateNewUniWebView()
 	{
-		this.messageDelegate = Instantiate(Resources.Load<UniWebView>("ralrenix/MoreApps/MoreAppsUniWebView"), this.transform ) as UniWebView;
+		this.messageDelegate = Instantiate(Resources.Load<UniWebView>("ralrenix/MoreApps/MoreAppsUniWebView"), this.transform );
 		// Handlers are set up again because they belonged to the destroyed instance.
 		this.messageDelegate.OnMessageReceived	+= OnReceivedMessage;
 		this.messageDelegate.OnShouldClose 		+= OnWebViewShouldClose;

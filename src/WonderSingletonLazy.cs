@@ -36,7 +36,7 @@ public abstract class WonderSingletonLazy<T> : MonoBehaviour where T : WonderSin
 			T prefab = Resources.Load<T>(path);
 			if(prefab != null)
 			{
-				T o = GameObject.Instantiate(prefab) as T;
+				T o = GameObject.Instantiate(prefab);
 				_i = o;
 				return o;
 			}

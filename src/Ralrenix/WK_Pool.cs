@@ -39,7 +39,7 @@ namespace Ralrenix
 		{
 			for(int i = 0; i < preInstantiated; i++)
 			{
-				T go = GameObject.Instantiate(this.poolObject) as T;
+				T go = GameObject.Instantiate(this.poolObject);
 				go.name = go.name.Replace("(Clone)","_"+i);
 
 				// Every IPooling component on the copy is told its pool, unlike AddActive, which
@@ -110,7 +110,7 @@ namespace Ralrenix
 
 		T AddActive()
 		{
-			T temp = GameObject.Instantiate(this.poolObject) as T;
+			T temp = GameObject.Instantiate(this.poolObject);
 			IPooling<T> pool = temp.GetComponent<IPooling<T>>();
 			if(pool != null)
 			{
