@@ -9,8 +9,8 @@ public static class ChildProtectionSettings
 	/// <summary>
 	/// Built once on first use of the class; the helper must be usable at that point.
 	/// </summary>
-	public static string CHILP_PROTECTION_REMOTE_CONTROLLER_LINK = APP_CONFIG_BASE_LINK + "/childprotection/childprotection-config_.json" + WonderSingletonLazy<WK_Helper>.Instance.GetRemoteWebcallParameters();
-	public static string CHILP_PROTECTION_REMOTE_CONTROLLER_LINK_DEFAULT = APP_CONFIG_BASE_LINK + "/childprotection/childprotection-config.json" + WonderSingletonLazy<WK_Helper>.Instance.GetRemoteWebcallParameters();
+	public static string CHILD_PROTECTION_REMOTE_CONTROLLER_LINK = APP_CONFIG_BASE_LINK + "/childprotection/childprotection-config_.json" + WonderSingletonLazy<WK_Helper>.Instance.GetRemoteWebcallParameters();
+	public static string CHILD_PROTECTION_REMOTE_CONTROLLER_LINK_DEFAULT = APP_CONFIG_BASE_LINK + "/childprotection/childprotection-config.json" + WonderSingletonLazy<WK_Helper>.Instance.GetRemoteWebcallParameters();
 
 	private static string CP_REMOTE = "CP_REMOTE";
    	public static string CP_REMOTE_OTHERS = "others";
@@ -28,7 +28,7 @@ public static class ChildProtectionSettings
 
 	public static IEnumerator Init()
 	{
-		WWW response = new WWW(CHILP_PROTECTION_REMOTE_CONTROLLER_LINK);
+		WWW response = new WWW(CHILD_PROTECTION_REMOTE_CONTROLLER_LINK);
         yield return response;
         // On success, each key is saved exactly as received; a missing key saves an empty string.
         if (!WonderSingletonLazy<WK_Helper>.Instance.ReceivedResponseError(response))
@@ -49,7 +49,7 @@ public static class ChildProtectionSettings
         else
         {
 			// Second try: the default file, whose keys are read the same way.
-			response = new WWW(CHILP_PROTECTION_REMOTE_CONTROLLER_LINK_DEFAULT);
+			response = new WWW(CHILD_PROTECTION_REMOTE_CONTROLLER_LINK_DEFAULT);
 			yield return response;
 			if (!WonderSingletonLazy<WK_Helper>.Instance.ReceivedResponseError(response))
 			{

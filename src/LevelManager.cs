@@ -533,7 +533,7 @@ public class LevelManager : WonderSingletonLazy<LevelManager>
     private List<PuzzleElementSetup.ElementShape> shapesAvailable = new List<PuzzleElementSetup.ElementShape>();
     private List<PuzzleElementSetup.ElementShape> lockedShapes = new List<PuzzleElementSetup.ElementShape>();
 
-    private string lineBreak = ";";
+    private string separator = ";";
 
     private string ppAchievement = "_unlockedShapes";
     private string ppFreeAchievement = "_achievedOneFreeGift";
@@ -626,7 +626,7 @@ public class LevelManager : WonderSingletonLazy<LevelManager>
             string saveLine = PlayerPrefs.GetString(ppAchievement);
             // The saved form is shape names, each followed by ';', e.g. "square;triangle;". The
             // trailing separator leaves an empty last entry.
-            string[] data = saveLine.Split(lineBreak.ToCharArray());
+            string[] data = saveLine.Split(separator.ToCharArray());
 
             foreach (string s in data)
             {
@@ -650,7 +650,7 @@ public class LevelManager : WonderSingletonLazy<LevelManager>
             foreach (PuzzleElementSetup.ElementShape shape in shapesAvailable)
             {
                 // On a first run only the starting shapes are saved.
-                saveLine += shape.ToString() + lineBreak;
+                saveLine += shape.ToString() + separator;
             }
 
             PlayerPrefs.SetString(ppAchievement, saveLine);
@@ -670,7 +670,7 @@ public class LevelManager : WonderSingletonLazy<LevelManager>
         string saveLine = string.Empty;
         foreach (PuzzleElementSetup.ElementShape shape in shapesAvailable)
         {
-            saveLine += shape.ToString() + lineBreak;
+            saveLine += shape.ToString() + separator;
         }
 
         PlayerPrefs.SetString(ppAchievement, saveLine);

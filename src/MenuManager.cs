@@ -79,7 +79,7 @@ public class MenuManager : WonderSingleton<MenuManager>
     GameObject currentPrivilegeElement;
     Coroutine clearLast;
 
-    Coroutine spacingValsParent;
+    Coroutine spacingRoutine;
     float spacingMin = -170, spacingMax = 46;
     float foldInSpeed = 8, foldOutSpeed = 4;
 
@@ -334,16 +334,16 @@ public class MenuManager : WonderSingleton<MenuManager>
                     touchHint.transform.SetParent( playScreenParent.transform, true );
                     touchHint.transform.SetAsLastSibling();
 
-                    var hintRekt = touchHint.transform.GetComponent<RectTransform>().rect;
+                    var hintRect = touchHint.transform.GetComponent<RectTransform>().rect;
                     // The offset is half the rect size scaled by 1/400, down and to the right. For
                     // a 200 by 200 rect it is (0.25, -0.25, 0).
-                    Vector3 m = new Vector3( hintRekt.width / 800.0f, -hintRekt.height / 800.0f, 0.0f );
-                    touchHint.transform.position += m;
+                    Vector3 offset = new Vector3( hintRect.width / 800.0f, -hintRect.height / 800.0f, 0.0f );
+                    touchHint.transform.position += offset;
                     // The start point moves down by the full height over 400, for example 0.5 for
                     // a 200 high rect, with no horizontal shift.
-                    m =  new Vector3( 0.0f, -hintRekt.height / 400.0f, 0.0f );
+                    offset =  new Vector3( 0.0f, -hintRect.height / 400.0f, 0.0f );
                     
-                    startPos += m;
+                    startPos += offset;
 
                     touchHint.GetComponent<TouchHint>().InitSequence( posChecks[ i ].pos, startPos );
                     
@@ -1329,28 +1329,28 @@ public class MenuManager : WonderSingleton<MenuManager>
     /// </summary>
     void FoldOutParentGateFlags() {
 
-        if( spacingValsParent != null ) {
-            StopCoroutine( spacingValsParent );
+        if( spacingRoutine != null ) {
+            StopCoroutine( spacingRoutine );
         }
         
-        spacingValsParent = StartCoroutine( ToFloatValue( spacingMax, foldOutSpeed ) );
+        spacingRoutine = StartCoroutine( ToFloatValue( spacingMax, foldOutSpeed ) );
         
     }
     
     void FoldInParentGateFlags() {
 
-        if( spacingValsParent != null ) {
-            StopCoroutine( spacingValsParent );
+        if( spacingRoutine != null ) {
+            StopCoroutine( spacingRoutine );
         }
         
-        spacingValsParent = StartCoroutine( ToFloatValue( spacingMin, foldInSpeed ) );
+        spacingRoutine = StartCoroutine( ToFloatValue( spacingMin, foldInSpeed ) );
         
     }
 
     void StopFolding() {
 
-        if( spacingValsParent != null ) {
-            StopCoroutine( spacingValsParent );
+        if( spacingRoutine != null ) {
+            StopCoroutine( spacingRoutine );
         }
     }
 
@@ -1369,7 +1369,7 @@ public class MenuManager : WonderSingleton<MenuManager>
 
         gametypeButtons.GetComponent<HorizontalLayoutGroup>().spacing = goal;
         // The loop has already ended here. This call stops the coroutine stored in
-        // spacingValsParent, which by now is this same routine.
+        // spacingRoutine, which by now is this same routine.
         StopFolding();
     }
 

@@ -148,11 +148,11 @@ public class MoreAppsButtonController : MonoBehaviour {
 			promoButtonAvailable = false;
 			yield break;
 		}
-		JSONNode APP = JSON.Parse(cachedConfigJson);
+		JSONNode config = JSON.Parse(cachedConfigJson);
 
 		// Only the exact value "yes" enables the button. Anything else, including a missing key,
 		// disables it.
-		string enabled = APP["configuration"]["enable"].Value;
+		string enabled = config["configuration"]["enable"].Value;
 		if (!enabled.Equals("yes"))
 		{
 			promoButtonAvailable = false;
@@ -160,12 +160,12 @@ public class MoreAppsButtonController : MonoBehaviour {
 		}
 
 		// ToString keeps the JSON quotes around a string, so they are stripped before comparing.
-		linkDirectly = APP["configuration"]["link_directly"].ToString().ToLower().Replace("\"", string.Empty) == "yes"; //set to PromoButton Link directly
-		directLink = APP["configuration"]["link"].ToString().ToLower().Replace("\"", string.Empty); 
+		linkDirectly = config["configuration"]["link_directly"].ToString().ToLower().Replace("\"", string.Empty) == "yes"; //set to PromoButton Link directly
+		directLink = config["configuration"]["link"].ToString().ToLower().Replace("\"", string.Empty); 
 		if(directLink == string.Empty){
-			directLink = APP["configuration"]["link_alt"].ToString().ToLower().Replace("\"", string.Empty);
+			directLink = config["configuration"]["link_alt"].ToString().ToLower().Replace("\"", string.Empty);
 		}
-		openWebview = APP["configuration"]["force_webapp"].ToString().ToLower().Replace("\"", string.Empty) != "no";//set to PromoButton Webapp
+		openWebview = config["configuration"]["force_webapp"].ToString().ToLower().Replace("\"", string.Empty) != "no";//set to PromoButton Webapp
 
 		//if link_Directly and force_Webapp are set "no --> force_Webapp overwritten to "yes"
 		if(openWebview==false && linkDirectly==false){
@@ -173,7 +173,7 @@ public class MoreAppsButtonController : MonoBehaviour {
 		}
 
 		string appToShow;
-		bool success = FindAppToShow(APP, out appToShow);
+		bool success = FindAppToShow(config, out appToShow);
 
 		if (!success)
 		{
@@ -181,7 +181,7 @@ public class MoreAppsButtonController : MonoBehaviour {
 			yield break;
 		}
 		// appToShow is a config key such as "app" or "alternative2".
-		_currentlyPromotedApp = APP[appToShow];
+		_currentlyPromotedApp = config[appToShow];
 		string appName = _currentlyPromotedApp["appscheme"];
 
 		// Each load counts as one impression. With app_impressions_before_cooldown 3, the third
@@ -191,22 +191,22 @@ public class MoreAppsButtonController : MonoBehaviour {
 
 		currentAppImpressions++;
 
-		if (currentAppImpressions >= APP["configuration"]["app_impressions_before_cooldown"].AsInt)
+		if (currentAppImpressions >= config["configuration"]["app_impressions_before_cooldown"].AsInt)
 		{
 			PlayerPrefs.SetInt(CURRENT_APP_IMPRESSION_COUNT + appName, 0);
-			PlayerPrefs.SetString(APP_COOLDOWN_END_DATE + appName, DateTime.UtcNow.AddDays(APP["configuration"]["app_cooldown_days"].AsInt).ToShortDateString());
+			PlayerPrefs.SetString(APP_COOLDOWN_END_DATE + appName, DateTime.UtcNow.AddDays(config["configuration"]["app_cooldown_days"].AsInt).ToShortDateString());
 		}
 		else
 		{
 			PlayerPrefs.SetInt(CURRENT_APP_IMPRESSION_COUNT + appName, currentAppImpressions);
 		}
 
-		string promoText = APP[appToShow]["content"][WonderSingletonLazy<WK_Helper>.Instance.GetLanguageCode()].Value;
+		string promoText = config[appToShow]["content"][WonderSingletonLazy<WK_Helper>.Instance.GetLanguageCode()].Value;
 
 		// Falls back to the "en" text when the device language has none.
 		if (promoText==null || promoText.Equals(string.Empty))
 		{
-			promoText = APP[appToShow]["content"]["en"].Value;
+			promoText = config[appToShow]["content"]["en"].Value;
 		}
 
 		if (app_name_text != null)
@@ -218,7 +218,7 @@ public class MoreAppsButtonController : MonoBehaviour {
 			Debug.LogError("MoreApps text was null !");
 		}
 
-		string fileName = APP[appToShow]["image_filename"].Value;
+		string fileName = config[appToShow]["image_filename"].Value;
 
 		// Android asks for a Play Store variant of the image. Loading falls back to the plain
 		// ".jpg" name.
@@ -240,7 +240,7 @@ public class MoreAppsButtonController : MonoBehaviour {
 	/// Returns the first candidate that is neither on cooldown nor filtered out. Returns false with
 	/// an empty key when none qualifies.
 	/// </summary>
-	private bool FindAppToShow(JSONNode APP, out string appToShow)
+	private bool FindAppToShow(JSONNode config, out string appToShow)
 	{
 		bool success = false;
 		appToShow = string.Empty;
@@ -249,7 +249,7 @@ public class MoreAppsButtonController : MonoBehaviour {
 
 		// Keys follow position: index 0 is taken as "configuration", index 1 maps to "app", then
 		// "alternative1", "alternative2", and so on.
-		for (int i = 1; i < APP.Count; i++)
+		for (int i = 1; i < config.Count; i++)
 		{
 			if (i == 1)
 			{
@@ -266,7 +266,7 @@ public class MoreAppsButtonController : MonoBehaviour {
 		//Do not shuffle if the shuffle parameter is activated
 		for(int i = candidatesList.Count-1; i >= 0; i--)
 		{
-			if(APP[candidatesList[i]]["shuffle"] == "no")
+			if(config[candidatesList[i]]["shuffle"] == "no")
 			{
 				protectedAppsDict.Add(i,candidatesList[i]);
 				candidatesList.Remove(candidatesList[i]);
@@ -291,18 +291,18 @@ public class MoreAppsButtonController : MonoBehaviour {
 			DateTime parsedDate;
 			// A missing or unparsable date parses to DateTime.MinValue, which never counts as
 			// cooldown.
-			DateTime.TryParse(PlayerPrefs.GetString(APP_COOLDOWN_END_DATE + (string)APP[c]["appscheme"], string.Empty), out parsedDate);
+			DateTime.TryParse(PlayerPrefs.GetString(APP_COOLDOWN_END_DATE + (string)config[c]["appscheme"], string.Empty), out parsedDate);
 
 			if (parsedDate > DateTime.UtcNow)
 			{
-				Debug.Log("More apps promo app is currently on cooldown : " + (string)APP[c]["appscheme"]);
+				Debug.Log("More apps promo app is currently on cooldown : " + (string)config[c]["appscheme"]);
 				appsThatAreOnCooldown.Add(c);
 				continue;
 			}
 
-			if (filterResponse(APP,c))
+			if (filterResponse(config,c))
 			{
-				Debug.Log("More apps promo app is already installed : " + (string)APP[c]["appscheme"]);
+				Debug.Log("More apps promo app is already installed : " + (string)config[c]["appscheme"]);
 				continue;
 			}
 
@@ -319,11 +319,11 @@ public class MoreAppsButtonController : MonoBehaviour {
 
 			foreach (string c in appsThatAreOnCooldown)
 			{
-				PlayerPrefs.DeleteKey(APP_COOLDOWN_END_DATE + (string)APP[c]["appscheme"]);
+				PlayerPrefs.DeleteKey(APP_COOLDOWN_END_DATE + (string)config[c]["appscheme"]);
 
 				if (!success)
 				{
-					if (filterResponse(APP, c))
+					if (filterResponse(config, c))
 					{
 						continue;
 					}
@@ -459,10 +459,10 @@ public class MoreAppsButtonController : MonoBehaviour {
 		}
 
 		cachedConfigJson = response.text;
-		JSONNode APP = JSON.Parse(cachedConfigJson);
+		JSONNode config = JSON.Parse(cachedConfigJson);
 		// valid_for_hours 24 keeps the cache for one day. A missing value reads as 0 and forces a
 		// download on every load.
-		int validForHours = APP["configuration"]["valid_for_hours"].AsInt;
+		int validForHours = config["configuration"]["valid_for_hours"].AsInt;
 		cachedConfigExpirationDate = DateTime.UtcNow.AddHours(validForHours);
 
 		Debug.Log("Successfully updated and cached more apps config json. New expiration date is : " + cachedConfigExpirationDate);
@@ -527,22 +527,22 @@ public class MoreAppsButtonController : MonoBehaviour {
 
 	}
 	//determines wether the app is to be displayed or not.
-	private bool filterResponse(JSONNode APP, string appToShow) {
+	private bool filterResponse(JSONNode config, string appToShow) {
 
 		// Hides the app when it has no entry for this platform, is already installed, or has no
 		// store id. On Android, "playstore" serves all three checks.
-		if (!findProperPlatform(APP[appToShow][WonderSingletonLazy<WK_Helper>.Instance.IsAndroid() ? "playstore" : "platform"].Value)) {
+		if (!findProperPlatform(config[appToShow][WonderSingletonLazy<WK_Helper>.Instance.IsAndroid() ? "playstore" : "platform"].Value)) {
 			//Activate the filter for applications which are not available for the operating system (Android or iOS).
 			return true;
 		}
 
-		if (WonderSingletonLazy<WK_Helper>.Instance.FilterInstalledApps(APP[appToShow][WonderSingletonLazy<WK_Helper>.Instance.IsAndroid() ? "playstore" : "appscheme"].Value))
+		if (WonderSingletonLazy<WK_Helper>.Instance.FilterInstalledApps(config[appToShow][WonderSingletonLazy<WK_Helper>.Instance.IsAndroid() ? "playstore" : "appscheme"].Value))
 		{
 			//Activate the filter for applications which are already downloaded
 			return true;
 		}
 
-		if(APP[appToShow][WonderSingletonLazy<WK_Helper>.Instance.IsAndroid() ? "playstore" : "appid"].Value.Equals(string.Empty))
+		if(config[appToShow][WonderSingletonLazy<WK_Helper>.Instance.IsAndroid() ? "playstore" : "appid"].Value.Equals(string.Empty))
 		{
 			//Activate the filter for application which do not have the proper app-id set and will therefore not be downloadable.
 			return true;

@@ -13,10 +13,10 @@ public class PaywallExitButtonAnim : MonoBehaviour
     public Image xPartLayerOne;
     public Image xPartLayerTwo;
 
-    private Vector3 intitScale_bgLayer;
-    private Vector3 initSCale_bgLayerRed;
-    private Vector3 intitScale_xOne;
-    private Vector3 intitScale_xTwo;
+    private Vector3 initScale_bgLayer;
+    private Vector3 initScale_bgLayerRed;
+    private Vector3 initScale_xOne;
+    private Vector3 initScale_xTwo;
 
     private float duration = 0.5f;
 
@@ -35,11 +35,11 @@ public class PaywallExitButtonAnim : MonoBehaviour
             return;
         }
 
-        intitScale_bgLayer = backgroundLayer.rectTransform.localScale;
-        // initSCale_bgLayerRed reads from backgroundLayer, not backgroundLayerRed.
-        initSCale_bgLayerRed = backgroundLayer.rectTransform.localScale;
-        intitScale_xOne = xPartLayerOne.rectTransform.localScale;
-        intitScale_xTwo = xPartLayerTwo.rectTransform.localScale;
+        initScale_bgLayer = backgroundLayer.rectTransform.localScale;
+        // initScale_bgLayerRed reads from backgroundLayer, not backgroundLayerRed.
+        initScale_bgLayerRed = backgroundLayer.rectTransform.localScale;
+        initScale_xOne = xPartLayerOne.rectTransform.localScale;
+        initScale_xTwo = xPartLayerTwo.rectTransform.localScale;
     }
 
     public void PressAnim()
@@ -58,12 +58,12 @@ public class PaywallExitButtonAnim : MonoBehaviour
 
         // Both background layers use the background layer's start scale; each X part shrinks from
         // its own.
-        backgroundLayer.rectTransform.DOScale(intitScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack);
-        backgroundLayerRed.rectTransform.DOScale(intitScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack);
+        backgroundLayer.rectTransform.DOScale(initScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack);
+        backgroundLayerRed.rectTransform.DOScale(initScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack);
 
         // Example: an X part of scale 0.5 and scaleValShrink 0.8 ends at 0.4.
-        xPartLayerOne.rectTransform.DOScale(intitScale_xOne * scaleValShrink, duration).SetEase(Ease.OutBack);
-        xPartLayerTwo.rectTransform.DOScale(intitScale_xTwo * scaleValShrink, duration).SetEase(Ease.OutBack);
+        xPartLayerOne.rectTransform.DOScale(initScale_xOne * scaleValShrink, duration).SetEase(Ease.OutBack);
+        xPartLayerTwo.rectTransform.DOScale(initScale_xTwo * scaleValShrink, duration).SetEase(Ease.OutBack);
     }
 
     public void ReleaseAnim()
@@ -80,11 +80,11 @@ public class PaywallExitButtonAnim : MonoBehaviour
 
         // From() jumps to the pressed size and tweens back to the current, just reset, scale, so
         // release mirrors press.
-        backgroundLayer.rectTransform.DOScale(intitScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack).From();
-        backgroundLayerRed.rectTransform.DOScale(intitScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack).From();
+        backgroundLayer.rectTransform.DOScale(initScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack).From();
+        backgroundLayerRed.rectTransform.DOScale(initScale_bgLayer * scaleValGrow, duration).SetEase(Ease.OutBack).From();
 
-        xPartLayerOne.rectTransform.DOScale(intitScale_xOne * scaleValShrink, duration).SetEase(Ease.OutBack).From();
-        xPartLayerTwo.rectTransform.DOScale(intitScale_xTwo * scaleValShrink, duration).SetEase(Ease.OutBack).From();
+        xPartLayerOne.rectTransform.DOScale(initScale_xOne * scaleValShrink, duration).SetEase(Ease.OutBack).From();
+        xPartLayerTwo.rectTransform.DOScale(initScale_xTwo * scaleValShrink, duration).SetEase(Ease.OutBack).From();
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ public class TextLabelLocalization : MonoBehaviour {
 	private float _maxLettersPerRow;
 	
 	private const string FONT_PATH = "Fonts/";
-	private const string DEAFAULT_FONT = "KGEmpireofDirt";
+	private const string DEFAULT_FONT = "KGEmpireofDirt";
 	private const string SECONDARY_FONT = "MarkerFelt-Thin";
 	
 	private TextMesh _label;
@@ -79,7 +79,7 @@ public class TextLabelLocalization : MonoBehaviour {
 			}
 		else
 		{
-			Font font = Resources.Load <Font>(FONT_PATH+DEAFAULT_FONT);
+			Font font = Resources.Load <Font>(FONT_PATH+DEFAULT_FONT);
 			if (_label == null)
 			{
 				_labelUI.font = font;

@@ -90,7 +90,7 @@ public class TextLocalization : MonoBehaviour
 	static private void buildTable(TextAsset _textAsset, System.Collections.Hashtable _textTable)
 	{
 		System.IO.StringReader reader = new System.IO.StringReader(_textAsset.text);
-		string inter = null;
+		string key = null;
 		string translation = null;
 		string line;
 		while ((line = reader.ReadLine()) != null)
@@ -98,9 +98,9 @@ public class TextLocalization : MonoBehaviour
 			line = line.Trim();
 			if (line.StartsWith("string: \""))
 			{
-				inter = line.Substring(9, line.Length - 10);
+				key = line.Substring(9, line.Length - 10);
 
-				inter = inter.Replace("\\n", "\n");
+				key = key.Replace("\\n", "\n");
 			}
 			else if (line.StartsWith("translation: \""))
 			{
@@ -108,14 +108,14 @@ public class TextLocalization : MonoBehaviour
 				translation = translation.Replace("\\n", "\n");
 			}
 			
-			if(inter != null && translation != null)
+			if(key != null && translation != null)
 			{
 					// Hashtable.Add throws on a duplicate key, so each key may appear once per
 					// file.
-					_textTable.Add(inter, translation);
+					_textTable.Add(key, translation);
 				
 				translation = null;
-				inter = null;
+				key = null;
 			}
 		}
 		reader.Close();

@@ -80,13 +80,13 @@ public class ThemeButtonAppearance : MonoBehaviour {
             return;
 
         // Switching back to standard plays SoftDoneTwo; switching to Christmas plays SoftDone.
-        WK_Sounds_Scene.PuzzleElement pe = WK_Sounds_Scene.PuzzleElement.SoftDoneTwo;
+        WK_Sounds_Scene.PuzzleElement toggleSound = WK_Sounds_Scene.PuzzleElement.SoftDoneTwo;
 
         if (MenuManager.Instance != null)
         {
             if (LevelManager.Instance.CurrentTheme == Theme.Standart)
             {
-                pe = WK_Sounds_Scene.PuzzleElement.SoftDone;
+                toggleSound = WK_Sounds_Scene.PuzzleElement.SoftDone;
                 LevelManager.Instance.CurrentTheme = Theme.Christmas;
 
                 snowmanSprite.enabled = false;
@@ -112,7 +112,7 @@ public class ThemeButtonAppearance : MonoBehaviour {
         {
             if (LevelManager.Instance.CurrentTheme == Theme.Standart)
             {
-                pe = WK_Sounds_Scene.PuzzleElement.SoftDone;
+                toggleSound = WK_Sounds_Scene.PuzzleElement.SoftDone;
 
                 LevelManager.Instance.CurrentTheme = Theme.Christmas;
                 snowmanSprite.enabled = false;
@@ -132,7 +132,7 @@ public class ThemeButtonAppearance : MonoBehaviour {
 
         if (WonderSingleton<WK_Sounds_Scene>.Instance != null)
         {
-            WonderSingleton<WK_Sounds_Scene>.Instance.Play(pe);
+            WonderSingleton<WK_Sounds_Scene>.Instance.Play(toggleSound);
         }
     }
 

@@ -115,15 +115,15 @@ public class TouchBehaviour : MonoBehaviour
     /// Returns the index of the finger's entry in touchInfos, or -1 when that finger is not being
     /// tracked.
     /// </summary>
-    int CustomContains(int _fingerID)
+    int IndexOfTouchInfo(int _fingerID)
     {
-        int z = -1;
+        int index = -1;
         foreach (TouchInfo t in touchInfos)
         {
-            z = z + 1;
+            index = index + 1;
             if (t.fingerID == _fingerID)
             {
-                return z;
+                return index;
             }
         }
 
@@ -136,32 +136,32 @@ public class TouchBehaviour : MonoBehaviour
         {
             foreach (Touch touch in Input.touches)
             {
-                int custCon = CustomContains(touch.fingerId);
+                int touchInfoIndex = IndexOfTouchInfo(touch.fingerId);
 
-                if (custCon >= 0)
+                if (touchInfoIndex >= 0)
                 {
                     if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                     {
                         // Fingers are removed when they end or the system cancels them.
-                        touchInfos.RemoveAt(custCon);
+                        touchInfos.RemoveAt(touchInfoIndex);
                     }
-                    else if (touch.phase == TouchPhase.Moved && !RayCheck(touch) && touchInfos[custCon]._swipeTouching)
+                    else if (touch.phase == TouchPhase.Moved && !RayCheck(touch) && touchInfos[touchInfoIndex]._swipeTouching)
                     {
-                        TouchInfo newTouchInfo = touchInfos[custCon];
+                        TouchInfo newTouchInfo = touchInfos[touchInfoIndex];
                         newTouchInfo._swipeTouching = false;
-                        touchInfos[custCon] = newTouchInfo;
+                        touchInfos[touchInfoIndex] = newTouchInfo;
                     }
                     else if (touch.phase == TouchPhase.Moved && RayCheck(touch))
                     {
                         // A swipe fires only when the finger moves onto the object from outside. A
                         // finger that started on the object is marked as touching, so it needs to
                         // leave the object first.
-                        if (!touchInfos[custCon]._swipeTouching)
+                        if (!touchInfos[touchInfoIndex]._swipeTouching)
                         {
                             ActionOnTouchSwipe();
-                            TouchInfo newTouchInfo = touchInfos[custCon];
+                            TouchInfo newTouchInfo = touchInfos[touchInfoIndex];
                             newTouchInfo._swipeTouching = true;
-                            touchInfos[custCon] = newTouchInfo;
+                            touchInfos[touchInfoIndex] = newTouchInfo;
                         }
                     }
                 }

@@ -8,15 +8,15 @@ public class WK_ForParentsWebView : MonoBehaviour {
 	/// </summary>
 	private const int BackKeyCode = 4;
 
-	private UniWebView messageDelegate;
+	private UniWebView uniWebView;
 	private bool isHiding=false;
 	private void Start(){
-		messageDelegate = GetComponent<UniWebView>();
-		messageDelegate.SetZoomEnabled(true);
-		messageDelegate.SetUseWideViewPort(true);
-		messageDelegate.OnMessageReceived += OnReceivedMessage;
-		messageDelegate.OnShouldClose += OnWebViewShouldClose;
-		messageDelegate.OnKeyCodeReceived+= OnKeyCodeRecieved;
+		uniWebView = GetComponent<UniWebView>();
+		uniWebView.SetZoomEnabled(true);
+		uniWebView.SetUseWideViewPort(true);
+		uniWebView.OnMessageReceived += OnReceivedMessage;
+		uniWebView.OnShouldClose += OnWebViewShouldClose;
+		uniWebView.OnKeyCodeReceived+= OnKeyCodeRecieved;
 	}
 
 	private void OnKeyCodeRecieved(UniWebView webView, int keyCode)
@@ -50,7 +50,7 @@ public class WK_ForParentsWebView : MonoBehaviour {
 		if(isHiding)
 			return;
 		isHiding=true;
-		messageDelegate.Hide(true);
+		uniWebView.Hide(true);
 		UnityEngine.SceneManagement.SceneManager.LoadScene("LevelSelection");
 	}
 }

@@ -95,20 +95,20 @@ public class WK_HelpButton : MonoBehaviour
                 {
                     InvokeOnHide();
 
-                    var remoteParams = "";
+                    var url = "";
                     // German uses the German page; every other language uses the English page.
                     if (WonderSingletonLazy<WK_Helper>.Instance.GetLanguageCode() == "de")
                     {
-                        remoteParams = "https://ralrenix.s3-us-west-1.amazonaws.com/knowledgeguard/de/getapp_"+KGConstants.VERSION+".html";
+                        url = "https://ralrenix.s3-us-west-1.amazonaws.com/knowledgeguard/de/getapp_"+KGConstants.VERSION+".html";
                     }
                     else
                     {
-                        remoteParams = "https://ralrenix.s3-us-west-1.amazonaws.com/knowledgeguard/eng/getapp_"+KGConstants.VERSION+".html";
+                        url = "https://ralrenix.s3-us-west-1.amazonaws.com/knowledgeguard/eng/getapp_"+KGConstants.VERSION+".html";
                     }
 
-                    remoteParams += WonderSingletonLazy<WK_Helper>.Instance.GetRemoteWebcallParameters() + "&showtoolbar=true&uniwebviewcallback=true";
+                    url += WonderSingletonLazy<WK_Helper>.Instance.GetRemoteWebcallParameters() + "&showtoolbar=true&uniwebviewcallback=true";
 
-                    WonderSingletonLazy<WK_WebView>.Instance.ShowWebview(remoteParams,null);
+                    WonderSingletonLazy<WK_WebView>.Instance.ShowWebview(url,null);
                 },
                InvokeOnHide);
             }

@@ -86,9 +86,9 @@ public class WK_Helper : WonderSingletonLazy<WK_Helper>
         Resolution _resolution = Screen.currentResolution;
 		// Uses the longer side so portrait and landscape give the same answer, e.g. 1080x1920
 		// passes, 1440x2560 does not.
-		bool width = Mathf.Max(_resolution.width, _resolution.height) <= 1920;
-		bool height = Screen.dpi>300;
-		return(width && height);
+		bool isPhoneResolution = Mathf.Max(_resolution.width, _resolution.height) <= 1920;
+		bool isHighDpi = Screen.dpi>300;
+		return(isPhoneResolution && isHighDpi);
 	}
 	
 	public static float getScreenAspectRatio()
@@ -119,8 +119,8 @@ public class WK_Helper : WonderSingletonLazy<WK_Helper>
 
 	public int GetAndroidAPILevel()
 	{
-		UnityEngine.AndroidJavaClass _advi = new UnityEngine.AndroidJavaClass("android.os.Build$VERSION");
- 		return _advi.GetStatic<int>("SDK_INT");
+		UnityEngine.AndroidJavaClass buildVersion = new UnityEngine.AndroidJavaClass("android.os.Build$VERSION");
+ 		return buildVersion.GetStatic<int>("SDK_INT");
 	}
 	
 	public string DeviceName()

@@ -221,19 +221,19 @@ public class WK_MoreAppPromotionLoader :MonoBehaviour {
 		List<WK_MoreAppsPromotionApp> loadedApps = new List<WK_MoreAppsPromotionApp>();
 
 
-		SimpleJSON.JSONNode APP = JSON.Parse(CachedConfigJson);
+		SimpleJSON.JSONNode config = JSON.Parse(CachedConfigJson);
 
 		// Index 0 is taken as "configuration". Index 1 maps to "app", then "alternative1",
 		// "alternative2", in config order.
-		for (int i = 1; i < APP.Count; i++)
+		for (int i = 1; i < config.Count; i++)
 		{
 			if (i == 1)
 			{
-				loadedApps.Add(WK_MoreAppsPromotionApp.CreateAppFromJson(APP["app"].ToString()));
+				loadedApps.Add(WK_MoreAppsPromotionApp.CreateAppFromJson(config["app"].ToString()));
 			}
 			else
 			{
-				loadedApps.Add(WK_MoreAppsPromotionApp.CreateAppFromJson(APP["alternative" + (i - 1)].ToString()));
+				loadedApps.Add(WK_MoreAppsPromotionApp.CreateAppFromJson(config["alternative" + (i - 1)].ToString()));
 			}
 		}
 

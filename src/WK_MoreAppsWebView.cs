@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class WK_MoreAppsWebView : MonoBehaviour
 {
-	private UniWebView messageDelegate	= null;
+	private UniWebView uniWebView	= null;
 	private Image blockBackground		= null;
 	private string url					= null;
 	private bool wasLoaded				= false;
@@ -11,13 +11,13 @@ public class WK_MoreAppsWebView : MonoBehaviour
 	void Start ()
 	{
 		this.blockBackground	= this.GetComponent<Image>();
-		this.messageDelegate	= this.GetComponent<UniWebView>();
-		this.messageDelegate.OnMessageReceived	+= OnReceivedMessage;
-		this.messageDelegate.OnShouldClose 		+= OnWebViewShouldClose;
-		this.messageDelegate.OnPageFinished 	+= OnLoadComplete;
-		this.messageDelegate.OnPageStarted 		+= OnLoadStarted;
-		this.messageDelegate.SetBackButtonEnabled( false );
-		this.messageDelegate.OnKeyCodeReceived 	+= this.OnKeyCodeRecieved;
+		this.uniWebView	= this.GetComponent<UniWebView>();
+		this.uniWebView.OnMessageReceived	+= OnReceivedMessage;
+		this.uniWebView.OnShouldClose 		+= OnWebViewShouldClose;
+		this.uniWebView.OnPageFinished 	+= OnLoadComplete;
+		this.uniWebView.OnPageStarted 		+= OnLoadStarted;
+		this.uniWebView.SetBackButtonEnabled( false );
+		this.uniWebView.OnKeyCodeReceived 	+= this.OnKeyCodeRecieved;
 
 		this.url					= string.Empty + WonderSingletonLazy<WK_Helper>.Instance.GetRemoteWebcallParameters() + "&topbanner=true&orientation=landscape";
     }
@@ -38,7 +38,7 @@ public class WK_MoreAppsWebView : MonoBehaviour
 		// show the store page.
 		if( url.Contains("play.google") )
 		{
-			this.messageDelegate.GoBack();
+			this.uniWebView.GoBack();
 			Application.OpenURL( url );
 		}
 	}
@@ -78,11 +78,11 @@ public class WK_MoreAppsWebView : MonoBehaviour
 			// The page loads only once per instance; HideWebview clears the flag because it builds
 			// a fresh instance.
 			this.wasLoaded = true;
-			this.messageDelegate.Load( url );
+			this.uniWebView.Load( url );
 		}
 
-		this.messageDelegate.Show( true );
-		this.messageDelegate.SetShowToolbar( true, true, true, true );
+		this.uniWebView.Show( true );
+		this.uniWebView.SetShowToolbar( true, true, true, true );
 		this.blockBackground.enabled = true;
 	}
 
@@ -99,21 +99,21 @@ public class WK_MoreAppsWebView : MonoBehaviour
 	private void DestroyUniWebView()
 	{
 		// Destroys only the component when it sits on this object, so this script survives.
-		if( this.messageDelegate.gameObject == this.gameObject )
-			Destroy( this.messageDelegate );
+		if( this.uniWebView.gameObject == this.gameObject )
+			Destroy( this.uniWebView );
 		else
-			Destroy( this.messageDelegate.gameObject );
+			Destroy( this.uniWebView.gameObject );
 	}
 
 	private void InstantiateNewUniWebView()
 	{
-		this.messageDelegate = Instantiate(Resources.Load<UniWebView>("ralrenix/MoreApps/MoreAppsUniWebView"), this.transform );
+		this.uniWebView = Instantiate(Resources.Load<UniWebView>("ralrenix/MoreApps/MoreAppsUniWebView"), this.transform );
 		// Handlers are set up again because they belonged to the destroyed instance.
-		this.messageDelegate.OnMessageReceived	+= OnReceivedMessage;
-		this.messageDelegate.OnShouldClose 		+= OnWebViewShouldClose;
-		this.messageDelegate.OnPageFinished 	+= OnLoadComplete;
-		this.messageDelegate.OnPageStarted 		+= OnLoadStarted;
-		this.messageDelegate.SetBackButtonEnabled( false );
-		this.messageDelegate.OnKeyCodeReceived 	+= this.OnKeyCodeRecieved;
+		this.uniWebView.OnMessageReceived	+= OnReceivedMessage;
+		this.uniWebView.OnShouldClose 		+= OnWebViewShouldClose;
+		this.uniWebView.OnPageFinished 	+= OnLoadComplete;
+		this.uniWebView.OnPageStarted 		+= OnLoadStarted;
+		this.uniWebView.SetBackButtonEnabled( false );
+		this.uniWebView.OnKeyCodeReceived 	+= this.OnKeyCodeRecieved;
 	}
 }
