@@ -52,10 +52,10 @@ public class AchievementCanvas_old : MonoBehaviour {
             MakeElementInteractive(boxBG);
             MakeElementInteractive(boxCap);
             foreach (GameObject _childLightTrail in lightTrails) {
-                _childLightTrail.GetComponentInChildren<Image>().DOFade(1f, 1 * TIME_MULT).SetEase(Ease.InOutCirc);
-                // The light-trail spin uses a fixed 1 second rather than TIME_MULT, so it outlasts
-                // the 0.5 second fade.
-                _childLightTrail.GetComponent<RectTransform>().DOLocalRotate(Vector3.zero, 1f, RotateMode.Fast).From().SetEase(Ease.OutCirc);
+                _childLightTrail.GetComponentInChildren<Image>().DOFade(1f, BOX_FADE_TIME * TIME_MULT).SetEase(Ease.InOutCirc);
+                // The light-trail spin takes BOX_FADE_TIME without TIME_MULT, so it outlasts the
+                // 0.5 second fade.
+                _childLightTrail.GetComponent<RectTransform>().DOLocalRotate(Vector3.zero, BOX_FADE_TIME, RotateMode.Fast).From().SetEase(Ease.OutCirc);
             }
         }); 
     }
@@ -193,8 +193,8 @@ public class AchievementCanvas_old : MonoBehaviour {
     /// the next ShowCrate.
     /// </summary>
     private void DeactivateAndResetElement(GameObject _g) {
-        foreach (InitialRectVals _transform in _g.GetComponentsInChildren<InitialRectVals>()) {
-            _transform.ResetElement();
+        foreach (InitialRectVals _rectVals in _g.GetComponentsInChildren<InitialRectVals>()) {
+            _rectVals.ResetElement();
         }
         UndoElementInteractive(_g);
         _g.SetActive(false);

@@ -4,7 +4,7 @@ using UnityEngine;
 public class StageAchievement : MonoBehaviour 
 {
     /// <summary>
-    /// This suffix is never read in the shown code.
+    /// This suffix is never read.
     /// </summary>
     private string ppAdd = "_achieved";
 

@@ -24,8 +24,8 @@ public class ThemeOffStageReferences : MonoBehaviour
 
         int themeIndex = (int)_theme;
 
-        // Theme value 0 returns a one-slot array holding null, and every root stays inactive.
-        if (themeIndex == 0)
+        // The standard theme returns a one-slot array holding null, and every root stays inactive.
+        if (_theme == Theme.Standart)
             return new Transform[1];
 
         switch (_aspect)

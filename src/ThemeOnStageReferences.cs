@@ -26,9 +26,9 @@ public class ThemeOnStageReferences : MonoBehaviour
 
         int themeIndex = (int)_theme;
 
-        // Theme value 0 returns a single null slot, which callers trimming the first element turn
+        // The standard theme returns a single null slot, which callers trimming the first element turn
         // into an empty set; no roots are activated.
-        if (themeIndex == 0)
+        if (_theme == Theme.Standart)
             return new Transform[1];
 
         switch(_aspect)
