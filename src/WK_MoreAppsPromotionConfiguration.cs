@@ -57,7 +57,7 @@ public class WK_MoreAppsPromotionConfiguration
 	{
 		// The shared JSON holds a "configuration" object; it is re-serialized to text so
 		// JsonUtility can map it.
-		JSONNode root					= JSON.Parse( _json );
+		JSONNode root						= JSON.Parse( _json );
 		string jsonAppConfiguration			= root["configuration"].ToString();
 		WK_MoreAppsPromotionConfiguration configurationObject		= JsonUtility.FromJson<WK_MoreAppsPromotionConfiguration>(jsonAppConfiguration);
 		return configurationObject;

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class WK_MoreAppsWebView : MonoBehaviour
 {
-	private UniWebView uniWebView	= null;
+	private UniWebView uniWebView		= null;
 	private Image blockBackground		= null;
 	private string url					= null;
 	private bool wasLoaded				= false;
@@ -11,13 +11,13 @@ public class WK_MoreAppsWebView : MonoBehaviour
 	void Start ()
 	{
 		this.blockBackground	= this.GetComponent<Image>();
-		this.uniWebView	= this.GetComponent<UniWebView>();
-		this.uniWebView.OnMessageReceived	+= OnReceivedMessage;
-		this.uniWebView.OnShouldClose 		+= OnWebViewShouldClose;
-		this.uniWebView.OnPageFinished 	+= OnLoadComplete;
-		this.uniWebView.OnPageStarted 		+= OnLoadStarted;
+		this.uniWebView			= this.GetComponent<UniWebView>();
+		this.uniWebView.OnMessageReceived		+= OnReceivedMessage;
+		this.uniWebView.OnShouldClose			+= OnWebViewShouldClose;
+		this.uniWebView.OnPageFinished			+= OnLoadComplete;
+		this.uniWebView.OnPageStarted			+= OnLoadStarted;
 		this.uniWebView.SetBackButtonEnabled( false );
-		this.uniWebView.OnKeyCodeReceived 	+= this.OnKeyCodeRecieved;
+		this.uniWebView.OnKeyCodeReceived		+= this.OnKeyCodeRecieved;
 
 		this.url					= string.Empty + WonderSingletonLazy<WK_Helper>.Instance.GetRemoteWebcallParameters() + "&topbanner=true&orientation=landscape";
     }
@@ -109,11 +109,11 @@ public class WK_MoreAppsWebView : MonoBehaviour
 	{
 		this.uniWebView = Instantiate(Resources.Load<UniWebView>("ralrenix/MoreApps/MoreAppsUniWebView"), this.transform );
 		// Handlers are set up again because they belonged to the destroyed instance.
-		this.uniWebView.OnMessageReceived	+= OnReceivedMessage;
-		this.uniWebView.OnShouldClose 		+= OnWebViewShouldClose;
-		this.uniWebView.OnPageFinished 	+= OnLoadComplete;
-		this.uniWebView.OnPageStarted 		+= OnLoadStarted;
+		this.uniWebView.OnMessageReceived		+= OnReceivedMessage;
+		this.uniWebView.OnShouldClose			+= OnWebViewShouldClose;
+		this.uniWebView.OnPageFinished			+= OnLoadComplete;
+		this.uniWebView.OnPageStarted			+= OnLoadStarted;
 		this.uniWebView.SetBackButtonEnabled( false );
-		this.uniWebView.OnKeyCodeReceived 	+= this.OnKeyCodeRecieved;
+		this.uniWebView.OnKeyCodeReceived		+= this.OnKeyCodeRecieved;
 	}
 }
